@@ -1,0 +1,7 @@
+namespace Act46FormsView
+{
+    public interface IDatenbankView : IView
+    {
+        string DatenBankName { get; }
+    }
+}

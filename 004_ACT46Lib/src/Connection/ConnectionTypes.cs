@@ -1,0 +1,9 @@
+namespace ACT46Lib.Connection
+{
+	public enum ConnectionTypes
+	{
+		Invalid = 0,
+		USB,
+		Bluetooth,
+	}
+}

@@ -1,0 +1,7 @@
+namespace ACT46Lib.Readout {
+  public enum ReadoutStoppingReason {
+    Invalid,
+    Request,
+    Error,
+  }
+}

@@ -1,0 +1,7 @@
+namespace Act46WpfApplication.Managers.WindowManagement
+{
+    public interface ICloseWindowRequest
+    {
+        void OnCloseWindowRequested();
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Act46WpfApplication.Managers.WindowManagement
+{
+    public class UiRequestReceiverRegistrationAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Act46ApplicationLib;
+using Act46FormsModel.BusinessObjects;
+
+namespace Act46WpfApplication.Utility
+{
+    /// <summary>
+    /// Compares Ahw KeyValuePairs and sorts them first by their filename, then by thier contents's data.
+    /// </summary>
+    public class AhwMultiImportNaturalSortComparer
+        : IComparer
+    {
+        /// <summary>
+        /// Compares AHW's in KeyValuePairs and sorts them first by filename, then by their content.
+        /// </summary>
+        /// <param name="x_"></param>
+        /// <param name="y_"></param>
+        /// <returns></returns>
+        public int Compare(object x_, object y_)
+        {
+            KeyValuePair<string, IList<AhwModel>> a = x_ as KeyValuePair<string, IList<AhwModel>>? ?? new KeyValuePair<string, IList<AhwModel>>();
+            KeyValuePair<string, IList<AhwModel>> b = y_ as KeyValuePair<string, IList<AhwModel>>? ?? new KeyValuePair<string, IList<AhwModel>>();
+
+            Int32 iRetVal = Win32Functions.StrCmpLogicalW (a.Key, b.Key);
+            if (iRetVal == 0)
+            {
+                return new AhwNaturalSortComparer().Compare(a.Value, b.Value);
+            }
+            return iRetVal;
+        }
+    }
+}

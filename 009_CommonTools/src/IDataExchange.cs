@@ -1,0 +1,8 @@
+namespace CommonTools
+{
+	public interface IDataExchange
+	{
+		string ToExString();
+		void LoadFromString(string data);
+	}
+}

@@ -1,0 +1,8 @@
+namespace CommonTools
+{
+    public interface IErrorEvent
+    {
+        event CommonHandlers.OnErrorHandler OnError;
+        string ErrorCodeToString(int errorId);
+    }
+}

@@ -1,0 +1,11 @@
+namespace CommonTools
+{
+    /// <summary>
+    /// Интерфейс сохранения изменений
+    /// </summary>
+    public interface ISave
+    {
+        // сохранить изменения
+        int        Save();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Devices
+{
+    interface ICollectorDevice : IDevice
+    {
+         event DeviceHandlers.OnReadMobCompletedHandler OnReadMobCompleted;
+    }
+}

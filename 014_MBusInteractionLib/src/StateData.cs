@@ -1,0 +1,18 @@
+namespace MBusInteractionLib
+{
+	/// <summary>
+	/// 
+	/// </summary>
+	internal class  StateData
+	{
+		#region +++ Constructor +++
+		
+		/// <summary>
+		/// 
+		/// </summary>
+		public StateData()
+		{
+		}
+		#endregion +++ Constructor +++
+	}
+}

@@ -1,0 +1,38 @@
+namespace Bravovo.Logger
+{
+  /// <summary>
+  /// Defines log levels - from least verbose to most
+  /// </summary>
+  public enum LogLevels
+  {
+    /// <summary>
+    /// Does not exist.
+    /// </summary>
+    None = 0,
+
+    /// <summary>
+    /// Log only errors.
+    /// </summary>
+    Error = 1,
+
+    /// <summary>
+    /// Warnings and errors.
+    /// </summary>
+    Warning = 2,
+
+    /// <summary>
+    /// Info, warnings and errors.
+    /// </summary>
+    Info = 3,
+
+    /// <summary>
+    /// Debug, info, warnings and errors.
+    /// </summary>
+    Debug = 4,
+
+    /// <summary>
+    /// Trace, debug, info, warnings and errors.
+    /// </summary>
+    Trace = 5
+  }
+}

@@ -1,0 +1,11 @@
+namespace MbusLib
+{
+    public interface IMbusReader
+    {
+        void Parse(MbusStreamReader streamReader);
+        byte[] RawData
+        {
+            get;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MbusLib
+{
+    public interface IMbusWriter
+    {
+        void Write(MbusStreamWriter streamWriter);
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+
+namespace MbusLib.Pridatec
+{
+    public class MbusValueKTier : MbusValueIntOverflow
+    {
+        #region construction
+
+        public MbusValueKTier( int sizeInBytes
+            , int dataValue
+            , UInt32 maxValue )
+
+            : base( sizeInBytes, dataValue, maxValue )
+        {
+        }
+
+        public MbusValueKTier( int sizeInBytes
+            , int dataValue
+            , MbusDataInformationField.EDataFieldType dataFieldType )
+
+            : base( sizeInBytes, dataValue, dataFieldType )
+        {
+        }
+
+        #endregion construction
+
+        #region public override properties
+
+        public override string Name
+        {
+            get { return "KTier"; }
+        }
+
+        public override string MeasureUnit
+        {
+            get { return String.Empty; }
+        }
+
+        public override string MeasureUnitLong
+        {
+            get { return String.Empty; }
+        }
+
+        public override MbusConst.EOBJECT_ID Id
+        {
+            get { return MbusConst.EOBJECT_ID.KTier; }
+        }
+
+        #endregion public override properties
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using CommonTools;
+
+namespace MbusLib.Table09
+{
+    public class MbusValueEnergyWhx : MbusValueIntOverflow
+    {
+        #region private members
+
+        private bool disableRecursiveCall = false;
+
+        #endregion private members
+
+        #region protected override methods
+
+        public override void UpdateMeasurePrefix()
+        {
+            int powerIndex = 0;
+            powerIndex = ValuePowerIndex(false);
+
+            if (!disableRecursiveCall)
+            {
+                disableRecursiveCall = true;
+                try
+                {
+                    if ((powerIndex >= 4) && (powerIndex <= 6)) powerIndex = 6;
+                    if ((powerIndex >= 1) && (powerIndex <= 3)) powerIndex = 3;
+                    if ((powerIndex >= 0) && (powerIndex <= -2)) powerIndex = 0;
+                    if ((powerIndex <= -3) && (powerIndex >= -5)) powerIndex = -3;
+                    if (powerIndex != 0 && (Math.Abs(powerIndex) % 3) == 0) /* including negative values */
+                    {
+                        SetMetrixPrefix(powerIndex);
+                    }
+                }
+                finally
+                {
+                    disableRecursiveCall = false;
+                }
+            }
+        }
+
+        #endregion protected override methods
+
+        #region construction
+
+        public MbusValueEnergyWhx( int sizeInBytes
+            , int dataValue
+            , MbusDataInformationField.EDataFieldType dataFieldType )
+
+            : base( sizeInBytes, dataValue, dataFieldType )
+        {
+        }
+
+        public MbusValueEnergyWhx( int sizeInBytes
+            , int dataValue
+            , UInt32 maxValue )
+
+            : base( sizeInBytes, dataValue, maxValue )
+        {
+        }
+
+        #endregion construction
+
+        #region public override properties
+
+        public override string Name
+        {
+            get { return MultiLang.ml.ml_string(172, "Energy"); }
+        }
+
+        public override string MeasureUnit
+        {
+            get { return Metric.GetShortMetricPrefix( MetricPrefix ) + MultiLang.ml.ml_string(35, "Wh"); }
+        }
+
+        public override string MeasureUnitLong
+        {
+            get { return Metric.GetLongMetricPrefix( MetricPrefix ) + MultiLang.ml.ml_string(36, "Watt-hour"); }
+        }
+
+        public override MbusConst.EOBJECT_ID Id
+        {
+            get { return MbusConst.EOBJECT_ID.EnergyWhx; }
+        }
+
+        public override int PowerOffset
+        {
+            get { return -3; }
+        }
+
+        #endregion public override properties
+    }
+}

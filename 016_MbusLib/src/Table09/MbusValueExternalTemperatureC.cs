@@ -1,0 +1,66 @@
+using System;
+
+using CommonTools;
+
+namespace MbusLib.Table09
+{
+    public class MbusValueExternalTemperatureC : MbusValueIntOverflow
+    {
+        #region construction
+
+        public MbusValueExternalTemperatureC( int sizeInBytes
+            , int dataValue
+            , MbusDataInformationField.EDataFieldType dataFieldType )
+
+            : base( sizeInBytes, dataValue, dataFieldType )
+        {
+        }
+
+        public MbusValueExternalTemperatureC( int sizeInBytes
+            , int dataValue
+            , UInt32 maxValue )
+
+            : base( sizeInBytes, dataValue, maxValue )
+        {
+        }
+
+        #endregion construction
+
+        #region protected override methods
+
+        public override void UpdateMeasurePrefix()
+        {
+        }
+
+        #endregion protected override methods
+
+        #region public override properties
+
+        public override string Name
+        {
+            get { return MultiLang.ml.ml_string(107, "ExternalTemperature"); }
+        }
+
+        public override string MeasureUnit
+        {
+            get { return MultiLang.ml.ml_string(55, "°C"); }
+        }
+
+        public override string MeasureUnitLong
+        {
+            get { return MultiLang.ml.ml_string(169, "grad Celcius" ); }
+        }
+
+        public override MbusConst.EOBJECT_ID Id
+        {
+            get { return MbusConst.EOBJECT_ID.ExternalTemperatureC; }
+        }
+
+        public override int PowerOffset
+        {
+            get { return - 3; }
+        }
+
+        #endregion public override properties
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+
+using CommonTools;
+
+namespace MbusLib.Table09
+{
+    public class MbusValueFabricationNumber : MbusValueIntOverflow
+    {
+        #region construction
+
+        public MbusValueFabricationNumber( int sizeInBytes
+            , int dataValue
+            , MbusDataInformationField.EDataFieldType dataFieldType )
+
+            : base( sizeInBytes, dataValue, dataFieldType )
+        {
+        }
+
+        public MbusValueFabricationNumber( int sizeInBytes
+            , int dataValue
+            , UInt32 maxValue )
+
+            : base( sizeInBytes, dataValue, maxValue )
+        {
+        }
+
+        #endregion construction
+
+        #region public override properties
+
+        public override string Name
+        {
+            get { return MultiLang.ml.ml_string(109, "FabricationNumber"); }
+        }
+
+        public override string MeasureUnit
+        {
+            get { return string.Empty; }
+        }
+
+        public override string MeasureUnitLong
+        {
+            get { return string.Empty; }
+        }
+
+        public override MbusConst.EOBJECT_ID Id
+        {
+            get { return MbusConst.EOBJECT_ID.FabricationNumber; }
+        }
+
+        public override string ToExString()
+        {
+            return base.ToString();
+        }
+
+        #endregion public override properties
+    }
+}

@@ -1,0 +1,16 @@
+#region using;
+using CommonTools.Exceptions.Diagnostics;
+using System.Diagnostics.Contracts;
+#endregion using;
+
+namespace StateMaschine
+{
+    public interface IIfState
+    {
+        bool IfExpression();
+
+        Condition IfThenCondition { get; set; }
+
+        Condition IfElseCondition { get; set; }
+    }
+}
