@@ -5,7 +5,7 @@ namespace ACT46Lib.Logging
     /// </summary>
     public enum LogLevels
     {
-        None = 0,
+        Undefined = 0,
         Error = 1,
         Warning = 2,
         Info = 3,

@@ -91,6 +91,7 @@ namespace BusinessObjects
 			NotInitialized = 0,
 			CollectorDevice,
 			StandardDevice,
+			SmokeDetector,
 		}
 
 		/// <summary>
@@ -116,8 +117,8 @@ namespace BusinessObjects
 			this.deviceType = deviceType;
 		}
 
-		private MbusConst.ESUB_TYPE_ID DeviceSubtypHkve = MbusConst.ESUB_TYPE_ID.SUB_TYPE_ID_HKVE;
-		private MbusConst.ESUB_TYPE_ID DeviceSubtypRWM = MbusConst.ESUB_TYPE_ID.SUB_TYPE_ID_RWM;
+		private MbusConst.ESUB_TYPE_ID DeviceSubtypHkve = MbusConst.ESUB_TYPE_ID.HKVE;
+		private MbusConst.ESUB_TYPE_ID DeviceSubtypRWM = MbusConst.ESUB_TYPE_ID.RWM;
 
 		#region Properties
 		public MbusConst.ESUB_TYPE_ID GetDeviceType
@@ -168,7 +169,7 @@ namespace BusinessObjects
 					res.Object_Package_ID = devicecounter;
 					// Object_Typ is false when the item wraps an MbusValue and true for any other
 					// payload, including null.
-					MbusValue mbusValue = di.Item as MbusValue;
+					MbusLib.MbusValue mbusValue = di.Item as MbusLib.MbusValue;
 					if (mbusValue != null)
 					{
 						res.Object_Typ = false;
@@ -294,7 +295,7 @@ namespace BusinessObjects
 
 		/// <summary>
 		/// Returns true only when a valid item with id 1119 exists and the id that GetWbdsId finds
-		/// among its children maps to a walk-by data set type other than WBDS_NOT_FOUND. With no
+		/// among its children maps to a walk-by data set type other than Invalid. With no
 		/// such item, -1 is looked up and the result stays false. dataList must not be null,
 		/// because the foreach throws on null.
 		/// </summary>
@@ -312,7 +313,7 @@ namespace BusinessObjects
 					break;
 				}
 			}
-			if (MbusValuesWalkByDataSet.GetWalkByDataSetType(convVal) == MbusLib.TableBravovo.WalkByDataSetType.WBDS_NOT_FOUND)
+			if (MbusValuesWalkByDataSet.GetWalkByDataSetType(convVal) == MbusLib.TableBravovo.WalkByDataSetType.Invalid)
 			{
 				res = false;
 			}

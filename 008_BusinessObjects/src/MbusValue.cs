@@ -1,7 +1,6 @@
 /*
  * Holds one mapping entry: a mapping id, a value id and the value's English, German and French
- * names, all in plain read-write properties with no checks. DevicePackage.Load only checks whether
- * an item's payload is of this type, and marks such rows with Object_Typ false.
+ * names, all in plain read-write properties with no checks. Not the same class as MbusLib.MbusValue.
  */
 using CommonTools;
 

@@ -25,6 +25,19 @@ namespace CommonTools
             this.metricPrefix = metricPrefix;	
         }
 
+        /// <summary>
+        /// a meter value from a number (e.g. Convertor.ToDouble), with as many decimal places as the number needs
+        /// </summary>
+        public static implicit operator MeterValue(double value)
+        {
+            int decimals = 0;
+            while (decimals < 15 && System.Math.Round(value, decimals) != value)
+            {
+                decimals++;
+            }
+            return new MeterValue(value, decimals, Metric.EMetricPrefix.None, 0);
+        }
+
         public bool IsDefined
         {
 	        get

@@ -146,7 +146,7 @@ namespace Bravovo.Device.Qlog5
         private static MbusValuesWiFiQuality CreateWiFiQualityValue(sbyte value_)
         {
             var ret = new MbusValuesWiFiQuality(1, (int)value_);
-            ret.SetSubType(MbusValue.EValueSubType.SubType0);
+            ret.SetSubType(MbusValue.EValueSubType.Instant);
             // Necessary to make the value valid
             ret.UpdateMeasurePrefix();
             ret.StorageNumber = 0;

@@ -39,10 +39,10 @@ namespace Bravovo.Device.Qlog5
             BatteryStatus = 0x01,
             BatteryChargeLevel = 0x02,
             WirelessMBusMode = 0x04,
-            Version = 0x08,
+            VendorRevision = 0x08,
             Time = 0x10,
             BatteryChargeLevelInPercent = 0x20,
-            All = BatteryStatus | BatteryChargeLevel | WirelessMBusMode | Version | Time | BatteryChargeLevelInPercent,
+            All = BatteryStatus | BatteryChargeLevel | WirelessMBusMode | VendorRevision | Time | BatteryChargeLevelInPercent,
         }
 
         public event EventHandler<Qlog5ParameterChangedEventArgs> ParameterChanged;
@@ -166,9 +166,13 @@ namespace Bravovo.Device.Qlog5
             {
                 Write(_parameters.GetWirelessMBusMode);
             }
-            if (parameters_.HasFlag(Parameters.Version))
+            if (parameters_.HasFlag(Parameters.VendorRevision))
             {
                 Write(_parameters.GetVersion);
+            }
+            if (parameters_.HasFlag(Parameters.Time))
+            {
+                Write(_parameters.GetTime);
             }
             if (parameters_.HasFlag(Parameters.BatteryChargeLevelInPercent))
             {
@@ -485,7 +489,7 @@ namespace Bravovo.Device.Qlog5
         private void HandleParameter(VersionParameter parameter_)
         {
             Version = parameter_.Version;
-            RaiseParameterChanged(Parameters.Version);
+            RaiseParameterChanged(Parameters.VendorRevision);
             Logger.Debug("Received Version = " + Version);
         }
 

@@ -63,7 +63,7 @@ namespace MBusInteractionLib
                     objToSend = new MbusSndUdApr(addr, bFcb);
                     break;
                 case 592:
-                    objToSend = new MbusSndUdAps(addr, MbusSndUdAps.ResetSubcode.ClearAllUserData, datalengthLongSend, bFcb);
+                    objToSend = new MbusSndUdAps(addr, MbusSndUdAps.ResetSubcode.All, datalengthLongSend, bFcb);
                     break;
                 case 90:
                     objToSend = new MbusReqUd1(addr, bFcb);

@@ -64,6 +64,8 @@ namespace MBusInteractionLib
         public override void OnEnterState(Condition condion)
         {
             base.OnEnterState(condion);
+            if (this.protocol != null)
+                this.protocol.ClearCancellationState(); // left set by the timeout of a previous state (OnTimeOut)
             if (stateData != null)
             {
                 stateData.SetBroadcastAddress();

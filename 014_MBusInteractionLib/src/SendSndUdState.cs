@@ -108,6 +108,7 @@ namespace MBusInteractionLib
         }
         public override void OnExitState(Condition condion)
         {
+            base.OnExitState(condion); // resets the cancellation a timeout left, so the state can run again
             System.Threading.Thread.Sleep(SendSndUdState.WAIT_TIME);
         }
 

@@ -60,6 +60,9 @@ namespace Bravovo.Logger
         case LogLevels.Trace:
           action = Trace;
           break;
+        case LogLevels.Fatal:
+          action = Fatal;
+          break;
         default:
           action = Info;
           break;
@@ -201,6 +204,14 @@ namespace Bravovo.Logger
         return;
 
       _log.Error(string.Format(System.Globalization.CultureInfo.InvariantCulture, format_, args_));
+    }
+
+    /// <summary>
+    /// Logs a formatted message at Fatal level, whatever the log level
+    /// </summary>
+    private void Fatal(string format_, params object[] args_)
+    {
+      _log.Fatal(string.Format(System.Globalization.CultureInfo.InvariantCulture, format_, args_));
     }
 
     public bool IsTraceEnabled

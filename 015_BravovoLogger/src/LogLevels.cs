@@ -6,9 +6,14 @@ namespace Bravovo.Logger
   public enum LogLevels
   {
     /// <summary>
+    /// Fatal errors, logged whatever the log level.
+    /// </summary>
+    Fatal = -1,
+
+    /// <summary>
     /// Does not exist.
     /// </summary>
-    None = 0,
+    Undefined = 0,
 
     /// <summary>
     /// Log only errors.

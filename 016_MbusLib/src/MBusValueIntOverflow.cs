@@ -48,7 +48,7 @@ namespace MbusLib
     public MbusValueIntOverflow(int sizeInBytes, int dataValue, MbusDataInformationField.EDataFieldType dataFieldType)
       : base(sizeInBytes, dataValue)
     {
-      if (dataFieldType != MbusDataInformationField.EDataFieldType.None)
+      if (dataFieldType != MbusDataInformationField.EDataFieldType.NoData)
       {
         maxValue = MbusDataInformationField.GetMaxValue(dataFieldType);
       }

@@ -202,6 +202,46 @@ namespace MbusLib {
         // prefix for rwm data package
         public const int PREFIX_DATAPAINTEXT_RWM = PREFIX_ACTUAL | PREFIX_PLAIN_TEXT | 0x7C;
 
+        // item ids of GetList, as the device package reads them
+        public const int LEVEL_1_DATA_ID = (int)EXPORT_ID.UserData72Ident;
+        public const int MANUFACTURER_ID = (int)EXPORT_ID.UserData72ManufacturerId;
+        public const int SIGNATURE = (int)EXPORT_ID.UserData72Signature;
+        public const int VERSION_NUMBER = (int)EXPORT_ID.UserData72Version;
+        public const int APPL_VER_SUB_TYPE_ID = (int)EXPORT_ID.UserData72DeviceType;
+        public const int ACCESS_NUMBER = (int)EXPORT_ID.UserData72AccessNumber;
+        public const int SEC_LVL_MFG_STATUS = (int)EXPORT_ID.UserData72Status;
+        public const int FIELD_NUMBER_VALIDITY = (int)EXPORT_ID.ShortFrameValid;
+        public const int APPL_VER_MANUFACTURER = (int)EOBJECT_ID.DeviceType;
+        public const int APPL_VER_STATUS = (int)EOBJECT_ID.ErrorFlag;
+        public const int ERROR_DATE = (int)EOBJECT_ID.WbDSErrorDate;
+        public const int FIELD_INT_DATE_INTVL_K = (int)EOBJECT_ID.WbDSCutOffDate;
+        public const int FIELD_EXT_DATE_INTVL_K = (int)EOBJECT_ID.WbDSLastMonthEndDate;
+        public const int OFL_FIELD_ERROR_DATE = (int)EXPORT_ID.WbdsErrorDate;
+        public const int OFL_FIELD_INT_DATE_INTVL_K = (int)EXPORT_ID.WbdsCutOffDate;
+        public const int OFL_FIELD_EXT_DATE_INTVL_K = (int)EXPORT_ID.WbdsValueCutOffDate;
+        public const int INT_STORING_DATE_INTR_HISTORY_K_FIRST_DATE = (int)EXPORT_ID.WbdsLastMonthEndDate;
+        public const int FIELD_EXT_DATE_INTVL_K_LAST_MONTH = (int)EXPORT_ID.WbdsLastMonthEndValue;
+        public const int FIELD_OPERATING_TIME = (int)EOBJECT_ID.OnTime | PREFIX_ACTUAL;
+        public const int FACTORY_NR_SHORT = (int)EOBJECT_ID.FabricationNumber | PREFIX_ACTUAL;
+        public const int JP_STATUS_PARAM_PARAMS_SET_IDENT = (int)EOBJECT_ID.ParameterSetIdent | PREFIX_ACTUAL;
+        public const int JP_STATUS_PARAM_MODEL_VERSION = (int)EOBJECT_ID.ModelVersion | PREFIX_ACTUAL;
+        public const int FIELD_ERROR_FLAGS = (int)EOBJECT_ID.ErrorFlag2;
+        public const int JP_STATUS_PARAM_REMOTE_CONTROL = (int)EOBJECT_ID.RemoteControl | PREFIX_ACTUAL;
+        public const int JP_SIG_QUAL_RX_LEV_LVL_RES0 = (int)EOBJECT_ID.WiFiQuality | PREFIX_ACTUAL;
+        public const int FIELD_POWER_CONSUMPTION_MAIN_BATTERY = (int)EOBJECT_ID.PowerConsumptionMainBattery | PREFIX_ACTUAL;
+        public const int JP_SPEC_LANG_OUTPUT = (int)EOBJECT_ID.PlainText | PREFIX_ACTUAL;
+        public const int FIELD_EXT_VALUE_RAW = (int)EXPORT_ID.ActualValue;
+        public const int DATE_RES_M = (int)EXPORT_ID.ActualDate;
+        public const int JP_CURRENT_TIME_R = (int)EXPORT_ID.ActualTime;
+        public const int DIFVIF_DESC_ERR_DATE_TIME_FIRST_CODE = (int)EOBJECT_ID.RWMErrorDate;
+        public const int CATEGORY_FIELD_SUPPLIERINFORMATION = (int)EOBJECT_ID.RWMErrorInfo;
+        public const int OL_FIELD_DISMANTLE_COUNTER = (int)EOBJECT_ID.RWMDismantlementCounter;
+        public const int OL_FIELD_FUNCTION_TEST_COUNTER = (int)EOBJECT_ID.RWMFunctionTestCounter;
+        public const int OL_FIELD_ALARMS_COUNTER = (int)EOBJECT_ID.RWMAlertCounter;
+        public const int OL_FIELD_DISMANTLE_DATE = (int)EOBJECT_ID.RWMDismantleCounterDate;
+        public const int OL_FIELD_FUNCTION_TEST_DATE = (int)EOBJECT_ID.RWMFunctenTestCounterDate;
+        public const int OL_FIELD_ALARM_DATE = (int)EOBJECT_ID.RWMAletCounterDate;
+
 		#region obj type collections
         /// <summary>
         /// value map with object id´s

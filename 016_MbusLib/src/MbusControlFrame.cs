@@ -34,7 +34,7 @@ namespace MbusLib
 
         public override void Parse(MbusStreamReader streamReader)
         {
-            SetState(MbusItemState.ParseStart, false);
+            SetState(STATE_WAS_READ, false);
             if (streamReader != null)
             {
                 var _readerLength = streamReader.Length;
@@ -60,12 +60,12 @@ namespace MbusLib
                     }
                 }
             }
-            SetState(MbusItemState.ParseStart, true);
+            SetState(STATE_WAS_READ, true);
         }
 
         public override void Write(MbusStreamWriter streamWriter)
         {
-            SetState(MbusItemState.WriteStart, false);
+            SetState(STATE_WAS_WRITE, false);
 
             if (telegram != null) header.Length = telegram.Length;
             else header.Length = 3;
@@ -88,7 +88,7 @@ namespace MbusLib
             footer.EndId = 0x16;
             footer.Write(streamWriter);
 
-            SetState(MbusItemState.WriteStart, true);
+            SetState(STATE_WAS_WRITE, true);
         }
 
         #endregion
@@ -108,6 +108,11 @@ namespace MbusLib
                 _list = scol;
             }
             return _list;
+        }
+
+        public override bool ContainsListCollection
+        {
+            get { return false; }
         }
 
         #endregion

@@ -121,7 +121,10 @@ namespace MbusLib
         {
             get
             {
-                return (byte)(LsbOfStorageNumber ? 1 : 0);
+                int storageNumber = LsbOfStorageNumber ? 1 : 0;
+                for (int i = 0; i < dife.Count; i++)
+                    storageNumber |= (dife[i] & 0x0F) << (1 + 4 * i);
+                return (byte)storageNumber;
             }
         }
 

@@ -32,7 +32,7 @@ namespace MbusLib
 			{
 				dib.Parse(streamReader);
 				readLength	+= dib.ReadLength;
-				if (dib.DataFieldType != MbusDataInformationField.EDataFieldType.NoData)
+				if (dib.DataFieldType != MbusDataInformationField.EDataFieldType.NoData && dib.Dif != 0x2F)
 				{
 					vib.Parse(streamReader);
 					readLength	+= vib.ReadLength;

@@ -16,6 +16,7 @@ namespace MbusLib
         long bigIntData = 0;
         float real32Value = 0.0f;
         bool signedBcd = true;
+        bool negativeBcd = false;
         bool valid = false;
         int readDataSize = 0;
 
@@ -149,6 +150,7 @@ namespace MbusLib
                 else if ((lVar >= 0xD0) && (lVar <= 0xD9))  // negative BCD number coded with 0, 2, 4, 6, 8 and 12 BCD digits
                 {
                     signedBcd = false;
+                    negativeBcd = true;
                     switch (lVar)
                     {
                         case 0xD1:
@@ -458,6 +460,12 @@ namespace MbusLib
 
                     default:
                         throw new System.NotImplementedException(dataType.ToString());
+                }
+
+                if (negativeBcd && valid)
+                {
+                    intData = -intData;
+                    bigIntData = -bigIntData;
                 }
             }
 

@@ -15,17 +15,17 @@ namespace MbusLib {
         private void Init(byte address, bool frameCountBitValid) {
             StartId = 0x10;
             AField = (byte)address;
-            byte cField = MbusControlFrame.C_FIELD_REQ_UD2;
+            byte cField = MBUS_REQ_UD2;
             if (frameCountBitValid) {
-                // Example: with the flag true the C field is C_FIELD_REQ_UD2 | 0x20; the
-                // one-argument constructor leaves C_FIELD_REQ_UD2 as it is.
+                // Example: with the flag true the C field is MBUS_REQ_UD2 | 0x20; the
+                // one-argument constructor leaves MBUS_REQ_UD2 as it is.
                 cField |= 0x20;
             }
             CField = cField;
         }
 
         public override int ItemId {
-            get { return C_FIELD_REQ_UD2; }
+            get { return MBUS_REQ_UD2; }
         }
     }
 }

@@ -33,6 +33,8 @@ namespace MbusLib
             MbusTelegram telegram = new MbusTelegram(1); // IEC_INTERFACE_BASED_ON_61770_211_1
             MbusTelegramUserData71RW mbusTelegramUserData71RW = new MbusTelegramUserData71RW(1, ALARM_STATE);
             telegram.UserData = mbusTelegramUserData71RW;
+            telegram.AField = this.AField;
+            telegram.CField = this.CField;
             this.Telegram = telegram;
         }
 

@@ -30,7 +30,7 @@ namespace MbusLib
 
         public override void Parse(MbusStreamReader streamReader)
         {
-            SetState(Mask.Wait4Message);
+            SetState(STATE_WAS_READ, false);
 
             Type headerType = header.GetType();
             byte headerSize = (byte)Marshal.SizeOf(headerType);
@@ -135,12 +135,12 @@ namespace MbusLib
                 throw new ArgumentNullException("streamReader");
             }
 
-            SetState(Mask.Wait4Message, true);
+            SetState(STATE_WAS_READ, true);
 
         }
         public override void Write(MbusStreamWriter streamWriter)
         {
-            SetState(Mask.WaitForAccessRequest, false);
+            SetState(STATE_WAS_WRITE, false);
 
 
             byte[] writeBuf = Convertor.CopyStructToBytes(header);
@@ -150,7 +150,7 @@ namespace MbusLib
             {
                 userData.Write(streamWriter);
             }
-            SetState(Mask.WaitForAccessRequest, true);
+            SetState(STATE_WAS_WRITE, true);
         }
 
         public override IList GetList()

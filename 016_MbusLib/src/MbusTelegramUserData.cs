@@ -163,7 +163,7 @@ namespace MbusLib
 
     public override void Parse(MbusStreamReader streamReader)
     {
-      SetState((int)MbusElementState.Parsed, false);
+      SetState(STATE_WAS_READ, false);
 
       bool eofAchieved;
       optionalParameter = streamReader.GetByte(out eofAchieved);
@@ -173,19 +173,19 @@ namespace MbusLib
         length = 0;
 
 
-      SetState((int)MbusElementState.Parsed, true);
+      SetState(STATE_WAS_READ, true);
 
     }
 
     public override void Write(MbusStreamWriter streamWriter)
     {
-      SetState((int)MbusElementState.Write, false);
+      SetState(STATE_WAS_WRITE, false);
 
       streamWriter.Write(optionalParameter);
 
       length = (byte)streamWriter.Length;
 
-      SetState((int)MbusElementState.Write, true);
+      SetState(STATE_WAS_WRITE, true);
     }
 
 
@@ -233,7 +233,7 @@ namespace MbusLib
     /// <exception cref="MbusWrongDataSize"></exception>
     public override void Parse(MbusStreamReader streamReader)
     {
-      SetState((int)MbusElementState.Parsed, false);
+      SetState(STATE_WAS_READ, false);
       int stdHdrLength = 1;
 
 
@@ -245,7 +245,7 @@ namespace MbusLib
       byte dataLength = 0;
       if ((length - (stdHdrLength)) > streamReader.RestLength)
         throw new MbusStreamTooSmall();
-      dataLength = (byte)(length - stdHdrLength);
+      dataLength = (byte)stdHdrLength;
 
 
       if (dataLength > 0)
@@ -271,7 +271,7 @@ namespace MbusLib
           throw new MbusWrongDataSize(dataLength);
       }
 
-      SetState((int)MbusElementState.Parsed, true);
+      SetState(STATE_WAS_READ, true);
 
     }
 
@@ -289,10 +289,10 @@ namespace MbusLib
 
       CommonTools.DescriptionItem item = null;
 
-      item = new DescriptionItem((int)MbusConst.EOBJECT_ID.TelegramValid, "Valid", Valid.ToString(), Valid);
+      item = new DescriptionItem((int)MbusConst.EXPORT_ID.UserData70Valid, "Valid", Valid.ToString(), Valid);
       list.Add(item);
 
-      item = new DescriptionItem((int)MbusConst.EOBJECT_ID.TelegramApplicationErrorCode, "ApplicationErrorCode", ApplicationErrorCode);
+      item = new DescriptionItem((int)MbusConst.EXPORT_ID.UserData70ApplicationErrorCode, "ApplicationErrorCode", ApplicationErrorCode);
       list.Add(item);
 
 
@@ -318,7 +318,7 @@ namespace MbusLib
       {
         bool erg = true;
 
-        if (IsState((int)MbusElementState.invalidBecauseHeaderNoMatch))
+        if (IsState(INVALID_STATE))
           erg = false;
 
         return erg;
@@ -381,7 +381,7 @@ namespace MbusLib
     /// <exception cref="MbusWrongDataSize"></exception>
     public override void Parse(MbusStreamReader streamReader)
     {
-      SetState((int)MbusElementState.Parsed, false);
+      SetState(STATE_WAS_READ, false);
       int stdHdrLength = 1;
 
       if (streamReader == null)
@@ -418,12 +418,12 @@ namespace MbusLib
           throw new MbusWrongDataSize(dataLength);
       }
 
-      SetState((int)MbusElementState.Parsed, true);
+      SetState(STATE_WAS_READ, true);
     }
 
     public override void Write(MbusStreamWriter streamWriter)
     {
-      SetState((int)MbusElementState.Write, false);
+      SetState(STATE_WAS_WRITE, false);
 
       streamWriter.Write(alarmState);
 
@@ -431,7 +431,7 @@ namespace MbusLib
       length = (byte)streamWriter.Length;
 
 
-      SetState((int)MbusElementState.Write, true);
+      SetState(STATE_WAS_WRITE, true);
     }
 
     /// <returns>list of the items</returns>
@@ -445,7 +445,7 @@ namespace MbusLib
       item = new DescriptionItem(16387, "Valid", Valid.ToString(), Valid);
       list.Add(item);
 
-      item = new DescriptionItem((int)MbusConst.EOBJECT_ID.TelegramAlarmState, "AlarmState", AlarmState);
+      item = new DescriptionItem((int)MbusConst.EXPORT_ID.UserData71AlarmState, "AlarmState", AlarmState);
       list.Add(item);
 
       return list;
@@ -470,7 +470,7 @@ namespace MbusLib
       {
         bool erg = true;
 
-        if (IsState((int)MbusElementState.invalidBecauseHeaderNoMatch))
+        if (IsState(INVALID_STATE))
           erg = false;
 
         return erg;

@@ -73,7 +73,7 @@ namespace MbusLib
 
         public override void Parse(MbusStreamReader streamReader)
         {
-            SetState(Mask.Wait4Message);
+            SetState(STATE_WAS_READ, false);
             Type userData72HeaderType = userData72Header.GetType();
             int userData72HeaderSize = Marshal.SizeOf(userData72HeaderType);
 
@@ -114,11 +114,11 @@ namespace MbusLib
 
             ident = Convertor.Bcd8ToDWord(userData72Header.Ident, false);
             manufacturerId = Convertor.ToManufactureId(userData72Header.ManufactureId);
-            signature = userData72Header.Signature;
+            signature = (ushort)userData72Header.Signature;
 
             ParsePayload(streamReader, restLength);
 
-            SetState(Mask.Wait4Message, true);
+            SetState(STATE_WAS_READ, true);
         }
 
         public void ParsePayload(MbusStreamReader streamReader, int payloadLength)
@@ -146,8 +146,8 @@ namespace MbusLib
 
                                 if (createdValueObj.Id.ToString().Equals("EnhancedIdentification"))
                                 {
-                                    byte[] valArr = (byte[])createdValueObj.DataValue;
-                                    if (valArr.GetLength(0) > 7)
+                                    byte[] valArr = createdValueObj.DataValue as byte[];
+                                    if (valArr != null && valArr.GetLength(0) > 7)
                                         subDeviceType = valArr[7];
                                 }
 
@@ -298,7 +298,7 @@ namespace MbusLib
                             MbusValueDateTimeBase mbusDateValue = mbusValue as MbusValueDateTimeBase;
                             bool valid = mbusValue.Valid;
 
-                            if (mbusDateValue != null && mbusDateValue.DateIntervals != MbusValueDateTimeBase.EDateIntervals.NoInterval)
+                            if (mbusDateValue != null && mbusDateValue.DateIntervals != MbusDateTime.EDateIntervals.NoInterval)
                             {
                                 valid = false;
                             }
@@ -392,7 +392,7 @@ namespace MbusLib
 
                 if (Regex.IsMatch(wtt665BdDesc100Value, @"0813\.0001\.0\d\d\d"))
                 {
-                    var assemblyAttr = Assembly.GetEntryAssembly();
+                    var assemblyAttr = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
                     var attr = assemblyAttr.GetCustomAttributes(typeof(AssemblyCompanyAttribute), true);
                     AssemblyCompanyAttribute company = null;
                     strTemp = "Q log 5.5";

@@ -58,6 +58,13 @@ namespace MbusLib
 		{
 			return Convertor.ToExString(NumericValue);
 		}
+
+
+		public virtual void		LoadFromString	(string data)
+		{
+			// values come from the telegram only
+			throw new NotSupportedException();
+		}
 		
 		
 		protected virtual int	ValuePowerIndex	(bool useAdditionalMutiplier)

@@ -23,6 +23,15 @@ namespace StateMaschine
         public static Condition DefExitOk = new DefaultExitCondition(0);
         public static Condition DefExitNotOk = new DefaultExitCondition(1);
         public static Condition DefGotoNextStep = new GotoNextStepCondition();
+
+        /// <summary>
+        /// Exit codes, die StateMachine.ExitCode annimmt
+        /// </summary>
+        public enum DefExitCode
+        {
+            ExitOk = DefaultExitCondition.EXIT_OK,
+            ExitOnBreak = DefaultExitCondition.EXIT_ON_BREAK
+        }
     
         public Condition(int id)
             : base(id)

@@ -1,5 +1,4 @@
 #region using;
-using CommonTools.Exceptions.Diagnostics;
 using System.Diagnostics.Contracts;
 #endregion using;
 

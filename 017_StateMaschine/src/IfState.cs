@@ -1,14 +1,5 @@
 namespace StateMaschine
 {
-    /// <summary> Interface <see cref="StateMaschine.IfState"/> </summary>
-    /// 
-    /// <remarks> Zustand zum Auswerten von Bedingungen </remarks>
-    public interface IIfState
-    {
-        bool IfExpression();
-    }
-
-
     /// <summary>
     /// Zustand mit integrierter 
     /// Fallunterscheidung

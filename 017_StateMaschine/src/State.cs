@@ -36,6 +36,11 @@ namespace StateMaschine
         {
             DeepLevel = 1;
         }
+
+        /// <summary>
+        /// Schachtelungstiefe des Zustands
+        /// </summary>
+        public int DeepLevel { get; set; }
         /// <summary>
         /// Initializes a new instance of the <see cref="State"/> class.
         /// </summary>
@@ -170,7 +175,9 @@ namespace StateMaschine
             /// <summary>Stoppt den Ablauf der Steuerung. Nur mit Reset zu starten</summary>
             StopExecution = 3,
             /// <summary>Verlaesst Anwendung</summary>
-            Exit = 4
+            Exit = 4,
+            /// <summary>Keines der obigen: die Steuerung wertet es als ungueltig und endet mit -1</summary>
+            False2 = 5
         }
 
         /// <summary>Prueft Bedingung, ob aktzeptiert werden kann</summary>

@@ -662,6 +662,8 @@ namespace StateMaschine
 
                     if (currentStateThread != null)
                     {
+                        if (state.GetTimeout() > 0)
+                            SetTimeoutTimer(state.GetTimeout());
                         currentStateThread.Run(condition);
                     }
                     else

@@ -1,7 +1,6 @@
 #region using;
 using System;
 using System.Diagnostics.Contracts;
-using CommonTools.Exceptions.Diagnostics;
 using System.ComponentModel;
 using System.Collections.Generic;
 #endregion using;

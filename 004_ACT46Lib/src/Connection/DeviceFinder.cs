@@ -34,6 +34,7 @@ namespace ACT46Lib.Connection
 		UnexpectedAnswer,
 		Canceled,
 		UnknownError,
+		UnsupportedDevice,
 	}
 
 	public interface IDeviceFinder
@@ -113,7 +114,7 @@ namespace ACT46Lib.Connection
 			else
 			{
 				deviceIdentificationError = DeviceIdentificationErrors.Canceled;
-				identificationResult = DeviceIdentificationResult.OK;
+				identificationResult = DeviceIdentificationResult.UnableToIdentify;
 			}
 
 			return new DeviceFinderIdentificationResult(parameters, identificationResult, deviceIdentificationError);

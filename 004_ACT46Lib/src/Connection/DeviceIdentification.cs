@@ -90,7 +90,7 @@ namespace ACT46Lib.Connection
 						cancellationOccurredSource = new CancellationTokenSource();
 						var cancellationOccurredRegistration = cancellationToken_.Register(cancellationOccurredSource.Cancel);
 
-						TaskEx.Delay(TimeSpan.FromSeconds(30), cancellationToken_).ContinueWith(task_ =>
+						Task.Delay(TimeSpan.FromSeconds(30), cancellationToken_).ContinueWith(task_ =>
 						{
 							if (!cancellationOccurredSource.IsCancellationRequested)
 							{
@@ -127,6 +127,7 @@ namespace ACT46Lib.Connection
 
 							if (!gotAck.IsSet)
 							{
+								Error = DeviceIdentificationErrors.Timeout;
 								_stream.Close();
 							}
 						}
@@ -146,7 +147,7 @@ namespace ACT46Lib.Connection
 						}
 						catch (Exception ex)
 						{
-							if (!(ex is ProtocolViolationException || ex is TimeoutException))
+							if (!(ex is ProtocolViolationException || ex is TimeoutException || ex is EndOfStreamException))
 								throw;
 						}
 					}
@@ -266,7 +267,7 @@ namespace ACT46Lib.Connection
 				bool hasReceivedData = false;
 				bool streamOpen = true;
 
-				TaskEx.Delay(TimeSpan.FromSeconds(1)).ContinueWith(task_ =>
+				Task.Delay(TimeSpan.FromSeconds(1)).ContinueWith(task_ =>
 				{
 					lock (syncLock)
 					{

@@ -10,7 +10,6 @@ using ACT46Lib.Connection;
 using ACT46Lib.Logging;
 using ACT46Lib.Utilities;
 using CommonTools;
-using Communications.Entities;
 using MbusLib;
 using Bravovo.Device.Qlog5;
 using Bravovo.Device.Qlog5.Parameters;
@@ -22,7 +21,7 @@ namespace ACT46Lib.Readout
 	internal class Qlog5ReadoutController : ReadoutController
 	{
 		private static readonly ILog Logger = LogManager.Current.GetLogger(typeof(Qlog5ReadoutController));
-		private const Qlog5.Parameters RequiredParameters = Qlog5.Parameters.BatteryChargeLevel;
+		private const Qlog5.Parameters RequiredParameters = Qlog5.Parameters.BatteryChargeLevelInPercent;
 		private static readonly TimeSpan CheckBatteryStatusInterval = TimeSpan.FromSeconds(60);
 		private static readonly TimeSpan PauseLimit = TimeSpan.FromMilliseconds(5500.0); // ~wake-up + startup (4s) + 1s for safety
 		private const string QlogV0_5AlbatrosId = "0813.0001.0010";
@@ -244,7 +243,7 @@ namespace ACT46Lib.Readout
 		{
 			if (_qlog5 != null)
 			{
-				_qlog5.RequestParameterValue(Qlog5.Parameters.BatteryChargeLevel);
+				_qlog5.RequestParameterValue(Qlog5.Parameters.BatteryChargeLevelInPercent);
 			}
 		}
 
@@ -269,7 +268,7 @@ namespace ACT46Lib.Readout
 			_qlog5.Dispose();
 			_qlog5 = null;
 
-			var reason = CancellationToken.IsCancellationRequested ? ReadoutStoppingReason.Canceled : ReadoutStoppingReason.Finished;
+			var reason = CancellationToken.IsCancellationRequested ? ReadoutStoppingReason.Request : ReadoutStoppingReason.Error;
 			OnReadoutEnded(reason);
 		}
 
@@ -301,7 +300,7 @@ namespace ACT46Lib.Readout
 		private void Qlog5OnParameterChanged(object sender_, Qlog5ParameterChangedEventArgs args_)
 		{
 			_parametersReceived |= args_.ChangedParameter;
-			if (_parametersReceived.HasFlag(Qlog5.Parameters.BatteryChargeLevel))
+			if (_parametersReceived.HasFlag(Qlog5.Parameters.BatteryChargeLevelInPercent))
 			{
 				UpdateDongleMessage();
 			}

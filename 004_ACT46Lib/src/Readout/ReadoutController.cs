@@ -52,7 +52,7 @@ namespace ACT46Lib.Readout
                 {
                     try
                     {
-                        var connectionHelper = new ConnectionHelper(connectionParameters_, IsBluetoothWorkaroundNecessary());
+                        var connectionHelper = Connection = new ConnectionHelper(connectionParameters_, IsBluetoothWorkaroundNecessary());
                         int numberOfTries = 0;
                         while (!cancellationToken_.IsCancellationRequested && !connectionHelper.Connect(true) && ++numberOfTries < 3)
                         {

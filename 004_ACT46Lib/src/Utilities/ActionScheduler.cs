@@ -87,7 +87,7 @@ namespace ACT46Lib.Utilities
 		{
 			// break before we get our first wakeup call
 			// no need to catch the task cancellation, because TaskContinuationOptions.OnlyOnRanToCompletion is not set
-			TaskEx.Delay(_startAfter, _cancellationTokenSource.Token).Wait();
+			Task.Delay(_startAfter, _cancellationTokenSource.Token).Wait();
 
 			for (int i = 0; !_cancellationTokenSource.IsCancellationRequested; i = (i + 1) % _jobs.Count)
 			{
@@ -98,7 +98,7 @@ namespace ACT46Lib.Utilities
 				{
 					_continue.Wait(PauseTimeLimit, _cancellationTokenSource.Token);
 				}
-				TaskEx.Delay(job.Duration, _cancellationTokenSource.Token).Wait();
+				Task.Delay(job.Duration, _cancellationTokenSource.Token).Wait();
 			}
 		}
 

@@ -248,6 +248,11 @@ namespace CommonTools.Threading
             EXIT_OK = 0,
 
             /// <summary>
+            /// success, the same as EXIT_OK
+            /// </summary>
+            Success = EXIT_OK,
+
+            /// <summary>
             /// exit, not okay
             /// </summary>
             EXIT_NOT_OK = 1,

@@ -179,9 +179,7 @@ namespace Communications.Bluetooth
                                     }
                                 }
 
-                                // This test uses readLength, which after the loop above is the
-                                // size of the latest fragment, not the total.
-                                if(readLength > ShortFrameLength && totalLength < MAX_READ_BUFFER)
+                                if(totalLength > ShortFrameLength && totalLength < MAX_READ_BUFFER)
                                 {
                                     MbusHeaderStruct mbusHeaderTemp = new MbusHeaderStruct
                                     {
@@ -215,12 +213,9 @@ namespace Communications.Bluetooth
                                             if(maxTimeout <= 0 || totalLength >= MAX_READ_BUFFER - 1)
                                                 break;
                                         }
-                                        // Only here does readLength become the joined total;
-                                        // otherwise the event and Read report the length of the
-                                        // most recent read.
-                                        readLength = totalLength;
                                     }
                                 }
+                                readLength = totalLength;
 
                                 // The event is set before the cancel check, so a waiting Read
                                 // wakes even after BreakAsync, then sees cancellationPending and
@@ -387,7 +382,7 @@ namespace Communications.Bluetooth
                     // The failure is reported to the setup with the BluetoothReadError code and
                     // Warning severity. The flag is set so the next read cycle is skipped, and the
                     // exception is still rethrown to the caller.
-                    bluetoothSetup.InvokeOnError(new ErrorEventArgs(e, (int)Errors.BluetoothReadError, ErrorEventArgs.Severity.Warning));
+                    bluetoothSetup.InvokeOnError(new ErrorEventArgs(e, (int)BluetoothSetup.Errors.BluetoothReadError, ErrorEventArgs.Severity.Warning));
                 }
                 writeErrorHappens = true;
                 throw;

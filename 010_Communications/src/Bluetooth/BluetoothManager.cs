@@ -6,7 +6,6 @@
 using System;
 using CommonTools;
 using Franson.BlueTools;
-using Settings = Communications.Properties.Settings;
 
 namespace Communications.Bluetooth
 {

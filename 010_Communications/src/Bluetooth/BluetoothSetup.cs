@@ -182,7 +182,12 @@ namespace Communications.Bluetooth
             /// <summary>
             /// Failed to refreeze sdp node
             /// </summary>
-            FbInvalidSdpType
+            FbInvalidSdpType,
+
+            /// <summary>
+            /// Fehler beim Lesen oder Schreiben des Bluetooth Datenstroms.
+            /// </summary>
+            BluetoothReadError
         }
 
         /// <summary>
@@ -288,6 +293,9 @@ namespace Communications.Bluetooth
                     break;
                 case Errors.FbInvalidSdpType:
                     retval = MultiLang.ml.ml_string(38, "Bluetooth: Invalid Sdp Type");
+                    break;
+                case Errors.BluetoothReadError:
+                    retval = MultiLang.ml.ml_string(40, "Bluetooth: Fehler bei der Datenübertragung");
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -956,6 +964,7 @@ namespace Communications.Bluetooth
         public string OnErrorHelper(ErrorEventArgs arg, out string title)
         {
             string retVal = MultiLang.ml.ml_string(2, "unbekannt");
+            title = MultiLang.ml.ml_string(14, "Fehler");
             if (arg != null)
             {
                 int id = arg.IntData;
@@ -976,8 +985,6 @@ namespace Communications.Bluetooth
                 }
                 title = id_str;
             }
-
-            title = MultiLang.ml.ml_string(14, "Fehler");
 
             return retVal;
         }

@@ -872,7 +872,7 @@ namespace DataObjects.AdoNet
       }
 
       string oldPathName = (String.IsNullOrEmpty(_pathName)) ? name_ : _pathName;
-      _pathName = Path.GetDirectoryName(oldPathName) + "\\" + Path.GetFileNameWithoutExtension(name_) + Path.GetExtension(oldPathName);
+      _pathName = Path.GetDirectoryName(oldPathName) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(name_) + Path.GetExtension(oldPathName);
       bool result = false;
 
       result = KeepAndDeleteDb(deleteDb_);
@@ -900,11 +900,11 @@ namespace DataObjects.AdoNet
         try
         {
           String path_ =
-          _pathName.Substring(0, _pathName.LastIndexOf("\\", StringComparison.Ordinal)) + "\\backup";
+          _pathName.Substring(0, _pathName.LastIndexOf(Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal)) + Path.DirectorySeparatorChar + "backup";
           Directory.CreateDirectory(path_);
 
           String FileName =
-            _pathName.Substring(_pathName.LastIndexOf("\\", StringComparison.Ordinal), _pathName.Length - _pathName.LastIndexOf("\\", StringComparison.Ordinal) - 4) +
+            _pathName.Substring(_pathName.LastIndexOf(Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal), _pathName.Length - _pathName.LastIndexOf(Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal) - 4) +
             DateTime.Now.ToString(" - yyyy-MM-dd hh-mm-ss") + ".bak"; //erzeuge neues File
           File.Copy(_pathName, path_ + FileName);    //kopiere zum Verzeichnis
 
@@ -936,7 +936,7 @@ namespace DataObjects.AdoNet
       }
 
       string oldPathName = (String.IsNullOrEmpty(_pathName)) ? name_ : _pathName;
-      _pathName = Path.GetDirectoryName(oldPathName) + "\\" + Path.GetFileNameWithoutExtension(name_) + Path.GetExtension(oldPathName);
+      _pathName = Path.GetDirectoryName(oldPathName) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(name_) + Path.GetExtension(oldPathName);
 
       if (File.Exists(_pathName))
       {

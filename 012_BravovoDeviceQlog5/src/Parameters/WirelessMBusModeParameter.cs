@@ -25,10 +25,10 @@ namespace Bravovo.Device.Qlog5.Parameters
                     Mode = QWirelessMBusModes.T1;
                     break;
                 case ModeS:
-                    Mode = QWirelessMBusModes.S1;
+                    Mode = QWirelessMBusModes.ModeS1;
                     break;
                 case ModeC:
-                    Mode = QWirelessMBusModes.C1;
+                    Mode = QWirelessMBusModes.ModeC1;
                     break;
                 case ModeC1_T1:
                     Mode = QWirelessMBusModes.C1_T1;
@@ -51,10 +51,10 @@ namespace Bravovo.Device.Qlog5.Parameters
                 case QWirelessMBusModes.T1:
                     mode = ModeT;
                     break;
-                case QWirelessMBusModes.S1:
+                case QWirelessMBusModes.ModeS1:
                     mode = ModeS;
                     break;
-                case QWirelessMBusModes.C1:
+                case QWirelessMBusModes.ModeC1:
                     mode = ModeC;
                     break;
                 case QWirelessMBusModes.C1_T1:

@@ -14,6 +14,7 @@ namespace MbusLib.Table12
 		#region public properties
 		public override MbusConst.EOBJECT_ID Id { get { return MbusConst.EOBJECT_ID.VolumeKM3; } }
 		public override int PowerOffset { get { return 2; } }
+		public override void UpdateMeasurePrefix() { } // stays in m3
 		#endregion
 
 	}

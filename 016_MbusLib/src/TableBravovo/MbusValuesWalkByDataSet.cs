@@ -499,7 +499,7 @@ namespace MbusLib.TableBravovo
         public MbusValueIntOverflow GetAbsoluteValueXMonthAgo(int month)
         {
             int absolute = -1;
-            MbusValueIntOverflow absVal = new MbusValueUnitsHCA(0, 0, 0);
+            MbusValueIntOverflow absVal = new MbusValueUnitsHCA(0, 0, 0u);
             absVal.SetValid(false);
 
             if (valueAtLastMonthEnd == null || valuesMonthList == null)

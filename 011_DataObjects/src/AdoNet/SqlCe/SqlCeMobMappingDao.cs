@@ -109,11 +109,11 @@ namespace DataObjects.AdoNet.SqlCe {
                 int cur_id = mappingMob.Object_Package_ID;
                 if (cur_id != id)
                 {
-                    DevicePackage.EDeviceType deviceType = DevicePackage.EDeviceType.WTZMB;
+                    DevicePackage.EDeviceType deviceType = DevicePackage.EDeviceType.CollectorDevice;
                     if (mappingMob.Device_Typ == false)
-                        deviceType = DevicePackage.EDeviceType.WMZ;
+                        deviceType = DevicePackage.EDeviceType.StandardDevice;
                     else
-                        deviceType = DevicePackage.EDeviceType.WTZMB;
+                        deviceType = DevicePackage.EDeviceType.CollectorDevice;
 
                     if (null != devP)
                         devP.AddFinished();
@@ -170,11 +170,11 @@ namespace DataObjects.AdoNet.SqlCe {
                 int cur_id = mappingMob.Object_Package_ID;
                 if (cur_id != id)
                 {
-                    DevicePackage.EDeviceType deviceType = DevicePackage.EDeviceType.WTZMB;
+                    DevicePackage.EDeviceType deviceType = DevicePackage.EDeviceType.CollectorDevice;
                     if (mappingMob.Device_Typ == false)
-                        deviceType = DevicePackage.EDeviceType.WMZ;
+                        deviceType = DevicePackage.EDeviceType.StandardDevice;
                     else
-                        deviceType = DevicePackage.EDeviceType.WTZMB;
+                        deviceType = DevicePackage.EDeviceType.CollectorDevice;
 
                     if (null != devP)
                         devP.AddFinished();
@@ -215,8 +215,8 @@ namespace DataObjects.AdoNet.SqlCe {
 			string Measure_Unit = row["Measure_Unit"].ToString();
 			string Object_Storage = row["Object_Storage"].ToString();
 			string Listen_Name = row["Listen_Name"].ToString();
-			string GermanName = "";
-			string EnglischName = "";
+			string GermanName = row.Table.Columns.Contains("GermanName") ? row["GermanName"].ToString() : "";
+			string EnglischName = row.Table.Columns.Contains("EnglischName") ? row["EnglischName"].ToString() : "";
 			return new MobMapping(MOB_Daten_ID,AHW_ID,Object_Package_ID,Object_ID,Object_Typ,Device_Typ,Value,Value_Name,
 				Valid,Locale,Measure_Unit,Object_Storage,Listen_Name,EnglischName,GermanName);
 		}

@@ -5,8 +5,8 @@ namespace Bravovo.Device.Qlog5.Parameters.Enums
         Invalid = 0,
 
         T1 = 1,
-        S1 = 2,
-        C1 = 3,
+        ModeS1 = 2,
+        ModeC1 = 3,
         C1_T1 = 4,
         S1xC1 = 5
     }

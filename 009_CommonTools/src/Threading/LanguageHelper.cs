@@ -1,0 +1,33 @@
+using System.ComponentModel;
+using System.Globalization;
+using System.Threading;
+
+namespace CommonTools.Threading
+{
+    /// <summary>
+    /// hands the culture of the starting (GUI) thread on to a BackgroundWorker thread
+    /// </summary>
+    public static class LanguageHelper
+    {
+        /// <summary>
+        /// starts the worker, passing the UI culture of the calling thread
+        /// </summary>
+        public static void StartThread(BackgroundWorker worker)
+        {
+            worker.RunWorkerAsync(Thread.CurrentThread.CurrentUICulture);
+        }
+
+        /// <summary>
+        /// sets the culture passed by StartThread on the worker thread
+        /// </summary>
+        public static void InitThread(DoWorkEventArgs e)
+        {
+            CultureInfo culture = e.Argument as CultureInfo;
+            if (culture != null)
+            {
+                Thread.CurrentThread.CurrentUICulture = culture;
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+    }
+}

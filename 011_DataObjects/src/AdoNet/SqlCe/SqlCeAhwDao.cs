@@ -1,0 +1,265 @@
+using System;
+using System.Collections.Generic;
+using BusinessObjects;
+using System.Data;
+using System.Linq;
+using System.IO;
+using System.Text;
+
+namespace DataObjects.AdoNet.SqlCe
+{
+    public class SqlCeAhwDao : IAhwDao
+    {
+        public IList<AhwDaten> GetAhwDaten(bool isMultiMergeDataBase = false)
+        {
+            return GetAhwDaten("AHW_ID ASC", isMultiMergeDataBase);
+        }
+
+        /// <summary>
+        /// Ahwdaten aus der aktuellen Datenbank laden.
+        /// </summary>
+        /// <param name="sortExpression">Ausdruck, nach dem sortiert wird</param>
+        /// <returns>Ahwdaten</returns>
+        public IList<AhwDaten> GetAhwDaten(string sortExpression, bool isMultiMergeDataBase = false)
+        {
+            var sql = new StringBuilder();
+
+            sql.Append(" Select * FROM AHW");
+            if (!string.IsNullOrEmpty(sortExpression))
+            {
+                sql.Append(" ORDER BY " + sortExpression);
+            }
+
+            var dt = Db.GetDataTable(sql.ToString());
+
+            return MakeAhws(dt, isMultiMergeDataBase);
+        }
+
+        public IList<AhwDaten> GetAhwDaten(int iFile_Name_Idx)
+        {
+            var sql = new StringBuilder();
+
+            sql.Append(" Select * FROM AHW");
+            sql.Append(" WHERE FILE_NAME_IDX = " + iFile_Name_Idx);
+
+            var dt = Db.GetDataTable(sql.ToString());
+
+            return MakeAhws(dt);
+        }
+
+        public IList<AhwDaten> GetAhwDatenEmpfangen(string sortExpression, bool empfangen)
+        {
+            var sql = new StringBuilder();
+
+            sql.Append(" Select * FROM AHW");
+            sql.Append(" WHERE Empfangen = " + Db.CheckBool(empfangen));
+            if (!string.IsNullOrEmpty(sortExpression))
+            {
+                sql.Append(" ORDER BY " + sortExpression);
+            }
+
+            var dt = Db.GetDataTable(sql.ToString());
+
+            return MakeAhws(dt);
+        }
+
+        public IList<AhwDaten> GetAhwDatenEmpfangen()
+        {
+            return GetAhwDatenEmpfangen("AHW_ID ASC", true);
+        }
+
+        public void RemoveAHWsNotWhere(int iFile_Name_Idx)
+        {
+            var sql = new StringBuilder();
+
+            sql.Append(" DELETE FROM AHW");
+            sql.Append(" WHERE NOT FILE_NAME_IDX = " + iFile_Name_Idx);
+
+            Db.Update(sql.ToString());
+        }
+
+        public void InsertAhw(AhwDaten ahwdaten)
+        {
+            StringBuilder sql = new StringBuilder();
+
+            sql.Append(" INSERT INTO AHW (FILE_NAME_IDX, FILE_NAME, LISTEN_NAME, NUNR, TITEL, NAME, STRASSE, ORT, TELEFON, LAGE, RAUM, ");
+            sql.Append("    GERAETNR, LFDNR, GERAETEART, ABL_VJ, SCHAETZKZ, FAKTOR, VNAM, ABL_TAG, ABL_BEG, ABL_END, ANK_DAT, GA_1, ");
+            sql.Append("    N_MEMO, G_MEMO, ABL_ART, GER_NR11, G_TYP, ABR_ID, ABL_WERT, VBR_WERT, AUSBAU_DAT, AUSBAU_STA, ");
+            sql.Append("    EINBAU_DAT, EINBAU_STA, Gueltig, Empfangen )");
+            sql.Append("  VALUES( " + ahwdaten.FILE_NAME_IDX + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.FILE_NAME) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.Listen_Name) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.NUNR) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.TITEL) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.NAME) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.STRASSE) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.ORT) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.TELEFON) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.LAGE) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.RAUM) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.GERAETNR) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.LFDNR) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.GERAETART) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.ABL_VJ) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.SCHAETZKZ) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.FAKTOR) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.VNAM) + ", ");
+            sql.Append("          " + Db.CheckDate(ahwdaten.ABL_TAG) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.ABL_BEG) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.ABL_END) + ", ");
+            sql.Append("          " + Db.CheckDate(ahwdaten.ANK_DAT) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.GA_1) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.N_MEMO) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.G_MEMO) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.ABL_ART) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.GER_NR11) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.G_TYP) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.ABR_ID) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.ABL_WERT) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.VBR_WERT) + ", ");
+            sql.Append("          " + Db.CheckDate(ahwdaten.AUSBAU_DAT) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.AUSBAU_STA) + ", ");
+            sql.Append("          " + Db.CheckDate(ahwdaten.EINBAU_DAT) + ", ");
+            sql.Append("          " + Db.Escape(ahwdaten.EINBAU_STA) + ", ");
+            sql.Append("          " + Db.CheckBool(ahwdaten.Gueltig) + ", ");
+            sql.Append("          " + Db.CheckBool(ahwdaten.Empfangen) + ") ");
+
+            var newId = Db.Insert(sql.ToString(), true);
+            ahwdaten.AHW_ID = newId;
+        }
+
+        public void InsertAhws(IList<AhwDaten> lstAhwdaten_)
+        {
+            foreach (AhwDaten ahwdaten_ in lstAhwdaten_)
+            {
+                InsertAhw(ahwdaten_);
+            }
+        }
+
+        /// <summary>
+        /// Nur Empfangen wird upgedatet, nach Gerätenummer.
+        /// </summary>
+        public int UpdateAhwEmpfangen(AhwDaten ahwDaten)
+        {
+            var sql = new StringBuilder();
+            sql.Append(" Update AHW  ");
+            sql.Append(" SET Empfangen = " + Db.CheckBool(ahwDaten.Empfangen));
+            sql.Append(" WHERE GER_NR11 = " + Db.Escape(ahwDaten.GER_NR11));
+            try
+            {
+                return Db.Update(sql.ToString());
+            }
+            catch
+            {
+                return 0;
+            }
+        }
+
+        public int UpdateAhwListEmpfangen(IList<AhwDaten> ahwdaten)
+        {
+            foreach (AhwDaten ahwdaten_ in ahwdaten)
+            {
+                try
+                {
+                    UpdateAhwEmpfangen(ahwdaten_);
+                }
+                catch (Exception)
+                {
+                    return 0;
+                }
+            }
+            return 1;
+        }
+
+        /// <summary>
+        /// Prüft über Gerätenummer und Titel (Auftrag), ob der Datensatz vorhanden ist.
+        /// </summary>
+        public bool CheckDatensatzExists(string geraetenr, string titel)
+        {
+            var sql = new StringBuilder();
+
+            sql.Append(" SELECT * ");
+            sql.Append("   FROM AHW");
+            sql.Append("  WHERE GER_NR11 = " + Db.Escape(geraetenr));
+            sql.Append("  AND TITEL = " + Db.Escape(titel));
+
+            return Db.GetDataRow(sql.ToString()) != null;
+        }
+
+        public DataTable GetAhwDataTable()
+        {
+            StringBuilder sql = new StringBuilder();
+
+            sql.Append(" Select * FROM AHW");
+            sql.Append(" ORDER BY AHW_ID ASC");
+
+            return Db.GetDataTable(sql.ToString());
+        }
+
+        public DataSet GetAhwDataSet()
+        {
+            StringBuilder sql = new StringBuilder();
+
+            sql.Append(" Select * FROM AHW");
+            sql.Append(" ORDER BY AHW_ID ASC");
+
+            return Db.GetDataSet(sql.ToString());
+        }
+
+        /// <summary>
+        /// Erstellt eine Liste mit Ahwdaten aus der uebergebenen DataTable.
+        /// </summary>
+        public IList<AhwDaten> MakeAhws(DataTable dt, bool isMultiMergeDataBase = false)
+        {
+            return (from DataRow row in dt.Rows select MakeAhw(row, isMultiMergeDataBase)).ToList();
+        }
+
+        /// <summary>
+        /// Erstellt ein AhwDaten Objekt aus der uebergebenen DataRow.
+        /// </summary>
+        AhwDaten MakeAhw(DataRow row, bool isMultiMergeDataBase = false)
+        {
+            var iAhwId = int.Parse(row["AHW_ID"].ToString());
+
+            var iFile_Name_Idx = 0;
+            if (row.Table.Columns.Contains("FILE_NAME_IDX"))
+            {
+                iFile_Name_Idx = Convert.ToInt32(row["FILE_NAME_IDX"]);
+            }
+
+            var sFile_Name = string.Empty;
+            if (row.Table.Columns.Contains("FILE_NAME"))
+            {
+                sFile_Name = row["FILE_NAME"].ToString();
+            }
+            // wie bei PLANT: alte DBs ohne FILE_NAME bekommen den Namen der aktuellen DB
+            var sFileNameActual = Path.GetFileNameWithoutExtension(Path.GetFileName(Db.PathName));
+            if (sFile_Name != sFileNameActual || sFile_Name == string.Empty)
+            {
+                if (!isMultiMergeDataBase)
+                {
+                    sFile_Name = sFileNameActual;
+                }
+            }
+
+            return new AhwDaten(iAhwId, iFile_Name_Idx, sFile_Name, row["LISTEN_NAME"].ToString(), row["NUNR"].ToString(),
+                row["TITEL"].ToString(), row["NAME"].ToString(), row["STRASSE"].ToString(), row["ORT"].ToString(), row["TELEFON"].ToString(),
+                row["LAGE"].ToString(), row["RAUM"].ToString(), row["GERAETNR"].ToString(), ToDouble(row["LFDNR"]), row["GERAETEART"].ToString(),
+                ToDouble(row["ABL_VJ"]), row["SCHAETZKZ"].ToString(), ToDouble(row["FAKTOR"]), row["VNAM"].ToString(), Db.CheckDate(row["ABL_TAG"]),
+                row["ABL_BEG"].ToString(), row["ABL_END"].ToString(), Db.CheckDate(row["ANK_DAT"]), row["GA_1"].ToString(), row["N_MEMO"].ToString(),
+                row["G_MEMO"].ToString(), row["ABL_ART"].ToString(), row["GER_NR11"].ToString(), ToDouble(row["G_TYP"]), ToDouble(row["ABR_ID"]),
+                ToDouble(row["ABL_WERT"]), ToDouble(row["VBR_WERT"]), Db.CheckDate(row["AUSBAU_DAT"]), ToDouble(row["AUSBAU_STA"]),
+                Db.CheckDate(row["EINBAU_DAT"]), ToDouble(row["EINBAU_STA"]), ToBool(row["Gueltig"]), ToBool(row["Empfangen"]));
+        }
+
+        private static double ToDouble(object value)
+        {
+            return value == DBNull.Value ? 0.0 : Convert.ToDouble(value);
+        }
+
+        private static bool ToBool(object value)
+        {
+            return value != DBNull.Value && bool.Parse(value.ToString());
+        }
+    }
+}
