@@ -6,6 +6,33 @@ namespace Act46FormsModel.BusinessObjects
     {
         public PlantModel()
         { }
+        public PlantModel(int plantId, int fileNameIdx, string fileName, int nummer, string hersteller, int geraeteIdentifikation,
+            int fabrikationsNummer, int version, int geraeteTyp, bool gueltig, bool empfangen)
+            : this()
+        {
+            this.PLANT_ID = plantId;
+            this.FILE_NAME_IDX = fileNameIdx;
+            this.FILE_NAME = fileName;
+            this.Nummer = nummer;
+            this.Hersteller = hersteller;
+            this.GeraeteIdentifikation = geraeteIdentifikation;
+            this.FabrikationsNummer = fabrikationsNummer;
+            this.Version = version;
+            this.GeraeteTyp = geraeteTyp;
+            this.Gueltig = gueltig;
+            this.Empfangen = empfangen;
+        }
+        /// <summary>
+        /// Vergleicht einen Wert der Plant-Liste mit dem gelesenen Wert des Geraets
+        /// </summary>
+        public static bool FieldCompare(string planValue, string readValue)
+        {
+            return string.Equals((planValue ?? "").Trim(), (readValue ?? "").Trim(), StringComparison.OrdinalIgnoreCase);
+        }
+        public static bool FieldCompare(int planValue, int readValue)
+        {
+            return planValue == readValue;
+        }
         private int plantId = 0;
         public int PLANT_ID
         {
@@ -24,8 +51,8 @@ namespace Act46FormsModel.BusinessObjects
             get { return fileName; }
             set { fileName = value; }
         }
-        private string nummer = "";
-        public string Nummer
+        private int nummer = 0;
+        public int Nummer
         {
             get { return nummer; }
             set { nummer = value; }
@@ -36,26 +63,26 @@ namespace Act46FormsModel.BusinessObjects
             get { return hersteller; }
             set { hersteller = value; }
         }
-        private string geraeteIdentifikation = "";
-        public string GeraeteIdentifikation
+        private int geraeteIdentifikation = 0;
+        public int GeraeteIdentifikation
         {
             get { return geraeteIdentifikation; }
             set { geraeteIdentifikation = value; }
         }
-        private string fabrikationsNummer = "";
-        public string FabrikationsNummer
+        private int fabrikationsNummer = 0;
+        public int FabrikationsNummer
         {
             get { return fabrikationsNummer; }
             set { fabrikationsNummer = value; }
         }
-        private string version = "";
-        public string Version
+        private int version = 0;
+        public int Version
         {
             get { return version; }
             set { version = value; }
         }
-        private string geraeteTyp = "";
-        public string GeraeteTyp
+        private int geraeteTyp = 0;
+        public int GeraeteTyp
         {
             get { return geraeteTyp; }
             set { geraeteTyp = value; }

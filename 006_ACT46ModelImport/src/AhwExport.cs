@@ -77,12 +77,12 @@ namespace ACT46ModelImport
           for (int i = 0; i < dataRow.Count; i++)
           {
             ExportItem exportItem = dataRow[i];
+            if (i > 0)
+            {
+              line += Delimiter;
+            }
             if (exportItem.Valid)
             {
-              if (line.Length > 0)
-              {
-                line += Delimiter;
-              }
               string itemValue = exportItem.ItemValue;
               if (itemValue == null)
               {

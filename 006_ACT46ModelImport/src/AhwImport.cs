@@ -107,17 +107,10 @@ namespace ACT46ModelImport
                   }
                   else
                   {
-                    if (column.Name == "SequentialNumber")
+                    if (column.Name == "SequentialNumber" && int.TryParse(trim, out int sequentialNumber))
                     {
-                      try
-                      {
-                        Convert.ToInt32(trim);
                         importItem.Valid = true;
                         importItem.ItemValue = trim;
-                      }
-                      catch
-                      {
-                      }
                     }
                     else
                     {

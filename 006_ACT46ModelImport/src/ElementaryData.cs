@@ -427,7 +427,11 @@ namespace ACT46ModelImport
 
             if (inputValue != null && inputValue.Length > 0)
             {
-                ImportTools.IsDateTime(inputValue, dateTimeInfo);
+                if (!ImportTools.IsDateTime(inputValue, dateTimeInfo))
+                {
+                    result = false;
+                    errorType = ErrorType.WrongDateField;
+                }
             }
 
             return (result);

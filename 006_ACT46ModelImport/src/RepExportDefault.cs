@@ -105,10 +105,10 @@ namespace ACT46ModelImport
                     {
 
                         ExportItem exportItem = dataRow[i];
+                        if (i > 0)
+                            lineValue += RepExportDefault.Delimiter;
                         if (exportItem.Valid)
                         {
-                            if (lineValue.Length > 0)
-                                lineValue += RepExportDefault.Delimiter;
                             string exportstring = exportItem.ItemValue;
                             if (exportstring == null)
                                 exportstring = String.Empty;

@@ -13,6 +13,11 @@ namespace ACT46ModelImport
             _values.Add(key, value);
         }
 
+        public static void Clear()
+        {
+            _values.Clear();
+        }
+
         public static T GetValue<T>(string key)
         {
             KeyValuePair<string, object> kvp = _values.FirstOrDefault(i => i.Key == key);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Logger;
 using System.Collections.ObjectModel;
 using System.Linq;
 
@@ -234,11 +233,11 @@ namespace Act46ApplicationLib.Database
         public void SaveFile(string path_, int filterIndex_, object dictItem = null)
         {
             DevicePackageModelList.exportDatas = Act46Settings.Default.SelectedExportMode ==
-                                                 ExportOptions.AllRecivedDevices;
+                                                 ExportOptions.AllDevices;
 
             using (Stream stream = File.Create(path_))
             {
-                _act46ImportExportModel.DeviceCount = ReceivedDevicePackageModels.GetCount(BusinessObjects.DevicePackage.EDeviceType.SmokeDetector);
+                _act46ImportExportModel.DeviceCount = ReceivedDevicePackageModels.GetCount(BusinessObjects.DevicePackage.EDeviceType.StandardDevice);
                 _act46ImportExportModel.ExportDateTime = System.DateTime.Now;
                 _act46ImportExportModel.ExportName = Path.GetFileNameWithoutExtension(path_);
                 _act46ImportExportModel.Export.Run(stream, filterIndex_, dictItem);

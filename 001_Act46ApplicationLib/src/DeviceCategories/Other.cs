@@ -1,4 +1,3 @@
-using ACT46Lib.Tools;
 
 namespace Act46ApplicationLib.DeviceCategories
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ACT46Lib.Tools;
 
 namespace Act46ApplicationLib.DeviceCategories
 {

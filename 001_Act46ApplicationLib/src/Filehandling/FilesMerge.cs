@@ -9,7 +9,6 @@ namespace Act46ApplicationLib.Filehandling
     using System.Text;
     using System.Xml;
     using System.Xml.Linq;
-    using Logger;
 
     public static class FilesMerge
     {
@@ -17,27 +16,32 @@ namespace Act46ApplicationLib.Filehandling
         public const string RepExtension = ".rep";
         public const string XmlExtension = ".xml";
 
+        /// <summary>
+        /// The exports write dates day-first (dd.MM.yy), whatever the UI language is.
+        /// </summary>
+        private static readonly CultureInfo ExportCulture = new CultureInfo("de-DE");
+
         public enum MergeFileFormat
         {
             Invalid,
-            AHW,
-            REP,
-            XML
+            Ahw,
+            Rep,
+            Xml
         };
 
         public static void MergeFiles(string firstFilePath_, string secondFilePath_, string destinationFilePath_, MergeFileFormat format_)
         {
             switch (format_)
             {
-                case MergeFileFormat.AHW:
+                case MergeFileFormat.Ahw:
                     MergeFilesAHW(firstFilePath_, secondFilePath_, destinationFilePath_);
                     break;
 
-                case MergeFileFormat.REP:
+                case MergeFileFormat.Rep:
                     MergeFilesREP(firstFilePath_, secondFilePath_, destinationFilePath_);
                     break;
 
-                case MergeFileFormat.XML:
+                case MergeFileFormat.Xml:
                     MergeFilesXML(firstFilePath_, secondFilePath_, destinationFilePath_);
                     break;
                 default:
@@ -95,9 +99,9 @@ namespace Act46ApplicationLib.Filehandling
                     if (correspondingDevice != null)
                     {
                         var firstDate = DateTime.Parse(lineSplit[15].Replace("\"", String.Empty) + " "
-                                                        + lineSplit[16].Replace("\"", String.Empty));
+                                                        + lineSplit[16].Replace("\"", String.Empty), ExportCulture);
                         var secondDate = DateTime.Parse(correspondingDevice[15].Replace("\"", String.Empty) + " "
-                                                        + correspondingDevice[16].Replace("\"", String.Empty));
+                                                        + correspondingDevice[16].Replace("\"", String.Empty), ExportCulture);
 
                         if (firstDate > secondDate)
                         {
@@ -175,8 +179,8 @@ namespace Act46ApplicationLib.Filehandling
                                 var file1Device = file1Devices.FirstOrDefault(device_ => device_.Element("fixeddataheader").Element("identnr").Value == file2Device.Element("fixeddataheader").Element("identnr").Value);
                                 if (file1Device != null)
                                 {
-                                    var firstDate = DateTime.Parse(file1Device.Element("date").Value + " " + file1Device.Element("time").Value);
-                                    var secondDate = DateTime.Parse(file2Device.Element("date").Value + " " + file2Device.Element("time").Value);
+                                    var firstDate = DateTime.Parse(file1Device.Element("date").Value + " " + file1Device.Element("time").Value, ExportCulture);
+                                    var secondDate = DateTime.Parse(file2Device.Element("date").Value + " " + file2Device.Element("time").Value, ExportCulture);
 
                                     if (firstDate < secondDate)
                                     {
@@ -296,9 +300,9 @@ namespace Act46ApplicationLib.Filehandling
                     if (correspondingDeviceDetails != null)
                     {
                         var firstDate = DateTime.Parse(linesFile1Splits[i][2] + " "
-                                                        + linesFile1Splits[i][3]);
+                                                        + linesFile1Splits[i][3], ExportCulture);
                         var secondDate = DateTime.Parse(correspondingDeviceDetails[2] + " "
-                                                        + correspondingDeviceDetails[3]);
+                                                        + correspondingDeviceDetails[3], ExportCulture);
 
                         if (firstDate > secondDate)
                         {

@@ -5,6 +5,15 @@ using Act46ApplicationLib.Database;
 using Act46FormsModel;
 using Act46FormsModel.BusinessObjects;
 using ACT46ModelImport;
+using Rep1 = ACT46ModelImport.Rep1;
+using Rep2 = ACT46ModelImport.Rep2;
+using Communicator = ACT46ModelImport.Communicator;
+using FixedDataHeader = ACT46ModelImport.FixedDataHeader;
+using CollectorDeviceDataPoints = ACT46ModelImport.CollectorDeviceDataPoints;
+using DataPoint = ACT46ModelImport.DataPoint;
+using CollectorDevice = ACT46ModelImport.CollectorDevice;
+using DeviceAttr = ACT46ModelImport.DeviceAttr;
+using Network = ACT46ModelImport.Network;
 
 namespace Act46ApplicationLib.ImportExport {
 	public class Act46ImportExportModel {

@@ -7,7 +7,7 @@ using Act46FormsModel.BusinessObjects;
 using ACT46Lib.Readout;
 
 using BusinessObjects;
-using BusinessObjects.DevicePackage;
+using static BusinessObjects.DevicePackage;
 
 using MultiLang;
 
@@ -68,9 +68,9 @@ namespace Act46ApplicationLib.ReadoutController
 
 	    private void SaveWtzData(bool isDongleData_, IEnumerable<MBusItem> mbusItems_)
 	    {
-			var deviceType = isDongleData_ ? EDeviceType.Gateway : EDeviceType.SensusGauge;
+			var deviceType = isDongleData_ ? EDeviceType.CollectorDevice : EDeviceType.StandardDevice;
 			var devicePack = new DevicePackage(deviceType);
-			if(!mbusItems_.Any(item_ => (item_.Type == MBusTypes.Date || item_.Type == MBusTypes.Time || (item_.Type == MBusTypes.DeviceSubType && item_.Value == "26")) && item_.IsValid))
+			if(!mbusItems_.Any(item_ => (item_.Type == MBusTypes.Date || item_.Type == MBusTypes.Time || (item_.Type == MBusTypes.UserData72DeviceType && item_.Value == "26")) && item_.IsValid))
 			{
 				if(!isDongleData_) return;
 			}

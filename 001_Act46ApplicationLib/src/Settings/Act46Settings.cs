@@ -70,7 +70,7 @@ namespace Act46ApplicationLib.Settings
 
 		    this.ValidateLanguage();
 
-		    if (this.SelectedConnectionType == ConnectionTypes.None)
+		    if (this.SelectedConnectionType == ConnectionTypes.Invalid)
 			{
 				this.SelectedConnectionType = ConnectionTypes.USB;
 			}

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Forms;
 using System.Xml;
@@ -41,6 +42,22 @@ namespace Act46ApplicationLib.Settings
 		public int Right;
 		[XmlAttribute]
 		public int Bottom;
+	}
+
+	/// <summary>
+	/// Position, size and state of a window, laid out as the Win32 WINDOWPLACEMENT
+	/// (user32 Get/SetWindowPlacement).
+	/// </summary>
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential)]
+	public struct WINDOWPLACEMENT
+	{
+		public int length;
+		public int flags;
+		public int showCmd;
+		public POINT minPosition;
+		public POINT maxPosition;
+		public RECT normalPosition;
 	}
 
 	#endregion

@@ -90,6 +90,15 @@ namespace Act46ApplicationLib.UiRequest {
             return results[clickedButtonIndex];
         }
 
+        public static MessageBoxResult ShowMessageBox(
+            this IUiRequest uiRequest_, string message_, string title_, MessageBoxImage icon_, MessageBoxResult defaultResult_, MessageBoxButton button_)
+        {
+            MessageBoxResult[] results = button_ == MessageBoxButton.OKCancel ? OKCancelResult
+                : button_ == MessageBoxButton.YesNo ? YesNoResult
+                : button_ == MessageBoxButton.YesNoCancel ? YesNoCancelResult : OKButtonResult;
+            return ShowMessageBox(uiRequest_, message_, title_, icon_, System.Array.IndexOf(results, defaultResult_), button_);
+        }
+
         public static void CloseWindow(this IUiRequest uiRequest_) {
             uiRequest_.Request(new CloseWindowRequest());
         }

@@ -93,5 +93,7 @@ namespace ACT46ModelImport.DataPoint
          this.Add(new TariffColumn(globalColumnOptions));
          this.Add(new SubUnitColumn(globalColumnOptions));
       }
+
+      public override bool DuplicatesAllowed { get { return true; } }
    }
 }

@@ -1,6 +1,6 @@
 namespace ACT46ModelImport.Rep2
 {
-    public class RepColumnsDefinitionPart2 : CommonTools.ColumnsDefinition
+    public class RepColumnsDefinitionPart2 : ColumnsDefinition
     {
         public RepColumnsDefinitionPart2()
         {

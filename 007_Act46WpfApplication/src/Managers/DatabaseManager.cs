@@ -14,13 +14,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using Act46ApplicationLib.ImportExport;
-using Act46ApplicationLib.Readout;
 using Act46ApplicationLib.ReadoutController;
 using Act46ApplicationLib.Settings;
 using Act46ApplicationLib.UiRequest;
 using Act46FormsModel;
 using Act46FormsModel.BusinessObjects;
-using Act46WpfApplication.DependencyInjection;
 using Act46WpfApplication.Utility;
 using Act46WpfApplication.Utility.WPF;
 using Act46WpfApplication.ViewModels;
@@ -103,7 +101,7 @@ namespace Act46WpfApplication.Managers
             {
                 var devicePackage = devicePackage_ as DevicePackageModel;
                 if (devicePackage != null)
-                    return devicePackage.Valid && devicePackage.DeviceType == BusinessObjects.DevicePackage.EDeviceType.Mob &&
+                    return devicePackage.Valid && devicePackage.DeviceType == BusinessObjects.DevicePackage.EDeviceType.StandardDevice &&
                            devicePackage.DeviceItems.Count > 0 &&
                            devicePackage.DeviceItems[0].Object_Storage == Model.IdAdditionalDevicesReceived;
                 return false;
@@ -125,7 +123,7 @@ namespace Act46WpfApplication.Managers
             {
                 var devicePackage = devicePackage_ as DevicePackageModel;
                 if (devicePackage != null)
-                    return devicePackage.Valid && devicePackage.DeviceType == BusinessObjects.DevicePackage.EDeviceType.Mob &&
+                    return devicePackage.Valid && devicePackage.DeviceType == BusinessObjects.DevicePackage.EDeviceType.StandardDevice &&
                            devicePackage.DeviceItems.Count > 0 && devicePackage.DeviceItems[0].Object_Storage == string.Empty;
                 return false;
             };
@@ -726,9 +724,9 @@ namespace Act46WpfApplication.Managers
             bool isCollector;
             switch (devicePackageModel_.DeviceType)
             {
-                case BusinessObjects.DevicePackage.EDeviceType.Undefined:
-                case BusinessObjects.DevicePackage.EDeviceType.Mob:
-                    isCollector = devicePackageModel_.DeviceType == BusinessObjects.DevicePackage.EDeviceType.Undefined;
+                case BusinessObjects.DevicePackage.EDeviceType.CollectorDevice:
+                case BusinessObjects.DevicePackage.EDeviceType.StandardDevice:
+                    isCollector = devicePackageModel_.DeviceType == BusinessObjects.DevicePackage.EDeviceType.CollectorDevice;
                     break;
 
                 default:
@@ -847,7 +845,7 @@ namespace Act46WpfApplication.Managers
         public DevicePackageModel GetCollectorDevicePackageModel()
         {
             var device = _databaseModel.ReceivedDevicePackageModels.Find(0,
-                DevicePackage.EDeviceType.Undefined,
+                DevicePackage.EDeviceType.CollectorDevice,
                 DevicePackageModelComparer.ECompare.DeviceId);
 
             return device;
@@ -1438,7 +1436,7 @@ namespace Act46WpfApplication.Managers
 
             Task.Factory.StartNew(() =>
              {
-                 OnConfirmSettings(filterX, busyDialog);
+                 OnConfirmSettings(filterX, busyDialog, ext);
              }).ContinueWith(task =>
              {
                  busyDialog.Close();
@@ -1446,7 +1444,7 @@ namespace Act46WpfApplication.Managers
              });
         }
 
-        private void OnConfirmSettings(SaveFileMultiImputFilterIndex filterIndex, IBusyDialogController busyDialog)
+        private void OnConfirmSettings(SaveFileMultiImputFilterIndex filterIndex, IBusyDialogController busyDialog, string ext)
         {
             int filterXIdx = GetSaveFileFilterIndex(filterIndex);
             if (filterXIdx == -1)
@@ -1457,7 +1455,7 @@ namespace Act46WpfApplication.Managers
 
             List<string> addDeviceMobList = new List<string>();
 
-            if (Act46Settings.Default.SelectedExportMode == ExportOptions.All && filterIndex != SaveFileMultiImputFilterIndex.AHW)
+            if (Act46Settings.Default.SelectedExportMode == ExportOptions.AllDevices && filterIndex != SaveFileMultiImputFilterIndex.AHW)
             {
                 var cckCollView = AdditionalDevicePackageModels;
                 if (cckCollView != null)
@@ -1517,7 +1515,7 @@ namespace Act46WpfApplication.Managers
 
                 int addDevCnt = ReceivedDevicesCount;
                 List<DevicePackageModel> devList = _databaseModel.ReceivedDevicePackageModels
-                    .Where(model => model.Valid && model.DeviceType == BusinessObjects.DevicePackage.EDeviceType.Mob && model.DeviceItems.Count > 0 && model.DeviceItems[0].Object_Storage == string.Empty)
+                    .Where(model => model.Valid && model.DeviceType == BusinessObjects.DevicePackage.EDeviceType.StandardDevice && model.DeviceItems.Count > 0 && model.DeviceItems[0].Object_Storage == string.Empty)
                     .ToList();
                 if (devList.Count > 0)
                 {
@@ -1539,7 +1537,7 @@ namespace Act46WpfApplication.Managers
 
                 object dictItem = devNumDictTuple;  //dict item is a mix of lists
 
-                string newDbFilePath = SelectedMultiImputPath + "\\" + savePair.Value;
+                string newDbFilePath = SelectedMultiImputPath + "\\" + savePair.Value + "." + ext;
 
                 SaveFile(newDbFilePath, filterXIdx, false, dictItem);
 
@@ -1658,7 +1656,7 @@ namespace Act46WpfApplication.Managers
             {
                 if (listPlantMultiModels.Count > 0)
                 {
-                    return listPlantMultiModels as ObservableCollection<PlantMultiImportModelManager>;
+                    return new ObservableCollection<PlantMultiImportModelManager>(listPlantMultiModels);
                 }
                 return null;
             }

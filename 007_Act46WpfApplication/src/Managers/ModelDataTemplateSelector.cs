@@ -1,15 +1,12 @@
 using System.Windows;
 using System.Windows.Controls;
 using Act46FormsModel;
-using System.Windows.Controls.DataVisualization.Charting;
 using System.Windows.Media.Effects;
 using Act46FormsModel.BusinessObjects;
 using System.Windows.Markup;
 using System.Windows.Data;
 using ACT46Lib;
 using ACT46Lib.Logging;
-using ACT46Lib.VarWrapper;
-using Act46FormsModel.Workers;
 using System.Xml.Serialization;
 using System.Runtime.Remoting.Contexts;
 

@@ -22,7 +22,7 @@ namespace Act46WpfApplication.Managers
                                                                           MultiLang.ml.ml_string(
                                                                               53,
                                                                               "Angeforderte empfangene Geräte"),
-                                                                          ExportOptions.Selected,
+                                                                          Act46ApplicationLib.Settings.ExportOptions.RequestedReceivedDevices,
                                                                           new Brush[] {Brushes.Lime})
                                                                           {
                                                                               DescriptionText =
@@ -38,7 +38,7 @@ namespace Act46WpfApplication.Managers
                                                                           MultiLang.ml.ml_string(
                                                                               54,
                                                                               "Alle empfangenen Geräte"),
-                                                                          ExportOptions.All,
+                                                                          Act46ApplicationLib.Settings.ExportOptions.AllDevices,
                                                                           new Brush[] {Brushes.Lime, Brushes.Turquoise})
                                                                           {
                                                                               DescriptionText =

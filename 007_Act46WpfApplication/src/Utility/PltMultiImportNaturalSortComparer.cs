@@ -26,7 +26,16 @@ namespace Act46WpfApplication.Utility
             Int32 iRetVal = Win32Functions.StrCmpLogicalW (a.Key, b.Key);
             if (iRetVal == 0)
             {
-                return new PltNaturalSortComparer().Compare(a.Value, b.Value);
+                var comparer = new PltNaturalSortComparer();
+                int count = Math.Min(a.Value?.Count ?? 0, b.Value?.Count ?? 0);
+                for (int i = 0; i < count && iRetVal == 0; i++)
+                {
+                    iRetVal = comparer.Compare(a.Value[i], b.Value[i]);
+                }
+                if (iRetVal == 0)
+                {
+                    iRetVal = (a.Value?.Count ?? 0).CompareTo(b.Value?.Count ?? 0);
+                }
             }
             return iRetVal;
         }

@@ -65,7 +65,7 @@ namespace Act46WpfApplication.ViewModels
             EnumText.SetDescription(ConnectionTypes.Bluetooth, "Bluetooth");
             EnumText.SetDescription(WirelessMBusModes.S1, MultiLang.ml.ml_string(154, "S1-Modus"));
             EnumText.SetDescription(WirelessMBusModes.C1, MultiLang.ml.ml_string(155, "C1-Modus"));
-            EnumText.SetDescription(WirelessMBusModes.C1_S1, MultiLang.ml.ml_string(156, "C1/S1-Modus"));
+            EnumText.SetDescription(WirelessMBusModes.S1xC1, MultiLang.ml.ml_string(156, "C1/S1-Modus"));
         }
 
         /// <summary>
@@ -401,7 +401,7 @@ namespace Act46WpfApplication.ViewModels
         {
             var pathExtension = Path.GetExtension(path_);
             var fileName = Path.GetFileNameWithoutExtension(path_);
-            var sdfFileName = Path.ChangeExtension(fileName, ".sdf");
+            var sdfFileName = fileName + ".sdf";
             var sdfPath = Path.Combine(Act46Settings.Default.DatabasePath, sdfFileName);
 
             Act46Settings.Default.LastOpenPath = Path.GetDirectoryName(path_);
@@ -524,7 +524,7 @@ namespace Act46WpfApplication.ViewModels
         private void OpenMultiSelectFiles(string[] paths_)
         {
             var fileName = (paths_.Length == 1) ? Path.GetFileNameWithoutExtension(paths_[0]) : "MultiMerge";
-            var sdfFileName = Path.ChangeExtension(fileName, ".sdf");
+            var sdfFileName = fileName + ".sdf";
             var sdfPath = Path.Combine(Act46Settings.Default.DatabasePath, sdfFileName);
 
             var path = (paths_.Length == 1) ? paths_[0] : Path.GetDirectoryName(paths_[0]);
@@ -1052,7 +1052,7 @@ namespace Act46WpfApplication.ViewModels
                     {
                         switch (device.GetDeviceType)
                         {
-                            case MbusLib.MbusConst.ESUB_TYPE_ID.ST_RWM_6LW:
+                            case MbusLib.MbusConst.ESUB_TYPE_ID.RWM_DEV:
                                 generalInformationModel = new DeviceRWMPackageGeneralInformationViewModel(device);
                                 break;
                             default:
@@ -1092,7 +1092,7 @@ namespace Act46WpfApplication.ViewModels
                         // A plant node gets only a general panel, and only when a missing-device
                         // package with the same identification exists.
                         var devicePackageModel = DatabaseManager.MissingDevicePackageModels.Find(plantModel.GeraeteIdentifikation,
-                                                                                 DevicePackageModel.EDeviceType.Plant,
+                                                                                 DevicePackageModel.EDeviceType.SmokeDetector,
                                                                                  DevicePackageModelComparer.ECompare.Identification);
                         if (devicePackageModel != null)
                         {

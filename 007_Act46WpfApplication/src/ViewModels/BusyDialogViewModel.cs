@@ -31,11 +31,6 @@ namespace Act46WpfApplication.ViewModels
       /// </summary>
       private CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
 
-      /// <summary>
-      /// Starts with an empty handler so OnPropertyChanged can raise it without a null check.
-      /// </summary>
-      public event PropertyChangedEventHandler PropertyChanged = delegate { };
-
       public BusyDialogViewModel(Dispatcher uiDispatcher_)
       {
          _uiDispatcher = uiDispatcher_;
@@ -43,10 +38,6 @@ namespace Act46WpfApplication.ViewModels
          // The command starts enabled, so cancel stays available until CanCancel is set false or
          // the user presses it once.
          CancelCommand = new RelayCommandEx(OnCancel, true);
-      }
-      protected virtual void OnPropertyChanged(string prop)
-      {
-         PropertyChanged(this, new PropertyChangedEventArgs(prop));
       }
 
       public void Open(object parentViewModel_)

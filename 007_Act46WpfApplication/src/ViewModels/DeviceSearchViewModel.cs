@@ -12,7 +12,6 @@ using Act46ApplicationLib;
 using ACT46Lib.Connection;
 using Bravovo.Logger;
 using Act46WpfApplication.Managers.WindowManagement;
-using Act46ApplicationLib.OEM;
 
 namespace Act46WpfApplication.ViewModels
 {
@@ -32,13 +31,13 @@ namespace Act46WpfApplication.ViewModels
 		{
 			Logger = LogManager.Current.GetLogger(typeof(DeviceSearchViewModel));
 
-			EnumText.SetDescription(DeviceIdentificationResult.CouldNotConnectToDevice, Utility.MultiLang.ml.ml_string(17,"Es konnte keine Verbindung zum angegebem Gerät/Anschluss aufgebaut werden.\nIst das Gerät eingeschaltet?"));
-			EnumText.SetDescription(DeviceIdentificationResult.IdentificationError, Utility.MultiLang.ml.ml_string(18,"Das Gerät konnte nicht identifiziert werden{0}\nWurde das richtige Gerät / der richtige Anschluss ausgewählt?"));
-			EnumText.SetDescription(DeviceIdentificationResult.UnsupportedDevice, Utility.MultiLang.ml.ml_string(19,"Das Gerät mit der Kennung \"{0}\" wird nicht unterstützt."));
-            EnumText.SetDescription(DeviceIdentificationErrors.ConnectionClosed, Utility.MultiLang.ml.ml_string(158,"Die Verbindung wurde getrennt."));
-            EnumText.SetDescription(DeviceIdentificationErrors.ConnectionTimeout, Utility.MultiLang.ml.ml_string(159,"Zeitüberschreitung bei der Datenübertragung."));
-            EnumText.SetDescription(DeviceIdentificationErrors.InvalidData, Utility.MultiLang.ml.ml_string(160,"Das Gerät hat ungültige Daten gesendet."));
-			EnumText.SetDescription(DeviceIdentificationErrors.Other, Utility.MultiLang.ml.ml_string(161,"Ein unbekannter Fehler ist aufgetreten."));
+			EnumText.SetDescription(DeviceIdentificationResult.ConnectionError, Utility.MultiLang.ml.ml_string(17,"Es konnte keine Verbindung zum angegebem Gerät/Anschluss aufgebaut werden.\nIst das Gerät eingeschaltet?"));
+			EnumText.SetDescription(DeviceIdentificationResult.UnableToIdentify, Utility.MultiLang.ml.ml_string(18,"Das Gerät konnte nicht identifiziert werden{0}\nWurde das richtige Gerät / der richtige Anschluss ausgewählt?"));
+			EnumText.SetDescription(DeviceIdentificationResult.Unsupported, Utility.MultiLang.ml.ml_string(19,"Das Gerät mit der Kennung \"{0}\" wird nicht unterstützt."));
+            EnumText.SetDescription(DeviceIdentificationErrors.Disconnected, Utility.MultiLang.ml.ml_string(158,"Die Verbindung wurde getrennt."));
+            EnumText.SetDescription(DeviceIdentificationErrors.Timeout, Utility.MultiLang.ml.ml_string(159,"Zeitüberschreitung bei der Datenübertragung."));
+            EnumText.SetDescription(DeviceIdentificationErrors.UnexpectedAnswer, Utility.MultiLang.ml.ml_string(160,"Das Gerät hat ungültige Daten gesendet."));
+			EnumText.SetDescription(DeviceIdentificationErrors.UnknownError, Utility.MultiLang.ml.ml_string(161,"Ein unbekannter Fehler ist aufgetreten."));
 		}
 
 		public DeviceSearchViewModel(ViewModelBase parent_, IDeviceFinder deviceFinder_, ConnectionTypes connectionType_)
@@ -110,13 +109,13 @@ namespace Act46WpfApplication.ViewModels
 							string text;
 							switch (progress_)
 							{
-								case DeviceFinderIdentificationProgress.AquiringDriver:
+								case DeviceFinderIdentificationProgress.WaitingForSystemInitialization:
 								    text = Utility.MultiLang.ml.ml_string(173,"Warte auf Initialisierung der Gerätetreiber...");
 									break;
 								case DeviceFinderIdentificationProgress.Connecting:
 								    text = Utility.MultiLang.ml.ml_string(172,"Verbinde...");
 									break;
-								case DeviceFinderIdentificationProgress.CommandModeSwitch:
+								case DeviceFinderIdentificationProgress.Identifiying:
 								    text = Utility.MultiLang.ml.ml_string(22,"Identifizierung...");
 									break;
 								default:
@@ -149,7 +148,7 @@ namespace Act46WpfApplication.ViewModels
 
 			switch (identificationResult_)
 			{
-				case DeviceIdentificationResult.Success:
+				case DeviceIdentificationResult.OK:
 					if (deviceIdentificationError_ != DeviceIdentificationErrors.UnsupportedDevice)
 					{
 						ConnectionParameters = parameters_;
@@ -157,18 +156,18 @@ namespace Act46WpfApplication.ViewModels
 					}
 					OnCancel();
 					break;
-				case DeviceIdentificationResult.CouldNotConnectToDevice:
+				case DeviceIdentificationResult.ConnectionError:
 					var couldNotConnectToDeviceMessage = EnumText.GetDescription(identificationResult_);
 
 					UiRequestHelpers.ShowMessageBox(UiRequest, couldNotConnectToDeviceMessage, Utility.MultiLang.ml.ml_string(23,"Verbindungsfehler"), MessageBoxImage.Hand, MessageBoxButton.OK);
 					break;
-				case DeviceIdentificationResult.IdentificationError:
+				case DeviceIdentificationResult.UnableToIdentify:
 					var errorText = EnumText.GetDescription(deviceIdentificationError_, ":\n{0}\n", ".");
 					var identificationErrorMessage = string.Format(EnumText.GetDescription(identificationResult_), errorText);
 
 					UiRequestHelpers.ShowMessageBox(UiRequest, identificationErrorMessage, Utility.MultiLang.ml.ml_string(24,"Identifizierungfehler"), MessageBoxImage.Exclamation, MessageBoxButton.OK);
 					break;
-                case DeviceIdentificationResult.UnsupportedDevice:
+                case DeviceIdentificationResult.Unsupported:
 					OEMVersionExtension OEMExtension = new OEMVersionExtension();
 					string simName = OEMExtension.GetOEMCollecterDeviceName(
 					parameters_.DataCollectorId.Name);

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using ACT46Lib.Connection;
 using Act46ApplicationLib;
 using Act46ApplicationLib.Settings;
-using Act46ApplicationLib.Settings.DataObjects;
 using System.Linq;
 
 namespace Act46WpfApplication.ViewModels

@@ -166,7 +166,7 @@ namespace Act46WpfApplication.ViewModels
             _busyDialogController.StatusText = MultiLang.ml.ml_string(168
                 , "Verbindung zum Datensammler wird aufgebaut...");
 
-            _showStatusText = connectionParameters.WirelessMBusMode == WirelessMBusModes.IUWSMode;
+            _showStatusText = connectionParameters.WirelessMBusMode == WirelessMBusModes.S1xC1;
 
             _readoutManager.StartReadout(connectionParameters, this, _busyDialogController.CancellationToken);
         }
@@ -290,7 +290,7 @@ namespace Act46WpfApplication.ViewModels
             _readoutRunning = false;
             _databaseManager.DevicePackageReceivedState = TrafficLightViewModel.TrafficLightState.None;
 
-            if (reason_ != ReadoutStoppingReason.UnexpectedExit
+            if (reason_ != ReadoutStoppingReason.Error
                 && _databaseManager.CalledforMultiImport)
             {
                 var busyDialog = UiRequest.OpenBusyDialog(MultiLang.ml.ml_string(206
@@ -308,7 +308,7 @@ namespace Act46WpfApplication.ViewModels
             if (!_errorShownToUser)
             {
                 _errorShownToUser = true;
-                if (reason_ == ReadoutStoppingReason.UnexpectedExit)
+                if (reason_ == ReadoutStoppingReason.Error)
                 {
                     UiRequest.ShowMessageBox(MultiLang.ml.ml_string(138, "Die Auslesung wurde mit folgendem Fehler beendet:") + "\n" + MultiLang.ml.ml_string(139, "Die Verbindung zum Datensammler ist gestört."), MultiLang.ml.ml_string(44, "Fehler beim Auslesen"), MessageBoxImage.Error, MessageBoxButton.OK);
                 }

@@ -99,7 +99,7 @@ namespace Act46WpfApplication.ViewModels
 
         private bool CheckIfDatabaseIsExisting(string databaseName_)
         {
-            FullPath = Path.ChangeExtension(databaseName_, ".sdf");
+            FullPath = databaseName_ + ".sdf";
             return File.Exists(FullPath);
         }
 

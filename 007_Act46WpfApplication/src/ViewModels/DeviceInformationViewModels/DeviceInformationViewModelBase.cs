@@ -4,9 +4,6 @@ using System.Windows.Media;
 using BusinessObjects;
 
 using Act46FormsModel.BusinessObjects;
-using Act46FormsModel.Views;
-using Act46FormsModel.Dialogs;
-using Act46FormsModel.ViewModels;
 
 
 using Act46WpfApplication.Dialogs;

@@ -3,9 +3,6 @@ using System.Windows;
 using BusinessObjects;
 
 using Act46FormsModel.BusinessObjects;
-using Act46FormsModel.Views;
-using Act46FormsModel.ViewModels;
-using Act46FormsModel.Dialogs;
 
 
 namespace Act46WpfApplication.ViewModels.GeneralInformationViewModels

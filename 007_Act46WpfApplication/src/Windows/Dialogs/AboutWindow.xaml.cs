@@ -6,7 +6,6 @@ using Act46WpfApplication.Managers;
 using Act46ApplicationLib;
 using Act46WpfApplication.Managers.WindowManagement;
 using Act46ApplicationLib.UiRequest;
-using Act46ApplicationLib.Models;
 using System.Windows.Threading;
 using Act46WpfApplication.Utility;
 using Act46WpfApplication.ViewModels;

@@ -1,0 +1,33 @@
+using System.Resources;
+using System.Reflection;
+using System.Globalization;
+using System.Threading;
+
+namespace MultiLang
+{
+    class ml
+    {
+        public static string[] SupportedCultures = { "cs", "de", "en", "fr", "it", "tr", "pl", "ru"};
+
+        static string RootNamespace = "Act46ApplicationLib";
+
+        static ResourceManager ResMgr =
+            new ResourceManager(
+                RootNamespace + ".MultiLang",
+                Assembly.GetExecutingAssembly()
+                );
+
+        public static void ml_UseCulture(CultureInfo ci) {
+            Thread.CurrentThread.CurrentUICulture = ci;
+        }
+
+        public static string ml_string(int StringID, string Text) {
+            string s = ml_resource(StringID);
+            return s;
+        }
+
+        public static string ml_resource(int StringID) {
+            return ResMgr.GetString("_" + StringID.ToString());
+        }
+    }
+}

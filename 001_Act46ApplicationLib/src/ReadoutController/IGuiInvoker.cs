@@ -1,0 +1,9 @@
+using System;
+
+namespace Act46ApplicationLib.ReadoutController
+{
+	public interface IGuiInvoker
+	{
+		void Invoke(Action action_);
+	}
+}

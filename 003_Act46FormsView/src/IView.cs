@@ -1,0 +1,6 @@
+namespace Act46FormsView
+{
+    public interface IView
+    {
+    }
+}

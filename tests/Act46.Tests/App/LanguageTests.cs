@@ -1,0 +1,32 @@
+using System.Globalization;
+using Act46ApplicationLib;
+using ACT46Lib.Connection;
+using Xunit;
+
+namespace Act46.Tests.App
+{
+    public class LanguageTests
+    {
+        [Theory]
+        [InlineData("de", 0)]
+        [InlineData("ru", 7)]
+        [InlineData("de-DE", -1)]
+        public void LanguagesList_FindsTheStoredLanguage(string stored, int index)
+        {
+            var languages = new LanguagesList();
+            // SettingsManager selects the language whose Culture prints as the stored name
+            Assert.Equal(index, languages.FindIndex(language_ => language_.Culture.ToString() == stored));
+            // an unknown stored name starts with the current culture
+            Assert.Equal(index < 0 ? CultureInfo.CurrentCulture : languages[index].Culture, languages.GetCulture(stored));
+        }
+
+        [Fact]
+        public void EnumText_GivesTheDescriptionTheProgramSet()
+        {
+            EnumText.SetDescription(WirelessMBusModes.S1, "S1-Modus");
+            Assert.Equal("S1-Modus", WirelessMBusModes.S1.GetDescription());
+            Assert.Equal(":\nS1-Modus\n", WirelessMBusModes.S1.GetDescription(":\n{0}\n", "."));
+            Assert.Equal(".", WirelessMBusModes.S1xC1.GetDescription(":\n{0}\n", "."));
+        }
+    }
+}
