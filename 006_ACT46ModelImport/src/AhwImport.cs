@@ -29,7 +29,8 @@ namespace ACT46ModelImport
 
     public AhwImport()
     {
-      CultureInfo ci = System.Threading.Thread.CurrentThread.CurrentUICulture;
+      // AHW files hold German numbers and dates, which ImportItem converts as German
+      CultureInfo ci = new CultureInfo("de-DE");
       SetCultureInfo(ci);
     }
 

@@ -246,7 +246,7 @@ namespace Act46.Tests.ImportExport
             Assert.Equal("NUNR;TITEL;NAME;STRASSE;ORT;TELEFON;LAGE;RAUM;GERAETNR;LFDNR;GERAETART;ABL_VJ;SCHAETZKZ;FAKTOR;VNAM;ABL_TAG;ABL_BEG;ABL_END;ANK_DAT;GA_1;N_MEMO;G_MEMO;ABL_ART;GER_NR11;G_TYP;ABR_ID;ABL_WERT;VBR_WERT;AUSBAU_DAT;AUSBAU_STA;EINBAU_DAT;EINBAU_STA", lines[0]);
             // an empty first field keeps its column
             Assert.Equal(";\"K4711\";\"Meier\";;;;;;\"0002\";2;\"HKV\";123,456;;0,5;;15.01.24;08:31;;;;;;;\"12345679\";8;;;;;0;;0", lines[1]);
-            var import = new AhwImport(new CultureInfo("de-DE"));
+            var import = new AhwImport();
             DataCollection read = import.Parse(new MemoryStream(Encoding.GetEncoding(CultureInfo.CurrentUICulture.TextInfo.ANSICodePage).GetBytes(string.Join("\r\n", lines))));
             Assert.Single(read);
             Assert.Equal("0001-0000012345-01-0002-7", read[0][0].ItemValue);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -43,7 +42,7 @@ namespace Act46.Tests.ImportExport
         public ImportTests()
         {
             saved = new SavedRows(view);
-            var ahwImport = new AhwImport(new CultureInfo("de-DE"));
+            var ahwImport = new AhwImport();
             var pltImport = new PlantImport();
             ahwImport.SaveRowData = saved;
             pltImport.SaveRowData = saved;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -10,19 +9,12 @@ namespace Act46.Tests.WalkBy
     // as a serial port's stream does: a read timeout gives a TimeoutException. An end can answer late or fall silent.
     internal sealed class SerialLine : IDisposable
     {
-        private readonly TcpClient _host = new TcpClient();
-        private readonly TcpClient _device;
+        private readonly Qlog5.LoopbackPair _pair = new Qlog5.LoopbackPair();
 
         public SerialLine()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            _host.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
-            _device = listener.AcceptTcpClient();
-            listener.Stop();
-            _host.NoDelay = _device.NoDelay = true;
-            Host = new End(_host.GetStream());
-            Device = new End(_device.GetStream());
+            Host = new End(_pair.Host);
+            Device = new End(_pair.Device);
         }
 
         public End Host { get; private set; }
@@ -31,8 +23,7 @@ namespace Act46.Tests.WalkBy
 
         public void Dispose()
         {
-            _host.Close();
-            _device.Close();
+            _pair.Dispose();
         }
 
         internal sealed class End : Stream
