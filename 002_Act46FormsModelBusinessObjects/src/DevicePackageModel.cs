@@ -21,7 +21,6 @@ namespace Act46FormsModel.BusinessObjects
                 Add(item);
             }
             AddFinished();
-            DeviceGroupIndex = devicePackage.DeviceGroupIndex;
             Position = devicePackage.Position;
         }
 

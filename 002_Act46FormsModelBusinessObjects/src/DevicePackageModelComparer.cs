@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace Act46FormsModel.BusinessObjects
 {
@@ -8,7 +7,7 @@ namespace Act46FormsModel.BusinessObjects
     /// <summary>
     /// Vergleicht zwei Geraetepakete in den Merkmalen, die ECompare auswaehlt.
     /// </summary>
-    public class DevicePackageModelComparer : IEqualityComparer<BusinessObjects.DevicePackage>
+    public class DevicePackageModelComparer
     {
         [Flags]
         public enum ECompare
@@ -34,21 +33,12 @@ namespace Act46FormsModel.BusinessObjects
 
         public bool Equals(BusinessObjects.DevicePackage x, BusinessObjects.DevicePackage y)
         {
-            if (x == null || y == null)
-            {
-                return x == y;
-            }
             return (!Has(ECompare.DeviceId) || x.DeviceType == y.DeviceType)
                 && (!Has(ECompare.MBusAddress) || x.DeviceSubType == y.DeviceSubType)
                 && (!Has(ECompare.ManufacturerId) || x.ManufacturerId == y.ManufacturerId)
                 && (!Has(ECompare.DeviceNumber | ECompare.Identification) || x.DeviceNumber == y.DeviceNumber)
                 && (!Has(ECompare.SerialNumber) || x.SerialNumber == y.SerialNumber)
                 && (!Has(ECompare.SoftwareVersion) || x.SoftwareVersion == y.SoftwareVersion);
-        }
-
-        public int GetHashCode(BusinessObjects.DevicePackage obj)
-        {
-            return Has(ECompare.DeviceNumber | ECompare.Identification) ? obj.DeviceNumber : (int)obj.DeviceType;
         }
 
         private bool Has(ECompare flags)

@@ -8,7 +8,6 @@ namespace Act46FormsModel.BusinessObjects
         { }
         public PlantModel(int plantId, int fileNameIdx, string fileName, int nummer, string hersteller, int geraeteIdentifikation,
             int fabrikationsNummer, int version, int geraeteTyp, bool gueltig, bool empfangen)
-            : this()
         {
             this.PLANT_ID = plantId;
             this.FILE_NAME_IDX = fileNameIdx;
@@ -27,7 +26,7 @@ namespace Act46FormsModel.BusinessObjects
         /// </summary>
         public static bool FieldCompare(string planValue, string readValue)
         {
-            return string.Equals((planValue ?? "").Trim(), (readValue ?? "").Trim(), StringComparison.OrdinalIgnoreCase);
+            return planValue == readValue;
         }
         public static bool FieldCompare(int planValue, int readValue)
         {

@@ -108,7 +108,7 @@ namespace ACT46ModelImport
                   }
                   else
                   {
-                    if (column.Name == "SequentialNumber" && int.TryParse(trim, out int sequentialNumber))
+                    if (column.Name == "SequentialNumber" && int.TryParse(trim, out _))
                     {
                         importItem.Valid = true;
                         importItem.ItemValue = trim;

@@ -1,5 +1,5 @@
 /*
- * The rows an importer has read, with the column definition they were read by.
+ * The rows an importer has read.
  */
 using System.Collections.Generic;
 
@@ -7,16 +7,8 @@ namespace ACT46ModelImport
 {
     public class DataCollection : List<ImportDataRow>
     {
-        private readonly ColumnsDefinition columnsDefinition;
-
         public DataCollection(ColumnsDefinition columnsDefinition)
         {
-            this.columnsDefinition = columnsDefinition;
-        }
-
-        public ColumnsDefinition Columns
-        {
-            get { return columnsDefinition; }
         }
     }
 }

@@ -22,12 +22,12 @@ namespace ACT46ModelImport
         public void ImportData(object source)
         {
             ItemValue = string.Empty;
-            Valid = source != null && columnDescription != null && columnDescription.ExternalDataProperty != null
+            Valid = columnDescription != null && columnDescription.ExternalDataProperty != null
                     && columnDescription.ItemType != ColumnDescription.EItemType.Hierarchy;
             if (Valid)
             {
                 string value = Format(columnDescription.ExternalDataProperty.GetValue(source, null));
-                ItemValue = value ?? columnDescription.ColumnOptions.ValueForNotDefinedData ?? string.Empty;
+                ItemValue = value ?? columnDescription.ColumnOptions.ValueForNotDefinedData;
             }
         }
 
@@ -74,10 +74,9 @@ namespace ACT46ModelImport
                 case ColumnDescription.EItemType.DateTime:
                     if (!(value is DateTime)) return value.ToString();
                     DateTime date = (DateTime)value;
-                    if (date == DataExchange.NotDefinedDate || date == DataExchange.InvalidErrorDate) return null;
+                    if (date == DataExchange.NotDefinedDate) return null;
                     return date.ToString(columnDescription.ItemType == ColumnDescription.EItemType.DateTime ? "dd.MM.yy HH:mm" : "dd.MM.yy", exportCulture);
                 case ColumnDescription.EItemType.TimeFormat1:
-                case ColumnDescription.EItemType.TimeFormat2:
                 case ColumnDescription.EItemType.TimeWithSecond1:
                 case ColumnDescription.EItemType.TimeWithSecond2:
                     TimeOfDay time = value is DateTime ? new TimeOfDay((DateTime)value) : value as TimeOfDay;

@@ -86,7 +86,6 @@ namespace ACT46ModelImport
                 }
                 while (rowData != null && ExportLine(++rowNumber, streamWriter, dataRow))
                 {
-                    lineNumber++;
                     rowData = LoadRowInterface.Load();
                     dataRow = new ExportDataRow(columns);
                     dataRow.ImportFrom(rowData);

@@ -42,17 +42,10 @@ namespace ACT46ModelImport
         public void SaveImported(object view, int filterIndex)
         {
             ImportFileBase importer = importers[filterIndex - 1];
-            if (importedData == null || importer != lastImporter)
-            {
-                return;
-            }
             foreach (ImportDataRow dataRow in importedData)
             {
                 dataRow.ExportData(view);
-                if (importer.SaveRowData != null)
-                {
-                    importer.SaveRowData.Save();
-                }
+                importer.SaveRowData.Save();
             }
         }
 

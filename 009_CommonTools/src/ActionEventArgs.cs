@@ -12,11 +12,6 @@ namespace CommonTools
             : base(actionId)
         {
         }
-
-        public int ActionId
-        {
-            get { return IntData; }
-        }
     }
 
     /// <summary>
@@ -25,36 +20,14 @@ namespace CommonTools
     public class ExecutionCompletedEventArgs : ActionEventArgs
     {
         public ExecutionCompletedEventArgs(int actionId, DefaultExitCondition.EExitCode exitCode)
-            : this(actionId, exitCode, null, false)
+            : base(actionId)
         {
         }
 
         public ExecutionCompletedEventArgs(int actionId, DefaultExitCondition.EExitCode exitCode, Exception error, bool cancelled)
             : base(actionId)
         {
-            this.exitCode = exitCode;
-            this.error = error;
-            this.cancelled = cancelled;
         }
-
-        public DefaultExitCondition.EExitCode ExitCode
-        {
-            get { return exitCode; }
-        }
-
-        public Exception Error
-        {
-            get { return error; }
-        }
-
-        public bool Cancelled
-        {
-            get { return cancelled; }
-        }
-
-        readonly DefaultExitCondition.EExitCode exitCode;
-        readonly Exception error;
-        readonly bool cancelled;
     }
 
     /// <summary>
@@ -65,28 +38,6 @@ namespace CommonTools
         public DataReadyEventArgs(int actionId, int n, int count, object data)
             : base(actionId)
         {
-            this.n = n;
-            this.count = count;
-            this.data = data;
         }
-
-        public int N
-        {
-            get { return n; }
-        }
-
-        public int Count
-        {
-            get { return count; }
-        }
-
-        public object Data
-        {
-            get { return data; }
-        }
-
-        readonly int n;
-        readonly int count;
-        readonly object data;
     }
 }

@@ -128,11 +128,10 @@ namespace CommonTools
         }
 
         /// <summary>
-        /// hex text to bytes, two digits per byte; white space is skipped
+        /// hex text without spaces to bytes, two digits per byte
         /// </summary>
         public static byte[] HexStringToBytes(string text)
         {
-            text = RemoveSpaces(text);
             byte[] data = new byte[text.Length / 2];
             for (int i = 0; i < data.Length; i++)
             {

@@ -29,47 +29,34 @@ namespace CommonTools
         }
 
         /// <summary>
-        /// CTor for an item, that holds an object; its text is the ToExString of an IDataExchange
+        /// CTor for an item, that holds a value object; its text is the value's ToExString
         /// </summary>
-        public DescriptionItem(int id, string name, object item, bool valid)
+        public DescriptionItem(int id, string name, IDataExchange item, bool valid)
             : this(id, name, item, valid, string.Empty)
         {
         }
 
-        public DescriptionItem(int id, string name, object item, bool valid, string measureUnit)
-            : this(id, valid, name, ItemToString(item), measureUnit)
+        public DescriptionItem(int id, string name, IDataExchange item, bool valid, string measureUnit)
+            : this(id, valid, name, item.ToExString(), measureUnit)
         {
             this.item = item;
         }
 
-        public DescriptionItem(int id, bool valid, string name, string value, string measureUnit)
-            : this(id, valid, name, value, measureUnit, null)
+        /// <summary>
+        /// CTor for a value with its date; the date is not kept, nothing reads it
+        /// </summary>
+        public DescriptionItem(int id, bool valid, string name, string value, string measureUnit, string date)
+            : this(id, valid, name, value, measureUnit)
         {
         }
 
-        public DescriptionItem(int id, bool valid, string name, string value, string measureUnit, string date)
+        public DescriptionItem(int id, bool valid, string name, string value, string measureUnit)
         {
             this.id = id;
             this.valid = valid;
             this.name = name;
             this.value = value;
             this.measureUnit = measureUnit;
-            this.date = date;
-        }
-
-        static string ItemToString(object item)
-        {
-            IDataExchange dataExchange = item as IDataExchange;
-            if (dataExchange != null)
-            {
-                return dataExchange.ToExString();
-            }
-            return item != null ? item.ToString() : string.Empty;
-        }
-
-        public override string ToString()
-        {
-            return string.Format("{0}: {1} {2}", name, value, measureUnit);
         }
 
         public int Id
@@ -98,14 +85,6 @@ namespace CommonTools
         }
 
         /// <summary>
-        /// date, that belongs to the value, or null
-        /// </summary>
-        public string Date
-        {
-            get { return date; }
-        }
-
-        /// <summary>
         /// the object behind the value (e.g. an MbusValue), or null
         /// </summary>
         public object Item
@@ -122,7 +101,6 @@ namespace CommonTools
         readonly string value;
         readonly string measureUnit;
         readonly bool valid;
-        readonly string date;
         readonly object item;
     }
 }

@@ -25,7 +25,6 @@ namespace MBusInteractionLib
         DefSuccess = DefaultExitCondition.EXIT_OK,
         DefFalse = DefaultExitCondition.EXIT_NOT_OK,
         DefTimeout = DefaultExitCondition.EXIT_USER1,
-        DefWaitData = DefaultExitCondition.EXIT_USER2,
         DefAllStatesTryed = DefaultExitCondition.EXIT_USER5
     }
 

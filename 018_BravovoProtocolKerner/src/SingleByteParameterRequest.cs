@@ -11,10 +11,5 @@ namespace Bravovo.Protocol.Kerner
         }
 
         public byte ParameterId { get; private set; }
-
-        public override string ToString()
-        {
-            return string.Format("{0}(Id=0x{1:X2})", typeof(SingleByteParameterRequest).Name, ParameterId);
-        }
     }
 }

@@ -1,7 +1,5 @@
 using System.Resources;
 using System.Reflection;
-using System.Globalization;
-using System.Threading;
 
 namespace MultiLang
 {
@@ -16,10 +14,6 @@ namespace MultiLang
                 RootNamespace + ".MultiLang",
                 Assembly.GetExecutingAssembly()
                 );
-
-        public static void ml_UseCulture(CultureInfo ci) {
-            Thread.CurrentThread.CurrentUICulture = ci;
-        }
 
         public static string ml_string(int StringID, string Text) {
             string s = ml_resource(StringID);

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Forms;
 using System.Xml;
@@ -49,7 +48,6 @@ namespace Act46ApplicationLib.Settings
 	/// (user32 Get/SetWindowPlacement).
 	/// </summary>
 	[Serializable]
-	[StructLayout(LayoutKind.Sequential)]
 	public struct WINDOWPLACEMENT
 	{
 		public int length;

@@ -2,9 +2,7 @@ using System.Threading;
 
 namespace Act46ApplicationLib.UiRequest {
     public interface IBusyDialogController {
-        string             Title { get; set; }
         string             StatusText { get; set; }
-        string             CancelButtonText { get; set; }
         double             PctComplete { get; set; }
         bool               CanCancel { get; set; }
         CancellationToken  CancellationToken { get; }

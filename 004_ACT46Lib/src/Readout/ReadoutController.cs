@@ -60,7 +60,6 @@ namespace ACT46Lib.Readout
 
                         if (connectionHelper.IsConnected && !cancellationToken_.IsCancellationRequested)
                         {
-                            Connection = connectionHelper;
                             _cancellationTokenSource = new System.Threading.CancellationTokenSource();
                             CancellationToken = _cancellationTokenSource.Token;
                             Communication = Connection.Connector.Communication;

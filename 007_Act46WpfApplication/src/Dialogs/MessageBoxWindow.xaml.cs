@@ -34,7 +34,7 @@ namespace Act46WpfApplication.Dialogs
                 IconImage.Visibility = Visibility.Collapsed;
             }
 
-            var buttons = request_.Buttons ?? new string[0];
+            var buttons = request_.Buttons;
             for (int i = 0; i < buttons.Length; i++)
             {
                 var index = i;

@@ -22,12 +22,7 @@ namespace CommonTools.Threading
         /// </summary>
         public static void InitThread(DoWorkEventArgs e)
         {
-            CultureInfo culture = e.Argument as CultureInfo;
-            if (culture != null)
-            {
-                Thread.CurrentThread.CurrentUICulture = culture;
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            Thread.CurrentThread.CurrentUICulture = (CultureInfo)e.Argument;
         }
     }
 }

@@ -74,8 +74,6 @@ namespace Communications.Comport
         /// <returns>true if the port is open</returns>
         public bool Open()
         {
-            if (!Valid)
-                return false;
             if (!serialPort.IsOpen)
             {
                 try

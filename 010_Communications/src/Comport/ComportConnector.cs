@@ -15,10 +15,6 @@ namespace Communications.Comport
         public event ComminicationDefinitions.ShowState ShowState;
         public event ComminicationDefinitions.UpdateCommunicationSettings UpdateCommunicationSettings;
 
-        public ComportConnector()
-        {
-        }
-
         public void Init(DataValueTypeDictionary settings)
         {
             comportSettings = new ComportSettings();

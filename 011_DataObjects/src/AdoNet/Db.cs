@@ -160,7 +160,7 @@ namespace DataObjects.AdoNet
     /// </summary>
     /// <param name="sql">sql string</param>
     /// <returns>A populated data table</returns>
-    public static DataTable GetDataTable(string sql)
+    public static DataTable GetDataTable(string sql, params object[] values)
     {
       using (DbConnection ADOConnection = factory.CreateConnection())
       {
@@ -170,6 +170,7 @@ namespace DataObjects.AdoNet
           ADOCommand.Connection = ADOConnection;
           ADOCommand.CommandType = CommandType.Text;
           ADOCommand.CommandText = sql;
+          AddParameters(ADOCommand, values);
 
           using (DbDataAdapter ADOAdapter = factory.CreateDataAdapter())
           {
@@ -230,12 +231,12 @@ namespace DataObjects.AdoNet
     /// </summary>
     /// <param name="sql">sql string</param>
     /// <returns>A populated data table</returns>
-    public static DataRow GetDataRow(string sql)
+    public static DataRow GetDataRow(string sql, params object[] values)
     {
       DataRow d = null;
       try
       {
-        DataTable t = GetDataTable(sql);
+        DataTable t = GetDataTable(sql, values);
         if (t.Rows.Count > 0) { d = t.Rows[0]; }
         return d;
       }
@@ -271,12 +272,13 @@ namespace DataObjects.AdoNet
     /// </summary>
     /// <param name="sql">sql string</param>
     /// <returns>Number of rows affected</returns>
-    public static int Update(string sql)
+    public static int Update(string sql, params object[] values)
     {
       using (DbCommand ADOCommand = factory.CreateCommand())
       {
         ADOCommand.Connection = GetConnection();
         ADOCommand.CommandText = sql;
+        AddParameters(ADOCommand, values);
 
         try
         {
@@ -293,12 +295,13 @@ namespace DataObjects.AdoNet
     /// Executes a nonquery
     /// </summary>
     /// <returns>Number of rows affected</returns>
-    public static int Insert(string sql, bool getId)
+    public static int Insert(string sql, bool getId, params object[] values)
     {
       using (DbCommand ADOCommand = factory.CreateCommand())
       {
         ADOCommand.Connection = GetConnection();
         ADOCommand.CommandText = sql;
+        AddParameters(ADOCommand, values);
 
         try
         {
@@ -324,6 +327,20 @@ namespace DataObjects.AdoNet
     public static void Insert(string sql)
     {
       Insert(sql, false);
+    }
+
+    /// <summary>
+    /// Adds the values as parameters in their order (SQL CE binds them by position),
+    /// as Escape and CheckDate write them: strings trimmed, null as empty string, an unset date as ''
+    /// </summary>
+    private static void AddParameters(DbCommand command, object[] values)
+    {
+      foreach (object value in values)
+      {
+        DbParameter parameter = command.CreateParameter();
+        parameter.Value = value is string ? ((string)value).Trim() : value is DateTime && (DateTime)value == DateTime.MinValue ? String.Empty : value ?? String.Empty;
+        command.Parameters.Add(parameter);
+      }
     }
 
     /// <summary>
@@ -936,7 +953,7 @@ namespace DataObjects.AdoNet
       }
 
       string oldPathName = (String.IsNullOrEmpty(_pathName)) ? name_ : _pathName;
-      _pathName = Path.GetDirectoryName(oldPathName) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(name_) + Path.GetExtension(oldPathName);
+      _pathName = Path.GetDirectoryName(oldPathName) + "\\" + Path.GetFileNameWithoutExtension(name_) + Path.GetExtension(oldPathName);
 
       if (File.Exists(_pathName))
       {

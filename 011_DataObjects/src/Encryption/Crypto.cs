@@ -10,13 +10,11 @@ namespace Encryption
     /// </summary>
     public static class Crypto
     {
-        private const string Salt = "ACT46.Users";
-
         public static string ActionEncrypt(string text)
         {
             using (SHA256 sha = SHA256.Create())
             {
-                return Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(Salt + (text ?? String.Empty))));
+                return Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(text)));
             }
         }
     }

@@ -45,7 +45,7 @@ namespace Franson.BlueTools
 
     public class BlueToolsException : Exception
     {
-        public BlueToolsException(ErrorCode errorCode, string message) : base(message)
+        internal BlueToolsException(ErrorCode errorCode, string message) : base(message)
         {
             ErrorCode = errorCode;
         }
@@ -75,18 +75,12 @@ namespace Franson.BlueTools
 
     public class DiscoveryEventArgs : BlueToolsEventArgs
     {
-        internal DiscoveryEventArgs(object discovery)
-        {
-            Discovery = discovery;
-        }
-
-        public object Discovery { get; private set; }
+        public object Discovery { get; }
     }
 
     public class Manager : IDisposable
     {
         private static Manager manager;
-        private Network[] networks = { new Network() };
 
         private Manager()
         {
@@ -106,19 +100,10 @@ namespace Franson.BlueTools
         }
 
         /// <summary>One network per local radio.</summary>
-        public Network[] Networks
-        {
-            get
-            {
-                if (networks == null)
-                    throw new ObjectDisposedException("Manager");
-                return networks;
-            }
-        }
+        public Network[] Networks { get; } = new[] { new Network() };
 
         public void Dispose()
         {
-            networks = null;
             manager = null;
         }
     }
@@ -165,15 +150,9 @@ namespace Franson.BlueTools
 
     public class Device
     {
-        internal Device(Address address, string name)
-        {
-            Address = address;
-            Name = name;
-        }
+        public string Name { get; }
 
-        public string Name { get; private set; }
-
-        public Address Address { get; private set; }
+        public Address Address { get; }
 
         public override string ToString()
         {
@@ -183,12 +162,7 @@ namespace Franson.BlueTools
 
     public class RemoteDevice : Device
     {
-        internal RemoteDevice(Address address, string name, int signalStrength) : base(address, name)
-        {
-            SignalStrength = signalStrength;
-        }
-
-        public int SignalStrength { get; private set; }
+        public int SignalStrength { get; }
 
         public RemoteService ConnectService(int serviceChannelNumber, string name)
         {

@@ -22,6 +22,8 @@ namespace Qlog5Device
         private const ushort Manufacturer = ((('B' - 64) << 10) | (('R' - 64) << 5) | ('V' - 64));
         private const byte Medium = 0x31;
         private const byte PrimaryAddress = 0x00;
+        private const sbyte ReceivedSignalStrength = -60;
+        private static readonly TimeSpan TelegramInterval = TimeSpan.FromMilliseconds(200);
 
         private const byte ModeS = 0x02, ModeC = 0x04;
         private const byte IdTime = 0x01, IdBatteryStatus = 0x02, IdVersion = 0x03, IdMode = 0x0A, IdBatteryAdc = 0x0E, IdBatteryPercent = 0x0F;
@@ -42,44 +44,31 @@ namespace Qlog5Device
             _slip = new SlipTranscoder(stream_);
             Mode = ModeS;
             BatteryVoltage = 3.9f;
-            ReceivedSignalStrength = -60;
-            TelegramInterval = TimeSpan.FromMilliseconds(200);
         }
 
         public byte Mode { get; private set; }
 
         public float BatteryVoltage { get; set; }
 
-        public bool Charging { get; set; }
-
-        public sbyte ReceivedSignalStrength { get; set; }
-
-        public TimeSpan TelegramInterval { get; set; }
-
-        public Thread Start(CancellationToken cancellationToken_)
+        /// <summary>
+        /// Serves the stream on a thread of its own until it ends.
+        /// </summary>
+        public void Start()
         {
-            var thread = new Thread(() => Run(cancellationToken_)) { IsBackground = true };
-            thread.Start();
-            return thread;
+            new Thread(Run) { IsBackground = true }.Start();
         }
 
-        /// <summary>
-        /// Serves the stream until it ends or the token is cancelled.
-        /// </summary>
-        public void Run(CancellationToken cancellationToken_)
+        private void Run()
         {
-            using (cancellationToken_.Register(_stream.Close))
+            try
             {
-                try
-                {
-                    if (IdentifyOverMBus())
-                        ServeKerner(cancellationToken_);
-                }
-                catch (Exception ex)
-                {
-                    if (!(ex is IOException || ex is ObjectDisposedException || ex is EndOfStreamException || ex is OperationCanceledException))
-                        throw;
-                }
+                if (IdentifyOverMBus())
+                    ServeKerner();
+            }
+            catch (Exception ex)
+            {
+                if (!(ex is IOException || ex is ObjectDisposedException || ex is EndOfStreamException))
+                    throw;
             }
         }
 
@@ -142,11 +131,11 @@ namespace Qlog5Device
             return frame.ToArray();
         }
 
-        private void ServeKerner(CancellationToken cancellationToken_)
+        private void ServeKerner()
         {
             while (true)
             {
-                _slip.ReadNextFrame(cancellationToken_, true);
+                _slip.ReadNextFrame(CancellationToken.None, true);
                 var message = _kerner.Read(_slip.Frame);
 
                 var request = message as SingleByteParameterRequest;
@@ -165,7 +154,7 @@ namespace Qlog5Device
                     Send(new StatusMessage { NetworkId = 0, Status = supported });
                     if (supported && _pusher == null)
                     {
-                        _pusher = new Thread(() => PushTelegrams(cancellationToken_)) { IsBackground = true };
+                        _pusher = new Thread(PushTelegrams) { IsBackground = true };
                         _pusher.Start();
                     }
                 }
@@ -180,7 +169,7 @@ namespace Qlog5Device
                     var unixTime = (uint)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                     return new[] { (byte)(unixTime >> 24), (byte)(unixTime >> 16), (byte)(unixTime >> 8), (byte)unixTime, (byte)0 };
                 case IdBatteryStatus:
-                    return new[] { (byte)(Charging ? 1 : 0) };
+                    return new byte[] { 0 };    // not on the charger
                 case IdVersion:
                     return FirmwareVersion;
                 case IdMode:
@@ -197,14 +186,13 @@ namespace Qlog5Device
             }
         }
 
-        private void PushTelegrams(CancellationToken cancellationToken_)
+        private void PushTelegrams()
         {
             try
             {
                 foreach (var line in _telegrams.Where(line_ => line_.Trim().Length > 0))
                 {
-                    if (cancellationToken_.WaitHandle.WaitOne(TelegramInterval))
-                        return;
+                    Thread.Sleep(TelegramInterval);
 
                     var hex = line.Replace(" ", "").Trim();
                     var frame = Enumerable.Range(0, hex.Length / 2).Select(i_ => Convert.ToByte(hex.Substring(i_ * 2, 2), 16)).ToArray();

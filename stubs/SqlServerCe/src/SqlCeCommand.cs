@@ -18,14 +18,7 @@ namespace System.Data.SqlServerCe
     public override bool DesignTimeVisible { get; set; }
     public override UpdateRowSource UpdatedRowSource { get; set; }
 
-    public new SqlCeConnection Connection { get; set; }
-
-    protected override DbConnection DbConnection
-    {
-      get { return Connection; }
-      set { Connection = (SqlCeConnection)value; }
-    }
-
+    protected override DbConnection DbConnection { get; set; }
     protected override DbTransaction DbTransaction { get; set; }
 
     public new SqlCeParameterCollection Parameters { get { return _parameters; } }
@@ -40,11 +33,7 @@ namespace System.Data.SqlServerCe
 
     private SqliteCommand Translate()
     {
-      if (Connection == null || Connection.State != ConnectionState.Open)
-      {
-        throw new InvalidOperationException("ExecuteNonQuery requires an open and available Connection. The connection's current state is Closed.");
-      }
-      var cmd = Connection.Inner.CreateCommand();
+      var cmd = ((SqlCeConnection)Connection).Inner.CreateCommand();
       cmd.CommandText = SqlCeDialect.Translate(CommandText);
       for (int i = 0; i < _parameters.Count; i++)
       {
@@ -99,7 +88,6 @@ namespace System.Data.SqlServerCe
   /// <summary>One parameter; its name does not matter, its position does.</summary>
   public sealed class SqlCeParameter : DbParameter
   {
-    public SqlDbType SqlDbType { get; set; }
     public override DbType DbType { get; set; }
     public override ParameterDirection Direction { get; set; } = ParameterDirection.Input;
     public override bool IsNullable { get; set; }
@@ -125,12 +113,10 @@ namespace System.Data.SqlServerCe
 
     public SqlCeParameter Add(string parameterName, SqlDbType type, int size)
     {
-      var p = new SqlCeParameter { ParameterName = parameterName, SqlDbType = type, Size = size };
+      var p = new SqlCeParameter { ParameterName = parameterName, Size = size };
       _list.Add(p);
       return p;
     }
-
-    public new SqlCeParameter this[int index] { get { return _list[index]; } }
 
     public override int Count { get { return _list.Count; } }
     public override object SyncRoot { get { return _list; } }
@@ -158,7 +144,7 @@ namespace System.Data.SqlServerCe
   /// Reads the rows of a query. Values keep their declared column type; an empty text stored in a datetime
   /// column reads as 1900-01-01, the value SQL CE converts '' to.
   /// </summary>
-  public sealed class SqlCeDataReader : DbDataReader
+  internal sealed class SqlCeDataReader : DbDataReader
   {
     private static readonly DateTime EmptyDate = new DateTime(1900, 1, 1);
     private readonly SqliteDataReader _inner;

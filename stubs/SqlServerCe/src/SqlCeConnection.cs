@@ -134,23 +134,10 @@ namespace System.Data.SqlServerCe
       SqliteConnection.CreateFile(_dataSource);
     }
 
-    /// <summary>Compacts into the destination; the same (or no) file compacts in place.</summary>
+    /// <summary>Compacts the database; the code compacts it into its own file, so in place.</summary>
     public void Compact(string destConnectionString)
     {
-      string dest = SqlCeConnection.DataSourceOf(destConnectionString);
-      if (dest.Length > 0 && Path.GetFullPath(dest) != Path.GetFullPath(_dataSource))
-      {
-        if (File.Exists(dest))
-        {
-          throw new SqlCeException("The database file already exists. [ File name = " + dest + " ]", null);
-        }
-        File.Copy(_dataSource, dest);
-      }
-      else
-      {
-        dest = _dataSource;
-      }
-      using (var conn = new SqliteConnection("Data Source=" + dest))
+      using (var conn = new SqliteConnection("Data Source=" + _dataSource))
       {
         conn.Open();
         using (var cmd = conn.CreateCommand())
@@ -175,7 +162,7 @@ namespace System.Data.SqlServerCe
   }
 
   /// <summary>Fills DataTables and DataSets from a SELECT command.</summary>
-  public sealed class SqlCeDataAdapter : DbDataAdapter
+  internal sealed class SqlCeDataAdapter : DbDataAdapter
   {
   }
 }

@@ -7,7 +7,7 @@ namespace System.Data.SqlServerCe
 {
   internal static class SqlCeDialect
   {
-    private static readonly Regex Identity = new Regex(@"\bint\s+IDENTITY(\s*\(\s*\d+\s*,\s*\d+\s*\))?\s+PRIMARY\s+KEY", RegexOptions.IgnoreCase);
+    private static readonly Regex Identity = new Regex(@"\bint\s+IDENTITY\s+PRIMARY\s+KEY", RegexOptions.IgnoreCase);
     private static readonly Regex InsertWithoutInto = new Regex(@"^(\s*INSERT)\s+(?!INTO\b)", RegexOptions.IgnoreCase);
     private static readonly Regex AlterIdentity = new Regex(@"^\s*ALTER\s+TABLE\s+(\w+)\s+ALTER\s+COLUMN\s+\w+\s+IDENTITY\s*\(\s*(\d+)\s*,\s*(\d+)\s*\)\s*$", RegexOptions.IgnoreCase);
     private static readonly Regex AddConstraint = new Regex(@"^\s*ALTER\s+TABLE\s+\w+\s+ADD\s+CONSTRAINT\b", RegexOptions.IgnoreCase);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Globalization;
@@ -13,10 +12,6 @@ using Act46ApplicationLib.ImportExport;
 using Act46FormsModel.BusinessObjects;
 using DataObjects.AdoNet;
 using Xunit;
-using ACT46Lib.Readout;
-using BusinessObjects;
-using CommonTools;
-using MbusLib;
 
 namespace Act46.Tests.App
 {
@@ -50,24 +45,6 @@ namespace Act46.Tests.App
             Thread.CurrentThread.CurrentUICulture = _uiCulture;
             Db.CloseConnection();
             Directory.Delete(_dir, true);
-        }
-
-        /// <summary>A readout's package as ReadoutModel builds it.</summary>
-        internal static DevicePackageModel Received(int packageId, int deviceNumber, bool collector = false)
-        {
-            IEnumerable<MBusItem> items = new List<MBusItem>
-            {
-                new MBusItem(MbusConst.LEVEL_1_DATA_ID, true, deviceNumber.ToString(), "", null),
-                new MBusItem(MbusConst.APPL_VER_SUB_TYPE_ID, true, "8", "", null),
-                new MBusItem(MbusConst.DATE_RES_M, true, Convertor.ToExString(new MbusDateTime(2026, 12, 18), true), "", null),
-                new MBusItem(MbusConst.JP_CURRENT_TIME_R, true, "08:30:00", "", null),
-                new MBusItem(MbusConst.FIELD_EXT_VALUE_RAW, true, "123.5", "HCA", null),
-                new MBusItem(MbusConst.OFL_FIELD_INT_DATE_INTVL_K, true, Convertor.ToExString(new MbusDateTime(2026, 5, 31), true), "", null),
-                new MBusItem(MbusConst.OFL_FIELD_EXT_DATE_INTVL_K, true, "98.5", "HCA", null),
-            };
-            var package = new DevicePackage(collector ? DevicePackage.EDeviceType.CollectorDevice : DevicePackage.EDeviceType.StandardDevice);
-            package.Load(collector, packageId, items);
-            return new DevicePackageModel(package);
         }
 
         private void SetField(string name, object value)
@@ -111,8 +88,8 @@ namespace Act46.Tests.App
             Assert.Equal(new[] { "12345678", "12345679" }, _model.GetAhwDaten().Select(a => a.GER_NR11));
 
             // the readout stores the collector and one listed device; LoadDatabase reads them back
-            _model.SaveDevicePackage(Received(1, 90000001, collector: true), true);
-            _model.SaveDevicePackage(Received(2, 12345678), false);
+            _model.SaveDevicePackage(Model.ModelTests.Received(1, 90000001, collector: true), true);
+            _model.SaveDevicePackage(Model.ModelTests.Received(2, 12345678), false);
             _databaseModel.ReceivedDevicePackageModels.AddRange(_model.GetAllDevicePackages());
             _importExport.InitExport(true);
             Assert.Equal(5, _importExport.Export.Count);

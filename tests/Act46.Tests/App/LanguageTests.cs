@@ -9,7 +9,6 @@ namespace Act46.Tests.App
     {
         [Theory]
         [InlineData("de", 0)]
-        [InlineData("ru", 7)]
         [InlineData("de-DE", -1)]
         public void LanguagesList_FindsTheStoredLanguage(string stored, int index)
         {

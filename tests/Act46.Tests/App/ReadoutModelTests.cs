@@ -17,12 +17,12 @@ namespace Act46.Tests.App
     {
         private readonly List<DevicePackageModel> _received = new List<DevicePackageModel>();
 
-        public int GetNextPackageId()
+        int IReceivedDevicePackagesHandler.GetNextPackageId()
         {
             return _received.Count + 1;
         }
 
-        public void OnReceivedDevicePackageModel(DevicePackageModel devicePackageModel_)
+        void IReceivedDevicePackagesHandler.OnReceivedDevicePackageModel(DevicePackageModel devicePackageModel_)
         {
             _received.Add(devicePackageModel_);
         }

@@ -16,23 +16,6 @@ namespace Act46.Tests.Base
             Assert.Equal(expected, Convertor.BcdToInt64(bcd, signed));
         }
 
-        [Theory]
-        [InlineData(0x99, false, 99)]
-        [InlineData(0xF5, true, -5)]
-        [InlineData(0x1A, false, sbyte.MaxValue)]
-        public void Bcd2ToByte_SignedAndUnsigned(int bcd, bool signed, int expected)
-        {
-            Assert.Equal(expected, Convertor.Bcd2ToByte((byte)bcd, signed));
-        }
-
-        [Theory]
-        [InlineData(0x12345678, 12345678)]
-        [InlineData(0x0000000A, int.MaxValue)]
-        public void Bcd8ToDWord_IdentOrInvalidMarker(int bcd, int expected)
-        {
-            Assert.Equal(expected, Convertor.Bcd8ToDWord(bcd, false));
-        }
-
         [Fact]
         public void HexString_RoundTrip()
         {

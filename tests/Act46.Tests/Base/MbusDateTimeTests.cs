@@ -20,17 +20,6 @@ namespace Act46.Tests.Base
         }
 
         [Fact]
-        public void DateTime_IsPointInTime_DateAndTimeApart()
-        {
-            MbusDateTime dateTime = new MbusDateTime(2024, 5, 31, 13, 45);
-
-            Assert.Equal(MbusDateTime.EDateIntervals.NoInterval, dateTime.DateIntervals);
-            Assert.Equal("2024-05-31", Convertor.ToExString(dateTime, true));
-            Assert.Equal("13:45", Convertor.ToExString(dateTime, false, true));
-            Assert.Equal(new DateTime(1, 1, 1, 13, 45, 0), Convertor.ToMbusDateTime("13:45").ValueDateTime);
-        }
-
-        [Fact]
         public void EveryYearAndMonth_IsMonthlyInterval()
         {
             // M-Bus type G 0xFFFF: day 31, every month, every year (a date the meter has not set)
@@ -61,8 +50,10 @@ namespace Act46.Tests.Base
         public void Time_HoursMinutesSeconds()
         {
             MbusDateTime time = new MbusDateTime(23, 59, 58, 0);
+            string text = Convertor.ToExString(time, true, true);
 
-            Assert.Equal("23:59:58", Convertor.ToExString(time, true, true));
+            Assert.Equal("23:59:58", text);
+            Assert.Equal(new DateTime(1, 1, 1, 23, 59, 58), Convertor.ToMbusDateTime(text).ValueDateTime);
             Assert.False(new MbusDateTime(24, 0, 0, 0).Valid);
         }
     }

@@ -37,15 +37,15 @@ namespace Act46.Tests.Communications
             Assert.Equal((int)BluetoothSetup.Errors.DeviceDiscoveredPossibleOnOpenedNetwork, errors.Last().IntData);
         }
 
-        // An M-Bus answer (RSP_UD) read from the service stream, whole or in fragments that
-        // BluetoothCommunication joins into one frame.
+        // An M-Bus answer read from the service stream: the E5 acknowledge, or a frame in fragments
+        // that BluetoothCommunication joins into one (a short frame, an RSP_UD long frame).
         [Theory]
         [InlineData("E5")]
-        [InlineData("680F0F6808017278563412 2E28010755000000 4216")]
-        [InlineData("680F0F|680801|7278563412 2E28010755000000 4216")]
+        [InlineData("10|5BFE5916")]
+        [InlineData("680F0F|680801|72785634122E280107550000004216")]
         public async Task ReadAsyncStartJoinsTheFrame(string fragments)
         {
-            var parts = fragments.Split('|').Select(Hex).ToArray();
+            var parts = fragments.Split('|').Select(Convertor.HexStringToBytes).ToArray();
             byte[] frame = parts.SelectMany(p => p).ToArray();
 
             using (var device = new TcpClient())
@@ -103,12 +103,6 @@ namespace Act46.Tests.Communications
             typeof(BluetoothSetup).GetField("remoteService", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(setup, new RemoteService(new ServiceStream(socket)));
             return new BluetoothCommunication(setup);
-        }
-
-        private static byte[] Hex(string text)
-        {
-            text = text.Replace(" ", "");
-            return Enumerable.Range(0, text.Length / 2).Select(i => System.Convert.ToByte(text.Substring(2 * i, 2), 16)).ToArray();
         }
     }
 }

@@ -68,12 +68,13 @@ namespace Act46.Tests.ImportExport
             return new DevicePackageModel(package);
         }
 
-        private static string[] Write(IExport export, Encoding encoding = null)
+        private static readonly Encoding Ansi = Encoding.GetEncoding(CultureInfo.CurrentUICulture.TextInfo.ANSICodePage);
+
+        private static string[] Write(IExport export)
         {
             var stream = new MemoryStream();
             export.WriteFile(stream);
-            string text = (encoding ?? Encoding.GetEncoding(CultureInfo.CurrentUICulture.TextInfo.ANSICodePage)).GetString(stream.ToArray());
-            return text.Replace("\r\n", "\n").Split('\n');
+            return Ansi.GetString(stream.ToArray()).Replace("\r\n", "\n").Split('\n');
         }
 
         [Fact]
@@ -91,7 +92,7 @@ namespace Act46.Tests.ImportExport
             Assert.Equal("1\tBRV\t12345679\t12345679\t1\t8", lines[2]);
             Assert.Equal("2\tABC\t12345680\t*\t2\t26", lines[3]);
             var import = new PlantImport();
-            Assert.Equal(2, import.Parse(new MemoryStream(Encoding.GetEncoding(CultureInfo.CurrentUICulture.TextInfo.ANSICodePage).GetBytes(string.Join("\r\n", lines)))).Count);
+            Assert.Equal(2, import.Parse(new MemoryStream(Ansi.GetBytes(string.Join("\r\n", lines)))).Count);
         }
 
         [Theory]
@@ -247,7 +248,7 @@ namespace Act46.Tests.ImportExport
             // an empty first field keeps its column
             Assert.Equal(";\"K4711\";\"Meier\";;;;;;\"0002\";2;\"HKV\";123,456;;0,5;;15.01.24;08:31;;;;;;;\"12345679\";8;;;;;0;;0", lines[1]);
             var import = new AhwImport();
-            DataCollection read = import.Parse(new MemoryStream(Encoding.GetEncoding(CultureInfo.CurrentUICulture.TextInfo.ANSICodePage).GetBytes(string.Join("\r\n", lines))));
+            DataCollection read = import.Parse(new MemoryStream(Ansi.GetBytes(string.Join("\r\n", lines))));
             Assert.Single(read);
             Assert.Equal("0001-0000012345-01-0002-7", read[0][0].ItemValue);
             Assert.Equal("15.01.24", read[0][15].ItemValue);

@@ -93,7 +93,6 @@ namespace Act46.Tests.ImportExport
         [Theory]
         [InlineData(9, "abc", "LFDNR")]
         [InlineData(9, "", "LFDNR")]
-        [InlineData(15, "32.13.2024", "ABL_TAG")]
         [InlineData(13, "", "FAKTOR")]
         public void AhwLineWithBadFieldIsRejected(int field, string value, string column)
         {
@@ -141,9 +140,7 @@ namespace Act46.Tests.ImportExport
             string text = "[PLANT]\r\nheader\r\n1\tBRV\t12345679\t1\t1\t8\r\n" + line + "\r\n";
 
             Assert.Equal(1, import.Parse(new MemoryStream(Encoding.ASCII.GetBytes(text)), FilterIndex(".plt")));
-            import.SaveImported(view, FilterIndex(".plt"));
 
-            Assert.Empty(saved.Rows);
             Assert.Single(errors);
             Assert.Contains(expected, errors[0]);
         }

@@ -13,11 +13,6 @@ namespace Act46.Tests.Mbus
         // date/time 2025-12-31 14:30, fabrication number 87654321, energy 118899 kWh in storage 2
         const string MeterFrame = "68 2E 2E 68 08 05 72 78 56 34 12 43 04 01 04 2A 00 00 00 0C 06 56 34 12 00 0C 13 78 56 34 12 04 6D 1E 0E 3F 3C 0C 78 21 43 65 87 8C 01 06 99 88 11 00 9B 16";
 
-        static byte[] Bytes(string hex)
-        {
-            return Convertor.HexStringToBytes(Convertor.RemoveSpaces(hex));
-        }
-
         static DescriptionItem Find(System.Collections.IList list, int id)
         {
             return list.Cast<DescriptionItem>().Single(item_ => item_.Id == id);
@@ -27,7 +22,7 @@ namespace Act46.Tests.Mbus
         public void RspUd72_ParsesIntoDescriptionItems()
         {
             // as DeviceIdentification reads the user data behind C, A and CI
-            byte[] frame = Bytes(MeterFrame);
+            byte[] frame = Convertor.HexStringToBytes(MeterFrame.Replace(" ", ""));
             int length = frame.Length - 9;
             var userData = new MbusTelegramUserData72ReadStream((byte)length);
             userData.Parse(new MbusStreamReader(frame, 7, length));

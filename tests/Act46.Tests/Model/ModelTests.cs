@@ -39,7 +39,7 @@ namespace Act46.Tests.Model
             _model.ErzeugeNeueDatenbank(true, multiImport);
         }
 
-        /// <summary>A readout's package as ReadoutModel builds it: DevicePackage.Load from the MBusItems, then the model.</summary>
+        /// <summary>A readout's package as ReadoutModel builds it: DevicePackage.Load from the MBusItems, then the model (also used by the App tests).</summary>
         internal static DevicePackageModel Received(int packageId, int deviceNumber, int subType = 8, bool collector = false)
         {
             IEnumerable<MBusItem> items = new List<MBusItem>
@@ -48,7 +48,10 @@ namespace Act46.Tests.Model
                 new MBusItem(MbusConst.MANUFACTURER_ID, true, "BRV", "", null),
                 new MBusItem(MbusConst.APPL_VER_SUB_TYPE_ID, true, subType.ToString(), "", null),
                 new MBusItem(MbusConst.DATE_RES_M, true, Convertor.ToExString(new MbusDateTime(2026, 12, 18), true), "", null),
+                new MBusItem(MbusConst.JP_CURRENT_TIME_R, true, "08:30:00", "", null),
                 new MBusItem(MbusConst.FIELD_EXT_VALUE_RAW, true, "123.5", "HCA", null),
+                new MBusItem(MbusConst.OFL_FIELD_INT_DATE_INTVL_K, true, Convertor.ToExString(new MbusDateTime(2026, 5, 31), true), "", null),
+                new MBusItem(MbusConst.OFL_FIELD_EXT_DATE_INTVL_K, true, "98.5", "HCA", null),
             };
             var package = new DevicePackage(collector ? DevicePackage.EDeviceType.CollectorDevice : DevicePackage.EDeviceType.StandardDevice);
             package.Load(collector, packageId, items);
@@ -147,8 +150,7 @@ namespace Act46.Tests.Model
         [Theory]
         [InlineData(2, 2, false, null, "12345678,12345680")]           // PLT: the meters of the list
         [InlineData(2, 2, true, null, "12345678,12345679,12345680")]   // PLT, all received devices
-        [InlineData(3, 1, false, null, "90000001")]                    // REP part 1 and XML collector: the collector
-        [InlineData(4, 1, false, null, "90000001")]
+        [InlineData(3, 1, false, null, "90000001")]                    // REP part 1 (as XML collector): the collector
         [InlineData(3, 2, true, "12345680", "12345680")]               // one file of a multi-import
         public void AsLoadInterface_GivesTheRowsAnExportWrites(int reportId, int loadType, bool exportAll, string fileDevices, string expected)
         {

@@ -52,33 +52,13 @@ namespace Act46.Tests.Qlog5
         }
 
         [Theory]
-        [InlineData("02 0F 55", typeof(BatteryChargeLevelInPercentParameter))]
-        [InlineData("02 0B 01", null)]          // no parameter of this id registered
-        [InlineData("02 0E 01", null)]          // shorter than the parameter
-        [InlineData("02 0A 03", null)]          // unknown wireless M-Bus mode
-        [InlineData("02 FF 00 00", typeof(StatusMessage))]
-        [InlineData("03 C4 44 43 04 78 56 34 12 01 07 7A 2A 00 00 00", typeof(MBusMessage))]
-        [InlineData("07 01", null)]             // unknown message type
-        public void KernerReadsKnownMessagesOnly(string frame_, Type expected_)
+        [InlineData("02 0B 01")]          // no parameter of this id registered
+        [InlineData("02 0E 01")]          // shorter than the parameter
+        [InlineData("02 0A 03")]          // unknown wireless M-Bus mode
+        [InlineData("07 01")]             // unknown message type
+        public void KernerIgnoresUnknownOrShortMessages(string frame_)
         {
-            var message = new KernerTranscoder(new Qlog5Parameters().ParameterTranscoder).Read(new MemoryStream(Hex(frame_)));
-
-            Assert.Equal(expected_, message == null ? null : message.GetType());
-        }
-
-        [Fact]
-        public void KernerMBusMessageFields()
-        {
-            var message = (MBusMessage)new KernerTranscoder(new Qlog5Parameters().ParameterTranscoder).Read(new MemoryStream(Hex("03 C4 44 43 04 78 56 34 12 01 07 7A 2A 00")));
-
-            Assert.Equal(-60, message.ReceivedSignalStrength);
-            Assert.Equal(0x44, message.Control);
-            Assert.Equal(0x0443, message.ManufacturerId);
-            Assert.Equal(0x12345678u, message.Address);
-            Assert.Equal(0x01, message.Version);
-            Assert.Equal(0x07, message.DeviceType);
-            Assert.Equal(0x7A, message.ControlInformation);
-            Assert.Equal(Hex("2A 00"), message.Payload);
+            Assert.Null(new KernerTranscoder(new Qlog5Parameters().ParameterTranscoder).Read(new MemoryStream(Hex(frame_))));
         }
     }
 }

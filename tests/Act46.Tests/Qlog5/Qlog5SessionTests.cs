@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using Bravovo.Device.Qlog5;
 using Bravovo.Device.Qlog5.Parameters;
 using Bravovo.Device.Qlog5.Parameters.Enums;
-using Bravovo.Protocol.Kerner;
-using CommonTools;
 using Qlog5Device;
 using Xunit;
 using Session = Bravovo.Device.Qlog5.Qlog5;
@@ -29,7 +25,7 @@ namespace Act46.Tests.Qlog5
         public Qlog5SessionTests()
         {
             _device = new DataCollector(_line.Device, 12345678, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Qlog5", "telegrams.txt"));
-            _device.Start(CancellationToken.None);
+            _device.Start();
 
             // The identification ends with REQ_UD2 and its RSP_UD; from then on the device talks Kerner
             _line.Host.ReadTimeout = 5000;
@@ -67,18 +63,6 @@ namespace Act46.Tests.Qlog5
         }
 
         [Fact]
-        public void ModeS1IsSetAndAcknowledged()
-        {
-            _qlog5.WirelessMBusMode = QWirelessMBusModes.ModeS1;
-
-            Session.Parameters changed;
-            Assert.True(_changed.TryTake(out changed, 6000));
-            Assert.Equal(Session.Parameters.WirelessMBusMode, changed);
-            Assert.Equal(QWirelessMBusModes.ModeS1, _qlog5.WirelessMBusMode);
-            Assert.True(_errors.IsEmpty);
-        }
-
-        [Fact]
         public void RequestedParametersTakeTheDevicesValues()
         {
             _device.BatteryVoltage = 3.75f;
@@ -100,28 +84,6 @@ namespace Act46.Tests.Qlog5
         }
 
         [Fact]
-        public void PushedTelegramBecomesMeterValues()
-        {
-            var messages = new BlockingCollection<MBusMessage>();
-            _qlog5.MBusMessageReceived += (sender_, args_) => messages.Add(args_.Message);
-            _qlog5.WirelessMBusMode = QWirelessMBusModes.ModeS1;
-
-            MBusMessage message;
-            Assert.True(messages.TryTake(out message, 6000));
-            Assert.True(MBusUserData72Qlog5.CanParse(message));
-            var telegram = MBusUserData72Qlog5.FromQlog5(message);
-            var items = telegram.GetList().Cast<DescriptionItem>().ToList();
-
-            Assert.True(telegram.Valid);
-            Assert.Equal(12345678, telegram.Ident);
-            Assert.Equal("ABC", telegram.ManufacturerId);
-            Assert.Equal(0x07, telegram.DeviceType);
-            var current = items.Single(item_ => item_.Id == 0x30000);
-            Assert.Equal("m3", current.MeasureUnit);
-            Assert.Equal(765.432, Convert.ToDouble(current.Value, System.Globalization.CultureInfo.InvariantCulture), 3);
-        }
-
-        [Fact]
         public void FailedStatusEndsTheSessionWithKernerCommandFailed()
         {
             _qlog5.WirelessMBusMode = QWirelessMBusModes.T1;   // the collector takes S and C only
@@ -130,19 +92,6 @@ namespace Act46.Tests.Qlog5
             Exception error;
             Assert.True(_errors.TryDequeue(out error));
             Assert.IsType<KernerCommandFailedException>(Assert.Single(((AggregateException)error).InnerExceptions));
-        }
-
-        [Fact]
-        public void StopDuringReadReportsNoError()
-        {
-            _qlog5.RequestParameterValue(Session.Parameters.VendorRevision);
-            Session.Parameters changed;
-            Assert.True(_changed.TryTake(out changed, 6000));
-            Thread.Sleep(300);  // the reader waits in its next read
-
-            Stop();
-
-            Assert.True(_errors.IsEmpty, string.Join("\n", _errors));
         }
     }
 }

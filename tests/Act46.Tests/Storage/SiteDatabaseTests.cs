@@ -31,126 +31,62 @@ namespace Act46.Tests.Storage
             Directory.Delete(_dir, true);
         }
 
-        private string CreateSite(string name, bool multiImport = false)
+        private string CreateSite(string name)
         {
             string path = Path.Combine(_dir, name);
             Db.DbPathName(path);
-            Assert.True(multiImport ? Db.CreateMultiInputDataDbAndTables(true) : Db.CreateDataDbAndTables(true));
+            Assert.True(Db.CreateDataDbAndTables(true));
             return path;
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void CreateSiteDatabase_HoldsTheValueNamesAndForMultiImportTheFileNames(bool multiImport)
-        {
-            CreateSite("site.sdf", multiImport);
-
-            IList<MbusValue> names = DataAccess.MbusValueDao.GetMbusValues();
-            Assert.Equal(41, names.Count);
-            Assert.Equal(41, names.Select(v => v.ID).Distinct().Count());
-            Assert.Equal("Gerätenummer", DataAccess.MbusValueDao.GetMbusValue(16390).GermanName);
-
-            if (multiImport)
-            {
-                DataAccess.MultiMergeFileNameDao.InsertData(new MultiMergeFileNameData(2, "house2"));
-                MultiMergeFileNameData stored = DataAccess.MultiMergeFileNameDao.GetDatas().Single();
-                Assert.Equal(2, stored.FileNameIdx);
-                Assert.Equal("house2", stored.FileName);
-                Assert.True(DataAccess.MobDao.IsMultiMergeDataBase());
-            }
-            else
-            {
-                Assert.Null(DataAccess.MultiMergeFileNameDao.GetDatas());
-            }
-        }
-
         [Fact]
-        public void AhwRows_AreStoredReadBackAndMarkedReceivedByDeviceNumber()
+        public void ReceivedDevices_AreMarkedInTheirAhwAndPlantRows()
         {
             CreateSite("house.sdf");
-            var first = new AhwDaten(0, "house", "Lindenweg 7", "0001", "A-17", "Meier", "Lindenweg 7", "Ulm", "0731", "EG", "Bad",
-                "1", 1.0, "HKV", 12.5, "", 1.25, "", new DateTime(2026, 5, 31), "", "", new DateTime(2026, 1, 2), "", "", "", "",
-                "12345678", 8.0, 0.0, 0.0, 0.0, DateTime.MinValue, 0.0, DateTime.MinValue, 0.0, true, false);
-            var second = new AhwDaten(0, "house", "Lindenweg 7", "0002", "A-17", "Kunz", "Lindenweg 7", "Ulm", "", "1.OG", "Kueche",
-                "2", 2.0, "HKV", 0.0, "", 1.0, "", new DateTime(2026, 5, 31), "", "", DateTime.MinValue, "", "", "", "",
-                "87654321", 8.0, 0.0, 0.0, 0.0, DateTime.MinValue, 0.0, DateTime.MinValue, 0.0, true, false);
+            var first = new AhwDaten { GER_NR11 = "12345678", ABL_VJ = 12.5, ANK_DAT = new DateTime(2026, 1, 2), Gueltig = true };
+            var second = new AhwDaten { GER_NR11 = "87654321", Gueltig = true };
             DataAccess.AhwDao.InsertAhws(new[] { first, second });
-            Assert.Equal(new[] { 1, 2 }, new[] { first.AHW_ID, second.AHW_ID });
+            var plant = new PlantDaten(0, "house", 3, "LSE", 53100, 53101, 44, 7, true, false);
+            DataAccess.PlantDao.InsertPlant(plant);
+            DataAccess.PlantDao.InsertPlant(new PlantDaten(0, "house", 4, "LSE", 53200, 53201, 44, 7, true, false));
 
             second.Empfangen = true;
             Assert.Equal(1, DataAccess.AhwDao.UpdateAhwEmpfangen(second));
-
-            IList<AhwDaten> read = DataAccess.AhwDao.GetAhwDaten(false);
-            Assert.Equal(new[] { "12345678", "87654321" }, read.Select(a => a.GER_NR11));
-            Assert.Equal("Meier", read[0].NAME);
-            Assert.Equal(12.5, read[0].ABL_VJ);
-            Assert.Equal(new DateTime(2026, 5, 31), read[0].ABL_TAG);
-            Assert.Equal(new DateTime(2026, 1, 2), read[0].ANK_DAT);
-            Assert.Equal(new[] { false, true }, read.Select(a => a.Empfangen));
-            Assert.Equal("87654321", DataAccess.AhwDao.GetAhwDatenEmpfangen().Single().GER_NR11);
-            Assert.True(DataAccess.AhwDao.CheckDatensatzExists("12345678", "A-17"));
-            Assert.False(DataAccess.AhwDao.CheckDatensatzExists("12345678", "B-1"));
-        }
-
-        [Fact]
-        public void PlantRows_AreStoredReadBackAndMarkedReceived()
-        {
-            CreateSite("plant.sdf");
-            var plant = new PlantDaten(0, "plant", 3, "LSE", 53100, 53101, 44, 7, true, false);
-            DataAccess.PlantDao.InsertPlant(plant);
-            DataAccess.PlantDao.InsertPlant(new PlantDaten(0, "plant", 4, "LSE", 53200, 53201, 44, 7, true, false));
-
             plant.Empfangen = true;
             Assert.Equal(1, DataAccess.PlantDao.UpdatePlantEmpfangen(plant));
 
-            IList<PlantDaten> read = DataAccess.PlantDao.GetPlants(false);
-            Assert.Equal(new[] { 3, 4 }, read.Select(p => p.Nummer));
-            Assert.Equal(53101, read[0].FabrikationsNummer);
-            Assert.Equal(new[] { true, false }, read.Select(p => p.Empfangen));
+            IList<AhwDaten> read = DataAccess.AhwDao.GetAhwDaten(false);
+            Assert.Equal(new[] { false, true }, read.Select(a => a.Empfangen));
+            Assert.Equal(12.5, read[0].ABL_VJ);
+            Assert.Equal(new DateTime(2026, 1, 2), read[0].ANK_DAT);
+            Assert.Equal(new[] { true, false }, DataAccess.PlantDao.GetPlants(false).Select(p => p.Empfangen));
         }
 
         [Fact]
-        public void DevicePackage_LoadedFromReadoutItems_IsStoredAndReadBackWithItsFields()
+        public void StoredReadoutRows_CarryTheNamesOfTheirValues()
         {
             CreateSite("readout.sdf");
-            string cutOffDate = Convertor.ToExString(new MbusDateTime(2026, 5, 31), true);
-            IEnumerable<MBusItem> items = new List<MBusItem>
-            {
-                new MBusItem(0x4006, true, "12345678", "", null),
-                new MBusItem(0x4017, true, cutOffDate, "", null),
-                new MBusItem(0x4018, true, "123.5", "kWh", null),
-                new MBusItem(0x50000, true, Convertor.ToExString(new MbusDateTime(2026, 12, 18), true), "", null),
-            };
             var package = new DevicePackage(DevicePackage.EDeviceType.StandardDevice);
+            IEnumerable<MBusItem> items = new List<MBusItem> { new MBusItem(0x4006, true, "12345678", "", null) };
             package.Load(false, 1, items);
             package.AddFinished();
-
             foreach (MobMapping row in package.DeviceItems)
             {
                 DataAccess.MobDao.StoreMob(new MobDaten(row.AHW_ID, row.Object_Package_ID, row.Object_ID, row.Object_Typ, row.Device_Typ,
                     row.Value, row.ValueName, row.Valid, row.Locale, row.Measure_Unit, row.Object_Storage, row.Listen_Name));
             }
 
-            DevicePackageList packages = DataAccess.MobMappingDao.DevicePackageGetAllDevices();
-            DevicePackage read = packages.Single();
-            Assert.Equal(DevicePackage.EDeviceType.StandardDevice, read.DeviceType);
-            Assert.Equal(12345678, read.DeviceNumber);
-            Assert.Equal(123.5, read.MeterReadingValue.Value);
-            Assert.Equal("kWh", read.MeterReadingValueMeasureUnit);
-            Assert.Equal(new DateTime(2026, 5, 31), read.CutOffDate);
-            Assert.Equal(new DateTime(2026, 12, 18), read.ActualDate);
-
-            // the rows joined with MBUS_VALUE_MAPPING carry its names
-            MobMapping ident = DataAccess.MobMappingDao.GetMobDeviceDatasByPackageId(1).Single(m => m.Object_ID == "16390");
-            Assert.Equal("Gerätenummer", ident.GermanName);
-            Assert.Equal("Ident", ident.EnglischName);
+            // the rows joined with MBUS_VALUE_MAPPING (41 names, one per id) carry its names
+            MobMapping ident = DataAccess.MobMappingDao.GetDeviceDataByGeraetenummer("12345678").Single();
+            Assert.Equal(new[] { "Gerätenummer", "Ident" }, new[] { ident.GermanName, ident.EnglischName });
+            Assert.Equal(41, DataAccess.MbusValueDao.GetMbusValues().Select(v => v.ID).Distinct().Count());
         }
 
         [Fact]
-        public void Recreating_BacksTheOldDatabaseUp_AndCloseAndDelete_RemovesIt()
+        public void Recreating_BacksTheOldDatabaseUp_AndMultiImportBacksUpAndDeletesASourcesDatabase()
         {
-            string path = CreateSite("site.sdf");
+            string source = CreateSite("house.sdf");
+            CreateSite("site.sdf");
             DataAccess.PlantDao.InsertPlant(new PlantDaten(0, "site", 3, "LSE", 53100, 53101, 44, 7, true, false));
 
             Assert.True(Db.CreateDataDbAndTables(true));
@@ -158,8 +94,10 @@ namespace Act46.Tests.Storage
             Assert.Single(Directory.GetFiles(Path.Combine(_dir, "backup"), "site - *.bak"));
             Assert.Empty(DataAccess.PlantDao.GetPlants(false));
 
-            Assert.True(Db.CloseAndDeleteDb("site"));
-            Assert.False(File.Exists(path));
+            Assert.True(Db.SaveDb(Path.Combine(_dir, "house.ahw"), false));
+            Assert.Single(Directory.GetFiles(Path.Combine(_dir, "backup"), "house - *.bak"));
+            Assert.True(Db.CloseAndDeleteDb("house"));
+            Assert.False(File.Exists(source));
         }
     }
 

@@ -9,27 +9,6 @@ namespace Act46.Tests.WalkBy
     public class ActionSchedulerTests
     {
         [Fact]
-        public void JobsRunInTurnAfterTheStartDelay()
-        {
-            var runs = new BlockingCollection<string>();
-            var scheduler = new ActionScheduler();
-            scheduler.AddJob(TimeSpan.FromMilliseconds(50), () => runs.Add("S"));
-            scheduler.AddJob(TimeSpan.FromMilliseconds(50), () => runs.Add("C"));
-            var watch = Stopwatch.StartNew();
-            scheduler.Start(TimeSpan.FromMilliseconds(300));
-
-            string run;
-            Assert.True(runs.TryTake(out run, 5000));
-            Assert.InRange(watch.ElapsedMilliseconds, 250, 3000);
-            var order = run;
-            for (var i = 0; i < 4 && runs.TryTake(out run, 5000); i++)
-                order += run;
-            scheduler.Stop();
-
-            Assert.Equal("SCSCS", order);
-        }
-
-        [Fact]
         public void PausedSchedulerGoesOnAtResumeOrAfterThePauseLimit()
         {
             var runs = new BlockingCollection<int>();

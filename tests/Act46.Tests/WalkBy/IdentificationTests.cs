@@ -21,7 +21,7 @@ namespace Act46.Tests.WalkBy
         {
             using (var line = new SerialLine())
             {
-                new DataCollector(line.Device, 12345678, null).Start(CancellationToken.None);
+                new DataCollector(line.Device, 12345678, null).Start();
 
                 var identification = new DeviceIdentification();
                 Assert.True(identification.Identify(line.Host, CancellationToken.None), identification.Error.ToString());
@@ -62,7 +62,7 @@ namespace Act46.Tests.WalkBy
                 for (var read = 0; read < wakeUp.Length; )
                     read += line.Device.Read(wakeUp, read, wakeUp.Length - read);
                 Assert.Equal(new byte[] { 0x10, 0x40, 0xFE, 0x3E, 0x16 }, wakeUp);
-                new DataCollector(line.Device, 12345678, null).Start(CancellationToken.None);
+                new DataCollector(line.Device, 12345678, null).Start();
 
                 Assert.Same(task, await Task.WhenAny(task, Task.Delay(15000)));
                 Assert.True(await task);

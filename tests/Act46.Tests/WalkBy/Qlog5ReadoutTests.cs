@@ -20,7 +20,7 @@ namespace Act46.Tests.WalkBy
         public Qlog5ReadoutTests()
         {
             _device = new DataCollector(_line.Device, 12345678, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Qlog5", "telegrams.txt"));
-            _device.Start(CancellationToken.None);
+            _device.Start();
             _controller = new Qlog5ReadoutController(_readout);
         }
 
@@ -57,7 +57,9 @@ namespace Act46.Tests.WalkBy
 
             var meter = _readout.Next(_readout.MeterData);
             Assert.Equal("12345678", meter.Single(item_ => item_.Type == MBusTypes.UserData72Ident).Value);
-            Assert.Equal("765.432", meter.Single(item_ => item_.Type == MBusTypes.ActualValue).Value);
+            var value = meter.Single(item_ => item_.Type == MBusTypes.ActualValue);
+            Assert.Equal("765.432", value.Value);
+            Assert.Equal("m3", value.Unit);
 
             // the battery check (run every 60 s) asks for the charge in percent: 3.9 V = 67 %
             Readout.Call(_controller, "CheckBatteryStatus");

@@ -2,6 +2,8 @@ using BusinessObjects;
 
 using Act46FormsModel.BusinessObjects;
 
+using DeviceInformationEntryViewModel = Act46WpfApplication.ViewModels.DeviceInformationViewModels.DeviceInformationViewModelBase.DeviceInformationEntryViewModel;
+
 namespace Act46WpfApplication.ViewModels.GeneralInformationViewModels
 {
     /// <summary>
@@ -17,7 +19,7 @@ namespace Act46WpfApplication.ViewModels.GeneralInformationViewModels
             Medium = GetInformationEntryFromAhw(MediumKey, ahwModel_.GERAETART);
         }
 
-        private InformationEntryViewModel GetInformationEntryFromAhw(string key_, string value_)
+        private DeviceInformationEntryViewModel GetInformationEntryFromAhw(string key_, string value_)
         {
             var objectId = int.Parse(key_);
             return GetInformationEntryFromDisplayData(new DisplayData(objectId, DevicePackage.GetFieldDisplayName(objectId), value_, "", "", true));

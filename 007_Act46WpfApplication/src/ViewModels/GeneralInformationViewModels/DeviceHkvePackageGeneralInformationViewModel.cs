@@ -1,43 +1,15 @@
-using System;
-
-using BusinessObjects;
-
 using Act46FormsModel.BusinessObjects;
 
 namespace Act46WpfApplication.ViewModels.GeneralInformationViewModels
 {
     /// <summary>
-    /// General information of a received meter (heat cost allocator and every type without a panel of its own).
+    /// General information of a received meter (heat cost allocator and every type without a panel of its own):
+    /// the same fields as the plant panel.
     /// </summary>
-    public class DeviceHkvePackageGeneralInformationViewModel : GeneralInformationViewModelBase
+    public class DeviceHkvePackageGeneralInformationViewModel : PlantGeneralInformationViewModel
     {
-        public DeviceHkvePackageGeneralInformationViewModel(DevicePackageModel devicePackageModel_) : base()
+        public DeviceHkvePackageGeneralInformationViewModel(DevicePackageModel devicePackageModel_) : base(devicePackageModel_)
         {
-            DisplayData _displayData;
-
-            _displayData = devicePackageModel_.GetDisplayData(Convert.ToInt32(FabricationNumberKey));
-            FabricationNumber = GetInformationEntryFromDisplayData(_displayData);
-
-            _displayData = devicePackageModel_.GetDisplayData(Convert.ToInt32(DeviceNumberKey));
-            DeviceNumber = GetInformationEntryFromDisplayData(_displayData);
-
-            _displayData = devicePackageModel_.GetDisplayData(Convert.ToInt32(ManufacturerKey));
-            Manufacturer = GetInformationEntryFromDisplayData(_displayData);
-
-            _displayData = devicePackageModel_.GetDisplayData(Convert.ToInt32(SoftwareVersionKey));
-            SoftwareVersion = GetInformationEntryFromDisplayData(_displayData);
-
-            _displayData = devicePackageModel_.GetDisplayData(Convert.ToInt32(MediumKey));
-            Medium = GetInformationEntryFromDisplayData(_displayData);
-
-            _displayData = devicePackageModel_.GetDisplayData(Convert.ToInt32(StatusKey));
-            Status = GetInformationEntryFromDisplayData(_displayData);
-
-            _displayData = devicePackageModel_.GetDisplayData(Convert.ToInt32(ErrorDateKey));
-            ErrorDate = GetInformationEntryFromDisplayData(_displayData);
-
-            _displayData = devicePackageModel_.GetDisplayData(Convert.ToInt32("65905"));
-            Rx = GetInformationEntryFromDisplayData(_displayData);
         }
     }
 }

@@ -2,6 +2,8 @@ using System.Windows.Media;
 
 using BusinessObjects;
 
+using DeviceInformationEntryViewModel = Act46WpfApplication.ViewModels.DeviceInformationViewModels.DeviceInformationViewModelBase.DeviceInformationEntryViewModel;
+
 namespace Act46WpfApplication.ViewModels.GeneralInformationViewModels
 {
     /// <summary>
@@ -10,92 +12,57 @@ namespace Act46WpfApplication.ViewModels.GeneralInformationViewModels
     /// </summary>
     public class GeneralInformationViewModelBase : ViewModelBase
     {
-        public class InformationEntryViewModel : ViewModelBase
-        {
-            private string _value;
-            public string Value
-            {
-                get { return _value; }
-                set { SetProperty(ref _value, value, "Value"); }
-            }
-
-            private Brush _textColor;
-            public Brush TextColor
-            {
-                get { return _textColor; }
-                set { SetProperty(ref _textColor, value, "TextColor"); }
-            }
-
-            private bool _valid;
-            public bool Valid
-            {
-                get { return _valid; }
-                set { SetProperty(ref _valid, value, "Valid"); }
-            }
-
-            private string _name;
-            public string Name
-            {
-                get { return _name; }
-                set { SetProperty(ref _name, value, "Name"); }
-            }
-        }
-
-        protected GeneralInformationViewModelBase()
-        {
-        }
-
-        private InformationEntryViewModel _fabricationNumber;
-        public InformationEntryViewModel FabricationNumber
+        private DeviceInformationEntryViewModel _fabricationNumber;
+        public DeviceInformationEntryViewModel FabricationNumber
         {
             get { return _fabricationNumber; }
             set { SetProperty(ref _fabricationNumber, value, "FabricationNumber"); }
         }
 
-        private InformationEntryViewModel _deviceNumber;
-        public InformationEntryViewModel DeviceNumber
+        private DeviceInformationEntryViewModel _deviceNumber;
+        public DeviceInformationEntryViewModel DeviceNumber
         {
             get { return _deviceNumber; }
             set { SetProperty(ref _deviceNumber, value, "DeviceNumber"); }
         }
 
-        private InformationEntryViewModel _manufacturer;
-        public InformationEntryViewModel Manufacturer
+        private DeviceInformationEntryViewModel _manufacturer;
+        public DeviceInformationEntryViewModel Manufacturer
         {
             get { return _manufacturer; }
             set { SetProperty(ref _manufacturer, value, "Manufacturer"); }
         }
 
-        private InformationEntryViewModel _softwareVersion;
-        public InformationEntryViewModel SoftwareVersion
+        private DeviceInformationEntryViewModel _softwareVersion;
+        public DeviceInformationEntryViewModel SoftwareVersion
         {
             get { return _softwareVersion; }
             set { SetProperty(ref _softwareVersion, value, "SoftwareVersion"); }
         }
 
-        private InformationEntryViewModel _medium;
-        public InformationEntryViewModel Medium
+        private DeviceInformationEntryViewModel _medium;
+        public DeviceInformationEntryViewModel Medium
         {
             get { return _medium; }
             set { SetProperty(ref _medium, value, "Medium"); }
         }
 
-        private InformationEntryViewModel _status;
-        public InformationEntryViewModel Status
+        private DeviceInformationEntryViewModel _status;
+        public DeviceInformationEntryViewModel Status
         {
             get { return _status; }
             set { SetProperty(ref _status, value, "Status"); }
         }
 
-        private InformationEntryViewModel _errorDate;
-        public InformationEntryViewModel ErrorDate
+        private DeviceInformationEntryViewModel _errorDate;
+        public DeviceInformationEntryViewModel ErrorDate
         {
             get { return _errorDate; }
             set { SetProperty(ref _errorDate, value, "ErrorDate"); }
         }
 
-        private InformationEntryViewModel _rx;
-        public InformationEntryViewModel Rx
+        private DeviceInformationEntryViewModel _rx;
+        public DeviceInformationEntryViewModel Rx
         {
             get { return _rx; }
             set { SetProperty(ref _rx, value, "Rx"); }
@@ -116,18 +83,19 @@ namespace Act46WpfApplication.ViewModels.GeneralInformationViewModels
         public const string ErrorDateKey = "16406";
 
         /// <summary>
-        /// Device number as the AHW list writes it (GER_NR11): eight digits, zero-padded.
+        /// Device number as text, zero-padded to the eight digits of an M-Bus identification number;
+        /// the AHW lookup compares it with GER_NR11 as a number.
         /// </summary>
         public static string DeviceNumberToStr(int deviceNumber_)
         {
             return deviceNumber_.ToString("D8");
         }
 
-        protected InformationEntryViewModel GetInformationEntryFromDisplayData(DisplayData displayData_)
+        protected DeviceInformationEntryViewModel GetInformationEntryFromDisplayData(DisplayData displayData_)
         {
             if (null != displayData_)
             {
-                return new InformationEntryViewModel
+                return new DeviceInformationEntryViewModel
                 {
                     Name = displayData_.Name + ":",
                     TextColor = (displayData_.Valid) ? Brushes.Black : Brushes.Red,

@@ -3,7 +3,7 @@ using System.Windows.Media;
 using BusinessObjects;
 
 using Act46FormsModel.BusinessObjects;
-using Act46WpfApplication.ViewModels.GeneralInformationViewModels;
+using Act46WpfApplication.ViewModels.DeviceInformationViewModels;
 
 namespace Act46WpfApplication.ViewModels.LocationInformationViewModels
 {
@@ -19,7 +19,7 @@ namespace Act46WpfApplication.ViewModels.LocationInformationViewModels
             foreach (var id in ids)
             {
                 var displayData = ahwPackageModel_.GetDisplayData(id, deviceNumber_);
-                Entries.Add(new GeneralInformationViewModelBase.InformationEntryViewModel
+                Entries.Add(new DeviceInformationViewModelBase.DeviceInformationEntryViewModel
                 {
                     Name = displayData.Name + ":",
                     Value = displayData.Value,

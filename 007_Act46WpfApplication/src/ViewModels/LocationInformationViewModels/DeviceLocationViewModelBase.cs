@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 
-using Act46WpfApplication.ViewModels.GeneralInformationViewModels;
+using Act46WpfApplication.ViewModels.DeviceInformationViewModels;
 
 namespace Act46WpfApplication.ViewModels.LocationInformationViewModels
 {
@@ -11,9 +11,9 @@ namespace Act46WpfApplication.ViewModels.LocationInformationViewModels
     {
         protected DeviceLocationViewModelBase()
         {
-            Entries = new ObservableCollection<GeneralInformationViewModelBase.InformationEntryViewModel>();
+            Entries = new ObservableCollection<DeviceInformationViewModelBase.DeviceInformationEntryViewModel>();
         }
 
-        public ObservableCollection<GeneralInformationViewModelBase.InformationEntryViewModel> Entries { get; private set; }
+        public ObservableCollection<DeviceInformationViewModelBase.DeviceInformationEntryViewModel> Entries { get; private set; }
     }
 }

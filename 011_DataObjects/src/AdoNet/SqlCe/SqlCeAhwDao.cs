@@ -40,9 +40,9 @@ namespace DataObjects.AdoNet.SqlCe
             var sql = new StringBuilder();
 
             sql.Append(" Select * FROM AHW");
-            sql.Append(" WHERE FILE_NAME_IDX = " + iFile_Name_Idx);
+            sql.Append(" WHERE FILE_NAME_IDX = @FILE_NAME_IDX");
 
-            var dt = Db.GetDataTable(sql.ToString());
+            var dt = Db.GetDataTable(sql.ToString(), iFile_Name_Idx);
 
             return MakeAhws(dt);
         }
@@ -52,13 +52,13 @@ namespace DataObjects.AdoNet.SqlCe
             var sql = new StringBuilder();
 
             sql.Append(" Select * FROM AHW");
-            sql.Append(" WHERE Empfangen = " + Db.CheckBool(empfangen));
+            sql.Append(" WHERE Empfangen = @Empfangen");
             if (!string.IsNullOrEmpty(sortExpression))
             {
                 sql.Append(" ORDER BY " + sortExpression);
             }
 
-            var dt = Db.GetDataTable(sql.ToString());
+            var dt = Db.GetDataTable(sql.ToString(), empfangen);
 
             return MakeAhws(dt);
         }
@@ -73,9 +73,9 @@ namespace DataObjects.AdoNet.SqlCe
             var sql = new StringBuilder();
 
             sql.Append(" DELETE FROM AHW");
-            sql.Append(" WHERE NOT FILE_NAME_IDX = " + iFile_Name_Idx);
+            sql.Append(" WHERE NOT FILE_NAME_IDX = @FILE_NAME_IDX");
 
-            Db.Update(sql.ToString());
+            Db.Update(sql.ToString(), iFile_Name_Idx);
         }
 
         public void InsertAhw(AhwDaten ahwdaten)
@@ -86,45 +86,17 @@ namespace DataObjects.AdoNet.SqlCe
             sql.Append("    GERAETNR, LFDNR, GERAETEART, ABL_VJ, SCHAETZKZ, FAKTOR, VNAM, ABL_TAG, ABL_BEG, ABL_END, ANK_DAT, GA_1, ");
             sql.Append("    N_MEMO, G_MEMO, ABL_ART, GER_NR11, G_TYP, ABR_ID, ABL_WERT, VBR_WERT, AUSBAU_DAT, AUSBAU_STA, ");
             sql.Append("    EINBAU_DAT, EINBAU_STA, Gueltig, Empfangen )");
-            sql.Append("  VALUES( " + ahwdaten.FILE_NAME_IDX + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.FILE_NAME) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.Listen_Name) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.NUNR) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.TITEL) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.NAME) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.STRASSE) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.ORT) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.TELEFON) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.LAGE) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.RAUM) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.GERAETNR) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.LFDNR) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.GERAETART) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.ABL_VJ) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.SCHAETZKZ) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.FAKTOR) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.VNAM) + ", ");
-            sql.Append("          " + Db.CheckDate(ahwdaten.ABL_TAG) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.ABL_BEG) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.ABL_END) + ", ");
-            sql.Append("          " + Db.CheckDate(ahwdaten.ANK_DAT) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.GA_1) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.N_MEMO) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.G_MEMO) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.ABL_ART) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.GER_NR11) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.G_TYP) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.ABR_ID) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.ABL_WERT) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.VBR_WERT) + ", ");
-            sql.Append("          " + Db.CheckDate(ahwdaten.AUSBAU_DAT) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.AUSBAU_STA) + ", ");
-            sql.Append("          " + Db.CheckDate(ahwdaten.EINBAU_DAT) + ", ");
-            sql.Append("          " + Db.Escape(ahwdaten.EINBAU_STA) + ", ");
-            sql.Append("          " + Db.CheckBool(ahwdaten.Gueltig) + ", ");
-            sql.Append("          " + Db.CheckBool(ahwdaten.Empfangen) + ") ");
+            sql.Append("  VALUES( @FILE_NAME_IDX, @FILE_NAME, @LISTEN_NAME, @NUNR, @TITEL, @NAME, @STRASSE, @ORT, @TELEFON, @LAGE, @RAUM, ");
+            sql.Append("    @GERAETNR, @LFDNR, @GERAETEART, @ABL_VJ, @SCHAETZKZ, @FAKTOR, @VNAM, @ABL_TAG, @ABL_BEG, @ABL_END, @ANK_DAT, @GA_1, ");
+            sql.Append("    @N_MEMO, @G_MEMO, @ABL_ART, @GER_NR11, @G_TYP, @ABR_ID, @ABL_WERT, @VBR_WERT, @AUSBAU_DAT, @AUSBAU_STA, ");
+            sql.Append("    @EINBAU_DAT, @EINBAU_STA, @Gueltig, @Empfangen) ");
 
-            var newId = Db.Insert(sql.ToString(), true);
+            var newId = Db.Insert(sql.ToString(), true, ahwdaten.FILE_NAME_IDX, ahwdaten.FILE_NAME, ahwdaten.Listen_Name, ahwdaten.NUNR,
+                ahwdaten.TITEL, ahwdaten.NAME, ahwdaten.STRASSE, ahwdaten.ORT, ahwdaten.TELEFON, ahwdaten.LAGE, ahwdaten.RAUM,
+                ahwdaten.GERAETNR, ahwdaten.LFDNR, ahwdaten.GERAETART, ahwdaten.ABL_VJ, ahwdaten.SCHAETZKZ, ahwdaten.FAKTOR, ahwdaten.VNAM,
+                ahwdaten.ABL_TAG, ahwdaten.ABL_BEG, ahwdaten.ABL_END, ahwdaten.ANK_DAT, ahwdaten.GA_1, ahwdaten.N_MEMO, ahwdaten.G_MEMO,
+                ahwdaten.ABL_ART, ahwdaten.GER_NR11, ahwdaten.G_TYP, ahwdaten.ABR_ID, ahwdaten.ABL_WERT, ahwdaten.VBR_WERT,
+                ahwdaten.AUSBAU_DAT, ahwdaten.AUSBAU_STA, ahwdaten.EINBAU_DAT, ahwdaten.EINBAU_STA, ahwdaten.Gueltig, ahwdaten.Empfangen);
             ahwdaten.AHW_ID = newId;
         }
 
@@ -143,11 +115,11 @@ namespace DataObjects.AdoNet.SqlCe
         {
             var sql = new StringBuilder();
             sql.Append(" Update AHW  ");
-            sql.Append(" SET Empfangen = " + Db.CheckBool(ahwDaten.Empfangen));
-            sql.Append(" WHERE GER_NR11 = " + Db.Escape(ahwDaten.GER_NR11));
+            sql.Append(" SET Empfangen = @Empfangen");
+            sql.Append(" WHERE GER_NR11 = @GER_NR11");
             try
             {
-                return Db.Update(sql.ToString());
+                return Db.Update(sql.ToString(), ahwDaten.Empfangen, ahwDaten.GER_NR11);
             }
             catch
             {
@@ -180,10 +152,10 @@ namespace DataObjects.AdoNet.SqlCe
 
             sql.Append(" SELECT * ");
             sql.Append("   FROM AHW");
-            sql.Append("  WHERE GER_NR11 = " + Db.Escape(geraetenr));
-            sql.Append("  AND TITEL = " + Db.Escape(titel));
+            sql.Append("  WHERE GER_NR11 = @GER_NR11");
+            sql.Append("  AND TITEL = @TITEL");
 
-            return Db.GetDataRow(sql.ToString()) != null;
+            return Db.GetDataRow(sql.ToString(), geraetenr, titel) != null;
         }
 
         public DataTable GetAhwDataTable()
@@ -244,22 +216,12 @@ namespace DataObjects.AdoNet.SqlCe
 
             return new AhwDaten(iAhwId, iFile_Name_Idx, sFile_Name, row["LISTEN_NAME"].ToString(), row["NUNR"].ToString(),
                 row["TITEL"].ToString(), row["NAME"].ToString(), row["STRASSE"].ToString(), row["ORT"].ToString(), row["TELEFON"].ToString(),
-                row["LAGE"].ToString(), row["RAUM"].ToString(), row["GERAETNR"].ToString(), ToDouble(row["LFDNR"]), row["GERAETEART"].ToString(),
-                ToDouble(row["ABL_VJ"]), row["SCHAETZKZ"].ToString(), ToDouble(row["FAKTOR"]), row["VNAM"].ToString(), Db.CheckDate(row["ABL_TAG"]),
+                row["LAGE"].ToString(), row["RAUM"].ToString(), row["GERAETNR"].ToString(), Convert.ToDouble(row["LFDNR"]), row["GERAETEART"].ToString(),
+                Convert.ToDouble(row["ABL_VJ"]), row["SCHAETZKZ"].ToString(), Convert.ToDouble(row["FAKTOR"]), row["VNAM"].ToString(), Db.CheckDate(row["ABL_TAG"]),
                 row["ABL_BEG"].ToString(), row["ABL_END"].ToString(), Db.CheckDate(row["ANK_DAT"]), row["GA_1"].ToString(), row["N_MEMO"].ToString(),
-                row["G_MEMO"].ToString(), row["ABL_ART"].ToString(), row["GER_NR11"].ToString(), ToDouble(row["G_TYP"]), ToDouble(row["ABR_ID"]),
-                ToDouble(row["ABL_WERT"]), ToDouble(row["VBR_WERT"]), Db.CheckDate(row["AUSBAU_DAT"]), ToDouble(row["AUSBAU_STA"]),
-                Db.CheckDate(row["EINBAU_DAT"]), ToDouble(row["EINBAU_STA"]), ToBool(row["Gueltig"]), ToBool(row["Empfangen"]));
-        }
-
-        private static double ToDouble(object value)
-        {
-            return value == DBNull.Value ? 0.0 : Convert.ToDouble(value);
-        }
-
-        private static bool ToBool(object value)
-        {
-            return value != DBNull.Value && bool.Parse(value.ToString());
+                row["G_MEMO"].ToString(), row["ABL_ART"].ToString(), row["GER_NR11"].ToString(), Convert.ToDouble(row["G_TYP"]), Convert.ToDouble(row["ABR_ID"]),
+                Convert.ToDouble(row["ABL_WERT"]), Convert.ToDouble(row["VBR_WERT"]), Db.CheckDate(row["AUSBAU_DAT"]), Convert.ToDouble(row["AUSBAU_STA"]),
+                Db.CheckDate(row["EINBAU_DAT"]), Convert.ToDouble(row["EINBAU_STA"]), bool.Parse(row["Gueltig"].ToString()), bool.Parse(row["Empfangen"].ToString()));
         }
     }
 }

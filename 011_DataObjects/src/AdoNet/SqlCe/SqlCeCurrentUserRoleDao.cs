@@ -17,9 +17,9 @@ namespace DataObjects.AdoNet.SqlCe
             sql.Append("SELECT Users.UserId, Users.Name, Users.Password, Roles.*");
             sql.Append(" FROM Users INNER JOIN");
             sql.Append(" Roles ON Users.RoleId = Roles.RoleId");
-            sql.Append(" WHERE (Users.Name = " + Db.Escape(name) + ") AND (Users.Password = " + Db.Escape(Crypto.ActionEncrypt(pw)) + ")");
+            sql.Append(" WHERE (Users.Name = @Name) AND (Users.Password = @Password)");
 
-            DataRow row = Db.GetDataRow(sql.ToString());
+            DataRow row = Db.GetDataRow(sql.ToString(), name, Crypto.ActionEncrypt(pw));
 
             if (row == null) return null;
 

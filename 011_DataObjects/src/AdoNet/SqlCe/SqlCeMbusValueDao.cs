@@ -35,9 +35,9 @@ namespace DataObjects.AdoNet.SqlCe
 
             sql.Append(" SELECT * ");
             sql.Append("   FROM MBUS_VALUE_MAPPING");
-            sql.Append("  WHERE ID = " + id);
+            sql.Append("  WHERE ID = @ID");
 
-            var row = Db.GetDataRow(sql.ToString());
+            var row = Db.GetDataRow(sql.ToString(), id);
 
             if (row is null) return null;
 
@@ -49,26 +49,17 @@ namespace DataObjects.AdoNet.SqlCe
         /// </summary>
         public void StoreMbusValue(MbusValue mbusValue_)
         {
-            var sql = new StringBuilder();
-            MbusValue stored = GetMbusValue(mbusValue_.ID);
-            if (stored != null)
+            if (GetMbusValue(mbusValue_.ID) != null)
             {
+                var sql = new StringBuilder();
                 sql.Append(" Update MBUS_VALUE_MAPPING ");
-                sql.Append(" SET EnglischName = " + Db.Escape(mbusValue_.EnglischName) + ", ");
-                sql.Append("     GermanName = " + Db.Escape(mbusValue_.GermanName) + ", ");
-                sql.Append("     FrenchName = " + Db.Escape(mbusValue_.FrenchName));
-                sql.Append(" WHERE ID = " + mbusValue_.ID);
-                Db.Update(sql.ToString());
-                mbusValue_.MBUS_VALUE_MAPPING_ID = stored.MBUS_VALUE_MAPPING_ID;
+                sql.Append(" SET EnglischName = @EnglischName, GermanName = @GermanName, FrenchName = @FrenchName");
+                sql.Append(" WHERE ID = @ID");
+                Db.Update(sql.ToString(), mbusValue_.EnglischName, mbusValue_.GermanName, mbusValue_.FrenchName, mbusValue_.ID);
             }
             else
             {
-                sql.Append(" INSERT INTO MBUS_VALUE_MAPPING (ID, EnglischName, GermanName, FrenchName) ");
-                sql.Append("  VALUES( " + mbusValue_.ID + ", ");
-                sql.Append("          " + Db.Escape(mbusValue_.EnglischName) + ", ");
-                sql.Append("          " + Db.Escape(mbusValue_.GermanName) + ", ");
-                sql.Append("          " + Db.Escape(mbusValue_.FrenchName) + ") ");
-                mbusValue_.MBUS_VALUE_MAPPING_ID = Db.Insert(sql.ToString(), true);
+                Db.InsertMbusValueMapping(mbusValue_.ID, mbusValue_.EnglischName, mbusValue_.GermanName, mbusValue_.FrenchName);
             }
         }
 
