@@ -54,8 +54,8 @@ namespace Act46.Tests.MbusMaster
             return scenario;
         }
 
-        [Fact]
-        public void ReadsCollectorAndMeterAndEndsWithCancelCode()
+        // The collector, then one meter telegram, then nothing more; also the WTZ.MB readout's line (WalkBy)
+        internal static ScenarioSequence ReadoutScenario()
         {
             var scenario = InitScenario();
             scenario.Add(MbusItemBase.MBUS_REQ_UD1, new MbusRspUdLong(SlaveAddress, false)); // a meter telegram is waiting
@@ -64,7 +64,13 @@ namespace Act46.Tests.MbusMaster
             scenario.Add(MbusItemBase.MBUS_SND_NKE, new MbusCnfE5());
             for (int i = 0; i < 100; i++)
                 scenario.Add(MbusItemBase.MBUS_REQ_UD1, new MbusCnfE5());                // no further telegram
-            var run = new Run(scenario);
+            return scenario;
+        }
+
+        [Fact]
+        public void ReadsCollectorAndMeterAndEndsWithCancelCode()
+        {
+            var run = new Run(ReadoutScenario());
 
             run.Device.StartReading();
             Assert.True(run.DevRead.WaitOne(30000), "no meter data");
