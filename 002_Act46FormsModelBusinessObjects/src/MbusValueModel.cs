@@ -1,43 +1,38 @@
-/*
- * Holds one metering bus value as two integer identifiers plus English, German and French names,
- * each reached through a plain get/set property that accepts any value unchecked.
- */
 namespace Act46FormsModel.BusinessObjects
 {
     public class MbusValueModel
     {
-        /// <summary>
-        /// A new instance starts with both identifiers at 0 and all three names null until a caller
-        /// sets them.
-        /// </summary>
-        private int mbusValueMappingId;
-        private int id;
-        private string englischName;
-        private string germanName;
-        private string frenchName;
+        public MbusValueModel()
+        { }
 
-
+        private int valueMapping = 0;
         public int MBUS_VALUE_MAPPING_ID
         {
-            get { return mbusValueMappingId; }
-            set { mbusValueMappingId = value; }
+            get { return valueMapping; }
+            set { valueMapping = value; }
         }
-
         /// <summary>
         /// eindeutiger Name
         /// </summary>
-        public int ID
+        private string id = "";
+        /// <summary>
+        /// eindeutiger Name
+        /// </summary>
+        public string ID
         {
             get { return id; }
             set { id = value; }
         }
-
+        private string englischName = "";
         public string EnglischName
         {
             get { return englischName; }
             set { englischName = value; }
         }
-
+        /// <summary>
+        /// deutscher Name
+        /// </summary>
+        private string germanName = "";
         /// <summary>
         /// deutscher Name
         /// </summary>
@@ -46,12 +41,11 @@ namespace Act46FormsModel.BusinessObjects
             get { return germanName; }
             set { germanName = value; }
         }
-
+        private string frenchName = "";
         public string FrenchName
         {
             get { return frenchName; }
             set { frenchName = value; }
         }
-
     }
 }

@@ -1,131 +1,95 @@
-/*
- * Holds one device data point record together with its English and German names, as fifteen fields
- * each reached only through a pass-through property. There is no constructor, so callers fill a
- * record through the setters. Nothing checks or links the values, and any field never set stays at
- * 0, false or null.
- */
 namespace Act46FormsModel.BusinessObjects
 {
     public class MobMappingModel
     {
-        private int mobDatenId;
-        private int ahwId;
-        private int objectPackageId;
-        /// <summary>
-        /// Unlike the three integer identifiers, the object identifier is a string, so it starts as
-        /// null rather than 0.
-        /// </summary>
-        private string objectId;
-        private bool objectTyp;
-        private bool deviceTyp;
-        private string value;
-        private string valueName;
-        /// <summary>
-        /// A bool defaults to false, so a record counts as not valid until a caller sets this to
-        /// true.
-        /// </summary>
-        private bool valid;
-        private string locale;
-        private string measureUnit;
-        private string objectStorage;
-        private string listenName;
-        private string englischName;
-        private string germanName;
+        public MobMappingModel()
+        { }
 
-
-        public int MOB_Daten_ID
-        {
-            get { return mobDatenId; }
-            set { mobDatenId = value; }
-        }
-
+        private int ahwId = 0;
         public int AHW_ID
         {
             get { return ahwId; }
             set { ahwId = value; }
         }
-
+        private int objectPackageId = 0;
         public int Object_Package_ID
         {
             get { return objectPackageId; }
             set { objectPackageId = value; }
         }
-
-        public string Object_ID
+        private int objectId = 0;
+        public int Object_ID
         {
             get { return objectId; }
             set { objectId = value; }
         }
-
-        public bool Object_Typ
+        private string lObjectTyp;
+        public string Object_Typ
         {
-            get { return objectTyp; }
-            set { objectTyp = value; }
+            get { return lObjectTyp; }
+            set { lObjectTyp = value; }
         }
-
-        public bool Device_Typ
+        private string lDeviceTyp;
+        public string Device_Typ
         {
-            get { return deviceTyp; }
-            set { deviceTyp = value; }
+            get { return lDeviceTyp; }
+            set { lDeviceTyp = value; }
         }
-
+        private string lValue;
         public string Value
         {
-            // A getter has no implicit parameter, so the bare name value here reads the field.
-            get { return value; }
-            // Inside a setter the bare name value means the incoming argument, so this.value is
-            // needed to reach the field; without it the argument would be assigned to itself and
-            // the field would stay unchanged.
-            set { this.value = value; }
+            get { return lValue; }
+            set { lValue = value; }
         }
-
+        private string lValueName;
         public string ValueName
         {
-            get { return valueName; }
-            set { valueName = value; }
+            get { return lValueName; }
+            set { lValueName = value; }
         }
-
-        public bool Valid
+        private string lValid;
+        public string Valid
         {
-            get { return valid; }
-            set { valid = value; }
+            get { return lValid; }
+            set { lValid = value; }
         }
-
+        private string lLocale;
         public string Locale
         {
-            get { return locale; }
-            set { locale = value; }
+            get { return lLocale; }
+            set { lLocale = value; }
         }
-
+        private string lMeasureUnit;
         public string Measure_Unit
         {
-            get { return measureUnit; }
-            set { measureUnit = value; }
+            get { return lMeasureUnit; }
+            set { lMeasureUnit = value; }
         }
-
-        public string Object_Storage
+        private double lObjectStorage;
+        public double Object_Storage
         {
-            get { return objectStorage; }
-            set { objectStorage = value; }
+            get { return lObjectStorage; }
+            set { lObjectStorage = value; }
         }
-
+        private string listName;
         public string Listen_Name
         {
-            get { return listenName; }
-            set { listenName = value; }
+            get { return listName; }
+            set { listName = value; }
         }
 
+        private string lEnglischName;
         public string EnglischName
         {
-            get { return englischName; }
-            set { englischName = value; }
+            get { return lEnglischName; }
+            set { lEnglischName = value; }
         }
 
+        private string lGermanName;
         public string GermanName
         {
-            get { return germanName; }
-            set { germanName = value; }
+            get { return lGermanName; }
+            set { lGermanName = value; }
         }
-
     }
 }
