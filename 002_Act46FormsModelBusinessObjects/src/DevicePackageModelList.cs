@@ -55,6 +55,13 @@ namespace Act46FormsModel.BusinessObjects
 
         public ELoadDeviceSubType LoadDeviceSubType { get; set; }
 
+        protected override void InsertItem(int index, DevicePackageModel item)
+        {
+            // Reihenfolge der Geraete wie in BusinessObjects.DevicePackageList.Add: Position ist die Nummer in der Liste
+            item.Position = Count;
+            base.InsertItem(index, item);
+        }
+
         public void AddRange(DevicePackageModelList devicePackageModels)
         {
             foreach (DevicePackageModel devicePackageModel in devicePackageModels)

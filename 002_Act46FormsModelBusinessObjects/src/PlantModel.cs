@@ -22,15 +22,16 @@ namespace Act46FormsModel.BusinessObjects
             this.Empfangen = empfangen;
         }
         /// <summary>
-        /// Vergleicht einen Wert der Plant-Liste mit dem gelesenen Wert des Geraets
+        /// Vergleicht einen Wert der Plant-Liste mit dem gelesenen Wert des Geraets; ein '*' der Liste
+        /// (als Zahl int.MinValue + 1, wie ImportItem es speichert) passt zu jedem Wert
         /// </summary>
         public static bool FieldCompare(string planValue, string readValue)
         {
-            return planValue == readValue;
+            return planValue == "*" || planValue == readValue;
         }
         public static bool FieldCompare(int planValue, int readValue)
         {
-            return planValue == readValue;
+            return planValue == int.MinValue + 1 || planValue == readValue;
         }
         private int plantId = 0;
         public int PLANT_ID

@@ -58,7 +58,7 @@ namespace ACT46ModelImport
                 handler(this, new StartExportEventsArgs());
             }
 
-            // per-file export after a multi-import: only the devices of that file
+            // per-file export after a multi-import: only the devices of that file (AHW rows: LoadRow)
             DevicePackageModelList devicePackageModels = LoadRowInterface as DevicePackageModelList;
             if (devicePackageModels != null)
             {
@@ -76,7 +76,7 @@ namespace ACT46ModelImport
             LoadRowInterface.InitLoad(LoadType, ReportId);
             try
             {
-                object rowData = LoadRowInterface.Load();
+                object rowData = LoadRow(dictObj_);
                 ExportDataRow dataRow = new ExportDataRow(columns);
                 dataRow.ImportFrom(rowData);
                 WriteHeader(ref lineNumber, streamWriter, columns);
@@ -86,7 +86,7 @@ namespace ACT46ModelImport
                 }
                 while (rowData != null && ExportLine(++rowNumber, streamWriter, dataRow))
                 {
-                    rowData = LoadRowInterface.Load();
+                    rowData = LoadRow(dictObj_);
                     dataRow = new ExportDataRow(columns);
                     dataRow.ImportFrom(rowData);
                 }
@@ -107,6 +107,20 @@ namespace ACT46ModelImport
                 streamWriter.WriteLine();
                 exportTextFile.WriteFile(streamWriter, dictObj_);
             }
+        }
+
+        /// <summary>
+        /// The next row; in a per-file export the AHW rows whose device is not in that file's device numbers are passed over
+        /// </summary>
+        private object LoadRow(object dictObj_)
+        {
+            var multiImport = dictObj_ as Tuple<string, List<string>, List<string>>;
+            object rowData = LoadRowInterface.Load();
+            while (multiImport != null && rowData is AhwModel && !multiImport.Item2.Contains(((AhwModel)rowData).GER_NR11))
+            {
+                rowData = LoadRowInterface.Load();
+            }
+            return rowData;
         }
     }
 }

@@ -11,15 +11,25 @@ namespace ACT46ModelImport
         }
 
         /// <summary>
-        /// The device number of the row (AHW: GER_NR11, PLT: device id), never null
+        /// The identifier of the row's device, never null: AHW the device number GER_NR11, PLT the
+        /// manufacturer followed by the 8-digit device id (as the multi-import's duplicate report reads it)
         /// </summary>
         public string GetUniqueIdentifierFromImportRow()
         {
+            string manufacturer = string.Empty;
             foreach (ImportItem item in dataRow)
             {
-                if (item.ColumnDescription is Ahw.LongDeviceNumberColumn || item.ColumnDescription is Plt.DeviceNumberColumn)
+                if (item.ColumnDescription is Ahw.LongDeviceNumberColumn)
                 {
                     return item.ItemValue ?? string.Empty;
+                }
+                if (item.ColumnDescription is Plt.ManufacturerCodeColumn)
+                {
+                    manufacturer = item.ItemValue;
+                }
+                else if (item.ColumnDescription is Plt.DeviceNumberColumn)
+                {
+                    return manufacturer + (item.ItemValue ?? string.Empty).PadLeft(8, '0');
                 }
             }
             return string.Empty;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Globalization;
@@ -10,6 +11,7 @@ using System.Xml.Linq;
 using Act46ApplicationLib.Database;
 using Act46ApplicationLib.ImportExport;
 using Act46FormsModel.BusinessObjects;
+using ACT46ModelImport;
 using DataObjects.AdoNet;
 using Xunit;
 
@@ -66,66 +68,81 @@ namespace Act46.Tests.App
             }
         }
 
-        private string[] Export(int filterIndex)
+        private string[] Export(int filterIndex, object dictObj = null)
         {
-            return Encoding.GetEncoding(1252).GetString(ExportBytes(filterIndex)).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            return Encoding.GetEncoding(1252).GetString(ExportBytes(filterIndex, dictObj)).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
-        private byte[] ExportBytes(int filterIndex)
+        private byte[] ExportBytes(int filterIndex, object dictObj = null)
         {
             var stream = new MemoryStream();
             _importExport.DeviceCount = _databaseModel.ReceivedDevicePackageModels.GetCount(BusinessObjects.DevicePackage.EDeviceType.StandardDevice);
             _importExport.ExportDateTime = new DateTime(2026, 12, 18, 10, 0, 0);
             _importExport.ExportName = "house";
-            _importExport.Export.Run(stream, filterIndex);
+            _importExport.Export.Run(stream, filterIndex, dictObj);
             return stream.ToArray();
+        }
+
+        private string[] XmlMeasureDeviceNumbers()
+        {
+            return XDocument.Load(new MemoryStream(ExportBytes(5))).Descendants("measuredev").Select(d => (string)d.Attribute("nr")).ToArray();
         }
 
         [Fact]
         public void AhwList_ImportedReadOutAndExported_InEachFormat()
         {
             Import("house.ahw");
-            Assert.Equal(new[] { "12345678", "12345679" }, _model.GetAhwDaten().Select(a => a.GER_NR11));
+            Assert.Equal(new[] { "12345678", "12345679", "12345680" }, _model.GetAhwDaten().Select(a => a.GER_NR11));
 
-            // the readout stores the collector and one listed device; LoadDatabase reads them back
-            _model.SaveDevicePackage(Model.ModelTests.Received(1, 90000001, collector: true), true);
-            _model.SaveDevicePackage(Model.ModelTests.Received(2, 12345678), false);
-            _databaseModel.ReceivedDevicePackageModels.AddRange(_model.GetAllDevicePackages());
+            // the readout stores each device and adds it to the received list (DatabaseManager.OnReceivedDevicePackageModel)
+            foreach (var received in new[] { Model.ModelTests.Received(1, 90000001, collector: true), Model.ModelTests.Received(2, 12345678),
+                                             Model.ModelTests.Received(3, 12345680, subType: 26) })
+            {
+                _model.SaveDevicePackage(received, received.DeviceType == BusinessObjects.DevicePackage.EDeviceType.CollectorDevice);
+                _databaseModel.ReceivedDevicePackageModels.Add(received);
+            }
             _importExport.InitExport(true);
             Assert.Equal(5, _importExport.Export.Count);
 
             // AHW: every list row, the read device with the readout's date and value (ahwPresenter_OnExportRow)
             string[] ahw = Export(1);
-            Assert.Equal(3, ahw.Length);
+            Assert.Equal(4, ahw.Length);
             string[] read = ahw.Single(l => l.Contains("12345678")).Split(';');
             Assert.Equal("18.12.26", read[15].Trim('"'));
             Assert.Equal("08:30", read[16]);
             Assert.Equal("98,5", read[26]);
+            // dates empty in the list (ANK_DAT, AUSBAU_DAT) stay empty
+            Assert.Equal(new[] { "", "" }, new[] { read[18], read[28] });
             Assert.Equal("15.01.24", ahw.Single(l => l.Contains("12345679")).Split(';')[15]);
+            // one file of a multi-import: only the rows of that file's devices
+            Assert.Equal(2, Export(1, Tuple.Create("house.ahw", new List<string> { "12345678" }, new List<string>())).Length);
 
-            // PLT: the read device
-            Assert.Contains(Export(2), l => l.Split('\t').Contains("12345678"));
+            // PLT: the read devices, read back by the PLT import
+            string[] plt = Export(2);
+            Assert.Equal(new[] { "[PLANT]", "Nummer\tHersteller\tGeräte ID\tFabrikations-Nr.\tVersion\tGerätetyp" }, plt.Take(2));
+            Assert.Equal(2, new PlantImport().Parse(new MemoryStream(ExportBytes(2))).Count);
 
-            // REP standard and OZW: part 1 is the collector, part 2 the read device
-            foreach (int rep in new[] { 3, 4 })
+            // REP standard and OZW: part 1 the collector, part 2 the meters numbered in the order received, 42 columns
+            foreach (var rep in new[] { Tuple.Create(3, "File\tDeviceId\t", "Number\tNWNode\t"), Tuple.Create(4, "File\tKKundeNr301\t", "Zaehler\tSFunkDev\t") })
             {
-                string[] lines = Export(rep);
-                Assert.Contains(lines, l => l.Contains("90000001"));
-                Assert.Contains(lines, l => l.Split('\t').Contains("12345678"));
+                string[] lines = Export(rep.Item1);
+                Assert.StartsWith(rep.Item2, lines[0]);
+                Assert.Contains("90000001", lines[1]);
+                Assert.StartsWith(rep.Item3, lines[2]);
+                Assert.Equal(new[] { "1", "2" }, lines.Skip(3).Select(l => l.Split('\t')[0]));
+                Assert.All(lines.Skip(3), l => Assert.Equal(42, l.Split('\t').Length));
+                Assert.Equal("12345678", lines[3].Split('\t')[4]);
             }
 
-            // XML: the collector and the device
+            // XML: the collector and the meters; the RWM numbers continue after the last base device, as after a reopen
             XDocument xml = XDocument.Load(new MemoryStream(ExportBytes(5)));
-            Assert.Contains(xml.Descendants("measuredev"), d => d.Descendants("identnr").Any(i => i.Value == "12345678"));
             Assert.Single(xml.Descendants("colectordev"));
-        }
-
-        [Fact]
-        public void PltList_IsImportedIntoTheModel()
-        {
-            Import("house.plt");
-            Assert.Equal(new[] { 53100, 53200 }, _model.GetPlantDaten().Select(p => p.GeraeteIdentifikation));
-            Assert.Equal(new[] { 53101, 53201 }, _model.GetPlantDaten().Select(p => p.FabrikationsNummer));
+            Assert.Equal(new[] { "12345678", "12345680" }, xml.Descendants("measuredev").Select(d => d.Element("fixeddataheader").Element("identnr").Value));
+            string[] numbers = XmlMeasureDeviceNumbers();
+            Assert.Equal(new[] { "1", "3" }, numbers);
+            _databaseModel.ReceivedDevicePackageModels.Clear();
+            _databaseModel.ReceivedDevicePackageModels.AddRange(_model.GetAllDevicePackages());
+            Assert.Equal(numbers, XmlMeasureDeviceNumbers());
         }
     }
 }

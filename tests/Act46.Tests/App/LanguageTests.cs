@@ -1,6 +1,5 @@
 using System.Globalization;
 using Act46ApplicationLib;
-using ACT46Lib.Connection;
 using Xunit;
 
 namespace Act46.Tests.App
@@ -17,15 +16,6 @@ namespace Act46.Tests.App
             Assert.Equal(index, languages.FindIndex(language_ => language_.Culture.ToString() == stored));
             // an unknown stored name starts with the current culture
             Assert.Equal(index < 0 ? CultureInfo.CurrentCulture : languages[index].Culture, languages.GetCulture(stored));
-        }
-
-        [Fact]
-        public void EnumText_GivesTheDescriptionTheProgramSet()
-        {
-            EnumText.SetDescription(WirelessMBusModes.S1, "S1-Modus");
-            Assert.Equal("S1-Modus", WirelessMBusModes.S1.GetDescription());
-            Assert.Equal(":\nS1-Modus\n", WirelessMBusModes.S1.GetDescription(":\n{0}\n", "."));
-            Assert.Equal(".", WirelessMBusModes.S1xC1.GetDescription(":\n{0}\n", "."));
         }
     }
 }

@@ -120,7 +120,8 @@ namespace Act46.Tests.ImportExport
 
             Assert.Empty(errors);
             Assert.Equal(1, import.DuplicatesFound);
-            Assert.Equal(new List<int> { 3, 5 }, import.DuplicatesData["12345678"]);
+            // a plant device is identified by its manufacturer and 8-digit device id
+            Assert.Equal(new List<int> { 3, 5 }, import.DuplicatesData["BRV12345678"]);
             Assert.Equal(2, saved.Rows.Count);
             Assert.Equal(new object[] { 1, "BRV", 12345678, 12345678, 1, 26 }, saved.Rows[0].Skip(7));
             // "*" is kept as int.MinValue + 1

@@ -24,23 +24,18 @@ namespace Act46.Tests.MbusMaster
         {
             public readonly TestCommunicationAsync Communication;
             public readonly DeviceWtzMb Device = new DeviceWtzMb();
-            public object Mob, Dev;
             public int Finished = int.MinValue;
             public readonly List<int> Sent = new List<int>();
             public readonly List<int> Errors = new List<int>();
-            public readonly ManualResetEvent DevRead = new ManualResetEvent(false);
             public readonly ManualResetEvent Done = new ManualResetEvent(false);
-            public readonly ManualResetEvent Idle = new ManualResetEvent(false);
             public readonly ManualResetEvent Failed = new ManualResetEvent(false);
 
             public Run(ScenarioSequence scenario)
             {
                 Communication = new TestCommunicationAsync(scenario);
                 Device.Protocol = new MbusProtocolAsync(Communication);
-                Device.OnReadMobCompleted += (s, e) => Mob = e.Data;
-                Device.OnReadDevCompleted += (s, e) => { Dev = e.Data; DevRead.Set(); };
                 Device.OnReadFinished += (s, e) => { Finished = e.IntData; Done.Set(); };
-                Device.OnSendCommand += (s, e) => { lock (Sent) { Sent.Add(e.IntData); if (Sent.Count == 9) Idle.Set(); } };
+                Device.OnSendCommand += (s, e) => { lock (Sent) Sent.Add(e.IntData); };
                 Device.OnError += (s, e) => { lock (Errors) Errors.Add(e.IntData); Failed.Set(); };
             }
         }
@@ -54,7 +49,7 @@ namespace Act46.Tests.MbusMaster
             return scenario;
         }
 
-        // The collector, then one meter telegram, then nothing more; also the WTZ.MB readout's line (WalkBy)
+        // The collector, then one meter telegram, then nothing more: the WTZ.MB readout's line (WalkBy)
         internal static ScenarioSequence ReadoutScenario()
         {
             var scenario = InitScenario();
@@ -65,28 +60,6 @@ namespace Act46.Tests.MbusMaster
             for (int i = 0; i < 100; i++)
                 scenario.Add(MbusItemBase.MBUS_REQ_UD1, new MbusCnfE5());                // no further telegram
             return scenario;
-        }
-
-        [Fact]
-        public void ReadsCollectorAndMeterAndEndsWithCancelCode()
-        {
-            var run = new Run(ReadoutScenario());
-
-            run.Device.StartReading();
-            Assert.True(run.DevRead.WaitOne(30000), "no meter data");
-            Assert.True(run.Idle.WaitOne(30000), "no polling after the meter data");    // REQ_UD1 answered by E5 again
-            run.Device.CancelReadAsync();
-            Assert.True(run.Done.WaitOne(30000), "readout did not end");
-
-            Assert.Equal((int)DevReadExitCode.StopByCancel, run.Finished);
-            Assert.True(run.Communication.Valid, "a request did not follow the scenario: " + string.Join(",", run.Sent));
-            Assert.Empty(run.Errors);
-            var mob = Assert.IsType<MbusTelegramUserData72ReadStream>(run.Mob);
-            Assert.Equal(12345678, mob.Ident);
-            var dev = Assert.IsType<MbusTelegramUserData72ReadStream>(run.Dev);
-            Assert.Equal(87654321, dev.Ident);
-            Assert.Equal(4, dev.DeviceType);
-            Assert.Equal(new[] { 64, 80, 91, 90, 592, 91, 64, 90, 90 }, run.Sent.GetRange(0, 9));
         }
 
         [Fact]

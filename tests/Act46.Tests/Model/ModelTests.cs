@@ -46,6 +46,7 @@ namespace Act46.Tests.Model
             {
                 new MBusItem(MbusConst.LEVEL_1_DATA_ID, true, deviceNumber.ToString(), "", null),
                 new MBusItem(MbusConst.MANUFACTURER_ID, true, "BRV", "", null),
+                new MBusItem(MbusConst.VERSION_NUMBER, true, "1", "", null),
                 new MBusItem(MbusConst.APPL_VER_SUB_TYPE_ID, true, subType.ToString(), "", null),
                 new MBusItem(MbusConst.DATE_RES_M, true, Convertor.ToExString(new MbusDateTime(2026, 12, 18), true), "", null),
                 new MBusItem(MbusConst.JP_CURRENT_TIME_R, true, "08:30:00", "", null),

@@ -187,6 +187,15 @@ namespace DataObjects.AdoNet.SqlCe
         }
 
         /// <summary>
+        /// Ein leeres Datum der Liste wird als '' gespeichert und kommt als 1900-01-01 zurueck; es wird wieder DateTime.MinValue.
+        /// </summary>
+        static DateTime ReadDate(object value)
+        {
+            DateTime date = Db.CheckDate(value);
+            return date == new DateTime(1900, 1, 1) ? DateTime.MinValue : date;
+        }
+
+        /// <summary>
         /// Erstellt ein AhwDaten Objekt aus der uebergebenen DataRow.
         /// </summary>
         AhwDaten MakeAhw(DataRow row, bool isMultiMergeDataBase = false)
@@ -217,11 +226,11 @@ namespace DataObjects.AdoNet.SqlCe
             return new AhwDaten(iAhwId, iFile_Name_Idx, sFile_Name, row["LISTEN_NAME"].ToString(), row["NUNR"].ToString(),
                 row["TITEL"].ToString(), row["NAME"].ToString(), row["STRASSE"].ToString(), row["ORT"].ToString(), row["TELEFON"].ToString(),
                 row["LAGE"].ToString(), row["RAUM"].ToString(), row["GERAETNR"].ToString(), Convert.ToDouble(row["LFDNR"]), row["GERAETEART"].ToString(),
-                Convert.ToDouble(row["ABL_VJ"]), row["SCHAETZKZ"].ToString(), Convert.ToDouble(row["FAKTOR"]), row["VNAM"].ToString(), Db.CheckDate(row["ABL_TAG"]),
-                row["ABL_BEG"].ToString(), row["ABL_END"].ToString(), Db.CheckDate(row["ANK_DAT"]), row["GA_1"].ToString(), row["N_MEMO"].ToString(),
+                Convert.ToDouble(row["ABL_VJ"]), row["SCHAETZKZ"].ToString(), Convert.ToDouble(row["FAKTOR"]), row["VNAM"].ToString(), ReadDate(row["ABL_TAG"]),
+                row["ABL_BEG"].ToString(), row["ABL_END"].ToString(), ReadDate(row["ANK_DAT"]), row["GA_1"].ToString(), row["N_MEMO"].ToString(),
                 row["G_MEMO"].ToString(), row["ABL_ART"].ToString(), row["GER_NR11"].ToString(), Convert.ToDouble(row["G_TYP"]), Convert.ToDouble(row["ABR_ID"]),
-                Convert.ToDouble(row["ABL_WERT"]), Convert.ToDouble(row["VBR_WERT"]), Db.CheckDate(row["AUSBAU_DAT"]), Convert.ToDouble(row["AUSBAU_STA"]),
-                Db.CheckDate(row["EINBAU_DAT"]), Convert.ToDouble(row["EINBAU_STA"]), bool.Parse(row["Gueltig"].ToString()), bool.Parse(row["Empfangen"].ToString()));
+                Convert.ToDouble(row["ABL_WERT"]), Convert.ToDouble(row["VBR_WERT"]), ReadDate(row["AUSBAU_DAT"]), Convert.ToDouble(row["AUSBAU_STA"]),
+                ReadDate(row["EINBAU_DAT"]), Convert.ToDouble(row["EINBAU_STA"]), bool.Parse(row["Gueltig"].ToString()), bool.Parse(row["Empfangen"].ToString()));
         }
     }
 }
