@@ -711,6 +711,7 @@ namespace Act46WpfApplication.Managers
                 _databaseModel.MissingDevicePackageModels.Clear();
                 DatabaseName = null;
             }));
+            _databaseModel.CloseDatabase();
         }
 
         public int GetNextPackageId()

@@ -679,7 +679,7 @@ namespace Act46WpfApplication.ViewModels
                     }
                     else
                     {
-                        DatabaseManager.CreateDatabase(path_);
+                        DatabaseManager.CreateDatabase(databasePath);
                     }
                 }
                 catch (Exception e)
@@ -739,9 +739,9 @@ namespace Act46WpfApplication.ViewModels
         }
 
         /// <summary>
-        /// Clears the manager and the detail panels, sets the status to Closed, refreshes the
-        /// commands and frees the lock. With nothing open it still runs through, since
-        /// ReleaseDatabaseLock skips a null handle.
+        /// Clears the manager and closes its database, clears the detail panels, sets the status to
+        /// Closed, refreshes the commands and frees the lock. With nothing open it still runs through,
+        /// since ReleaseDatabaseLock skips a null handle.
         /// </summary>
         public void CloseDatabase()
         {

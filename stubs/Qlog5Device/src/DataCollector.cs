@@ -1,9 +1,9 @@
 // Stand-in for the Qlog5 mobile data collector (the device cannot be had here), used by the tests.
 // It answers on a Stream as the device does: first the wired M-Bus identification (E5 to SND_NKE and
-// to the application reset, an RSP_UD with CI 72 to REQ_UD2), then SLIP-framed Kerner messages (the
-// layout of 018 KernerTranscoder): parameter values from its own state, a status for a mode set, and
-// the meter telegrams of a file (one wireless M-Bus frame a line, hex, from the L-field on, no CRCs)
-// pushed as M-Bus messages once a mode is set.
+// to the application reset, an RSP_UD with CI 72 and its battery charge to REQ_UD2), then SLIP-framed
+// Kerner messages (the layout of 018 KernerTranscoder): parameter values from its own state, a status
+// for a mode set, and the meter telegrams of a file (one wireless M-Bus frame a line, hex, from the
+// L-field on, no CRCs) pushed as M-Bus messages once a mode is set.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +23,7 @@ namespace Qlog5Device
         private const byte Medium = 0x31;
         private const byte PrimaryAddress = 0x00;
         private const sbyte ReceivedSignalStrength = -60;
+        private const string BatteryUnit = "% BATT";
         private static readonly TimeSpan TelegramInterval = TimeSpan.FromMilliseconds(200);
 
         private const byte ModeS = 0x02, ModeC = 0x04;
@@ -49,6 +50,12 @@ namespace Qlog5Device
         public byte Mode { get; private set; }
 
         public float BatteryVoltage { get; set; }
+
+        // 3.3 V empty, 4.2 V full
+        private byte BatteryPercent
+        {
+            get { return (byte)Math.Max(0, Math.Min(100, Math.Round((BatteryVoltage - 3.3) / 0.9 * 100))); }
+        }
 
         /// <summary>
         /// Serves the stream on a thread of its own until it ends.
@@ -119,6 +126,10 @@ namespace Qlog5Device
             // Model/version, 48 bit integer (VIF FD 0C)
             data.AddRange(new byte[] { 0x06, 0xFD, 0x0C });
             data.AddRange(BitConverter.GetBytes(ModelVersion).Take(6));
+            // Battery charge, 8 bit integer with the unit as plain text (VIF 7C "% BATT"), characters last to first
+            data.AddRange(new byte[] { 0x01, 0x7C, (byte)BatteryUnit.Length });
+            data.AddRange(BatteryUnit.Reverse().Select(c_ => (byte)c_));
+            data.Add(BatteryPercent);
             // Software version as text (VIF FD 0B), characters last to first
             var software = string.Format("{0:X02}.{1:X02}", FirmwareVersion[0], FirmwareVersion[1]);
             data.AddRange(new byte[] { 0x0D, 0xFD, 0x0B, (byte)software.Length });
@@ -179,8 +190,7 @@ namespace Qlog5Device
                     var adc = (int)Math.Round(BatteryVoltage / 2 / 3.3 * 1024);
                     return new[] { (byte)(adc >> 8), (byte)adc };
                 case IdBatteryPercent:
-                    // 3.3 V empty, 4.2 V full
-                    return new[] { (byte)Math.Max(0, Math.Min(100, Math.Round((BatteryVoltage - 3.3) / 0.9 * 100))) };
+                    return new[] { BatteryPercent };
                 default:
                     return null;
             }

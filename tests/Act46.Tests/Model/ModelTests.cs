@@ -110,6 +110,11 @@ namespace Act46.Tests.Model
             Assert.Equal(new DateTime(2026, 12, 18), device.ActualDate);
             Assert.Equal(123.5, device.ActualValue.Value);
             Assert.Null(_model.GetDevice(11111111));
+
+            // Close (007 DatabaseManager.Clear through Act46DatabaseModel.CloseDatabase) closes the .sdf the writes opened
+            Assert.True(Db.IsOpend());
+            _model.CloseDatabase();
+            Assert.False(Db.IsOpend());
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using ACT46Lib.Connection;
 using ACT46Lib.Readout;
+using BusinessObjects;
 using Qlog5Device;
 using Xunit;
 
@@ -54,6 +55,10 @@ namespace Act46.Tests.WalkBy
             Assert.Equal(WirelessMBusModes.S1, _readout.Next(_readout.Modes));
             var identification = _readout.Next(_readout.DongleData);
             Assert.Equal("Q log 5.5", identification.Single(item_ => item_.Type == MBusTypes.ProductName).Value);
+            // the collector's battery from the start, as ReadoutModel reads it from the collector package: 3.9 V = 67 %
+            var collector = new DevicePackage(DevicePackage.EDeviceType.CollectorDevice);
+            collector.Load(true, 1, identification.AsEnumerable());
+            Assert.Equal(67, collector.PowerConsumptionMainBattery);
 
             var meter = _readout.Next(_readout.MeterData);
             Assert.Equal("12345678", meter.Single(item_ => item_.Type == MBusTypes.UserData72Ident).Value);
@@ -61,7 +66,7 @@ namespace Act46.Tests.WalkBy
             Assert.Equal("765.432", value.Value);
             Assert.Equal("m3", value.Unit);
 
-            // the battery check (run every 60 s) asks for the charge in percent: 3.9 V = 67 %
+            // the battery check (run every 60 s) asks for the charge in percent
             Readout.Call(_controller, "CheckBatteryStatus");
             var battery = _readout.Next(_readout.DongleData);
             Assert.Equal("67", battery.Single(item_ => item_.Type == MBusTypes.PowerConsumptionMainBattery).Value);
