@@ -92,7 +92,7 @@ namespace Act46.Tests.App
         public void AhwList_ImportedReadOutAndExported_InEachFormat()
         {
             Import("house.ahw");
-            Assert.Equal(new[] { "12345678", "12345679", "12345680" }, _model.GetAhwDaten().Select(a => a.GER_NR11));
+            Assert.Equal(new[] { "12345678", "12345679", "12345680", "12345681" }, _model.GetAhwDaten().Select(a => a.GER_NR11));
 
             // the readout stores each device and adds it to the received list (DatabaseManager.OnReceivedDevicePackageModel)
             foreach (var received in new[] { Model.ModelTests.Received(1, 90000001, collector: true), Model.ModelTests.Received(2, 12345678),
@@ -106,7 +106,7 @@ namespace Act46.Tests.App
 
             // AHW: every list row, the read device with the readout's date and value (ahwPresenter_OnExportRow)
             string[] ahw = Export(1);
-            Assert.Equal(4, ahw.Length);
+            Assert.Equal(5, ahw.Length);
             string[] read = ahw.Single(l => l.Contains("12345678")).Split(';');
             Assert.Equal("18.12.26", read[15].Trim('"'));
             Assert.Equal("08:30", read[16]);
@@ -116,6 +116,17 @@ namespace Act46.Tests.App
             Assert.Equal("15.01.24", ahw.Single(l => l.Contains("12345679")).Split(';')[15]);
             // one file of a multi-import: only the rows of that file's devices
             Assert.Equal(2, Export(1, Tuple.Create("house.ahw", new List<string> { "12345678" }, new List<string>())).Length);
+            // add to a file (SaveMerge): 12345681, listed without a reading date and not read, keeps the file's dated reading
+            string exported = Path.Combine(_dir, "export.ahw"), dayOne = Path.Combine(_dir, "day1.ahw"), merged = Path.Combine(_dir, "merged.ahw");
+            File.WriteAllBytes(exported, ExportBytes(1));
+            string[] dated = ahw.Last().Split(';');
+            dated[15] = "17.12.26";
+            dated[16] = "09:00";
+            dated[26] = "55,5";
+            File.WriteAllLines(dayOne, ahw.Take(4).Concat(new[] { string.Join(";", dated) }), Encoding.GetEncoding(1252));
+            Act46ApplicationLib.Filehandling.FilesMerge.MergeFiles(exported, dayOne, merged, Act46ApplicationLib.Filehandling.FilesMerge.MergeFileFormat.Ahw);
+            string[] kept = File.ReadAllLines(merged, Encoding.GetEncoding(1252)).Single(l => l.Contains("12345681")).Split(';');
+            Assert.Equal(new[] { "17.12.26", "55,5" }, new[] { kept[15], kept[26] });
 
             // PLT: the read devices, read back by the PLT import
             string[] plt = Export(2);

@@ -187,7 +187,8 @@ namespace DataObjects.AdoNet.SqlCe
         }
 
         /// <summary>
-        /// Ein leeres Datum der Liste wird als '' gespeichert und kommt als 1900-01-01 zurueck; es wird wieder DateTime.MinValue.
+        /// Fuer ANK_DAT, AUSBAU_DAT und EINBAU_DAT: ein leeres Datum der Liste wird als '' gespeichert und kommt als 1900-01-01
+        /// zurueck; es wird wieder DateTime.MinValue. ABL_TAG (NOT NULL) wird wie gespeichert gelesen, FilesMerge liest es.
         /// </summary>
         static DateTime ReadDate(object value)
         {
@@ -226,7 +227,7 @@ namespace DataObjects.AdoNet.SqlCe
             return new AhwDaten(iAhwId, iFile_Name_Idx, sFile_Name, row["LISTEN_NAME"].ToString(), row["NUNR"].ToString(),
                 row["TITEL"].ToString(), row["NAME"].ToString(), row["STRASSE"].ToString(), row["ORT"].ToString(), row["TELEFON"].ToString(),
                 row["LAGE"].ToString(), row["RAUM"].ToString(), row["GERAETNR"].ToString(), Convert.ToDouble(row["LFDNR"]), row["GERAETEART"].ToString(),
-                Convert.ToDouble(row["ABL_VJ"]), row["SCHAETZKZ"].ToString(), Convert.ToDouble(row["FAKTOR"]), row["VNAM"].ToString(), ReadDate(row["ABL_TAG"]),
+                Convert.ToDouble(row["ABL_VJ"]), row["SCHAETZKZ"].ToString(), Convert.ToDouble(row["FAKTOR"]), row["VNAM"].ToString(), Db.CheckDate(row["ABL_TAG"]),
                 row["ABL_BEG"].ToString(), row["ABL_END"].ToString(), ReadDate(row["ANK_DAT"]), row["GA_1"].ToString(), row["N_MEMO"].ToString(),
                 row["G_MEMO"].ToString(), row["ABL_ART"].ToString(), row["GER_NR11"].ToString(), Convert.ToDouble(row["G_TYP"]), Convert.ToDouble(row["ABR_ID"]),
                 Convert.ToDouble(row["ABL_WERT"]), Convert.ToDouble(row["VBR_WERT"]), ReadDate(row["AUSBAU_DAT"]), Convert.ToDouble(row["AUSBAU_STA"]),
