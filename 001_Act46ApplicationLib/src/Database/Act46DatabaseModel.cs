@@ -429,6 +429,7 @@ namespace Act46ApplicationLib.Database
 
             DevicePackageModelList foundDevicePackageModels = _model.GetAllDevicePackages();
             UpdateDevicesGroupIndexes(foundDevicePackageModels);
+            ReceivedDevicePackageModels.Clear();
             ReceivedDevicePackageModels.AddRange(foundDevicePackageModels);
         }
 
@@ -545,6 +546,7 @@ namespace Act46ApplicationLib.Database
                 List<PlantModel> missingDevicePackageModels = new List<PlantModel>();
 
                 _plantModels.Clear();
+                MissingDevicePackageModels.Clear();
 
                 foreach (PlantModel plantModel in foundPlantModels)
                 {
