@@ -113,6 +113,13 @@ namespace Act46ApplicationLib {
                 if( !Cache.TryGetValue( type, out o ) ) {
                     o = new Dictionary<int, string>();
 
+                    foreach( FieldInfo field in type.GetFields() ) { // add all available descriptions to dictionary
+                        DescriptionAttribute[] attributes = (DescriptionAttribute[]) field.GetCustomAttributes( typeof( DescriptionAttribute ), true );
+                        if( attributes.Length > 0 ) {
+                            o.Add( (int) field.GetValue( null ), attributes[ 0 ].Description );
+                        }
+                    }
+
                     // store new dictionary with enum values and descriptions
                     Cache.Add( type, o );
                 }
