@@ -82,5 +82,19 @@ namespace Act46.Tests.App
             Assert.DoesNotContain("777", text);
             Assert.Contains("999", text);
         }
+
+        [Fact]
+        public void XmlNetworkWithoutDevices_GetsTheOtherFilesDevices()
+        {
+            string first = Path.Combine(_dir, "first"), second = Path.Combine(_dir, "second"), merged = Path.Combine(_dir, "merged");
+            File.WriteAllText(first, Xml());
+            File.WriteAllText(second, Xml(new[] { "22222222", "04.05.26", "40" }));
+
+            FilesMerge.MergeFiles(first, second, merged, FilesMerge.MergeFileFormat.Xml);
+
+            XElement device = XDocument.Load(merged).Descendants("measuredev").Single();
+            Assert.Equal("1", (string)device.Attribute("nr"));
+            Assert.Equal("22222222", device.Element("fixeddataheader").Element("identnr").Value);
+        }
     }
 }
