@@ -205,6 +205,7 @@ namespace Act46ApplicationLib.ImportExport {
 		private void xmlNodeNetwork_OnError(object sender, CommonTools.ErrorEventArgs arg) {
 			string errorMessageBoxTitle;
 			var errorMessageBoxText = _xmlNodeNetwork.OnErrorHelper(arg, out errorMessageBoxTitle);
+			RaiseError(errorMessageBoxText, errorMessageBoxTitle);
 		}
 
 		private void xmlNodeMeasureDeviceBase_OnError(object sender, CommonTools.ErrorEventArgs arg) {
@@ -216,6 +217,7 @@ namespace Act46ApplicationLib.ImportExport {
 		private void xmlNodeCollectorDevice_OnError(object sender, CommonTools.ErrorEventArgs arg) {
 			string errorMessageBoxTitle;
 			var errorMessageBoxText = _xmlNodeCollectorDevice.OnErrorHelper(arg, out errorMessageBoxTitle);
+			RaiseError(errorMessageBoxText, errorMessageBoxTitle);
 		}
 
 		private void xmlNodeFixedDataHeader_OnError(object sender, CommonTools.ErrorEventArgs arg) {
@@ -300,17 +302,20 @@ namespace Act46ApplicationLib.ImportExport {
 
 		private void repExport_OnError(object sender, CommonTools.ErrorEventArgs arg) {
 			string errorMessageBoxTitle;
-			var errorMessageBoxText = _ahwExport.OnErrorHelper(arg, out errorMessageBoxTitle);
+			var errorMessageBoxText = sender == _repExportOzw ? _repExportOzw.OnErrorHelper(arg, out errorMessageBoxTitle) : _repExportDefault.OnErrorHelper(arg, out errorMessageBoxTitle);
+			RaiseError(errorMessageBoxText, errorMessageBoxTitle);
 		}
 
 		private void ahwExport_OnError(object sender, CommonTools.ErrorEventArgs arg) {
 			string errorMessageBoxTitle;
 			var errorMessageBoxText = _ahwExport.OnErrorHelper(arg, out errorMessageBoxTitle);
+			RaiseError(errorMessageBoxText, errorMessageBoxTitle);
 		}
 
 		private void ahwImport_OnError(object sender, CommonTools.ErrorEventArgs arg) {
 			string errorMessageBoxTitle;
 			var errorMessageBoxText = _ahwImport.OnErrorHelper(arg, out errorMessageBoxTitle);
+			RaiseError(errorMessageBoxText, errorMessageBoxTitle);
 		}
 
 		private void pltExport_OnError(object sender, CommonTools.ErrorEventArgs arg) {
