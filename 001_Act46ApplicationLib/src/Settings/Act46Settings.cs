@@ -144,7 +144,7 @@ namespace Act46ApplicationLib.Settings
                 // ignore
             }
 
-            if(this.SelectedLanguage == null) {
+            if(string.IsNullOrWhiteSpace(this.SelectedLanguage) || !ml.SupportedCultures.Contains(this.SelectedLanguage)) {
 		        this.SelectedLanguage = "de";
             }
 		}
@@ -468,6 +468,10 @@ Default Name: {0}"), Act46Settings.DefaultConfigName) },
 			}
 			finally
 			{
+				if (_instance == null)
+				{
+					_instance = new Act46Settings();
+				}
 				_instance.ValidateSettings();
 			}
 		}
