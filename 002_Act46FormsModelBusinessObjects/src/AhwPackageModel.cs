@@ -21,7 +21,11 @@ namespace Act46FormsModel.BusinessObjects
             dicAhwDatens.Clear();
             foreach (var ahwModel in ahwDatens)
             {
-                var key = Convert.ToInt32(ahwModel.GER_NR11);
+                int key = 0;
+                if (ahwModel.GER_NR11 != null && !int.TryParse(ahwModel.GER_NR11, out key))
+                {
+                    continue;
+                }
                 if (!dicAhwDatens.ContainsKey(key))
                 {
                     dicAhwDatens.Add(key, ahwModel);

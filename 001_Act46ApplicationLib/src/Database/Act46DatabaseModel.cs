@@ -478,11 +478,12 @@ namespace Act46ApplicationLib.Database
             get { return _ahwModels; }
             private set
             {
+                int deviceNumber;
                 ObservableCollection<AhwModel> foundAhwModels =
                     new ObservableCollection<AhwModel>(
                         value.Where(
-                            ahwModel_ => ReceivedDevicePackageModels.All(
-                                deviceModel_ => ((BusinessObjects.DevicePackage)deviceModel_).DeviceNumber != System.Convert.ToInt32(ahwModel_.GER_NR11))).ToList());
+                            ahwModel_ => !int.TryParse(ahwModel_.GER_NR11, out deviceNumber) || ReceivedDevicePackageModels.All(
+                                deviceModel_ => ((BusinessObjects.DevicePackage)deviceModel_).DeviceNumber != deviceNumber)).ToList());
                 _ahwModels.Clear();
 
                 foreach (AhwModel model in foundAhwModels)

@@ -282,8 +282,8 @@ namespace Act46ApplicationLib.ImportExport {
 
 		private void ahwPresenter_OnExportRow(object sender, EventArgs e) {
 			var arg = e as AhwImportExportModel.AhwEventArgs;
-			if(arg != null) {
-				var id = Convert.ToInt32(arg.DataRow.GER_NR11);
+			int id;
+			if(arg != null && int.TryParse(arg.DataRow.GER_NR11, out id)) {
 				DevicePackageModel row = _databaseModel.MainModel.GetDevice(id);
 				if(row != null) {
 					var date = row.ActualDate;
