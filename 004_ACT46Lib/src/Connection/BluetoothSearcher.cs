@@ -30,10 +30,10 @@ namespace ACT46Lib.Connection
                 _setup.OnDeviceDiscovered += setup_OnDeviceDiscovered;
                 _setup.OnDeviceDiscoveryStarted += setup_OnDeviceDiscoveryStarted;
                 _setup.OnDeviceDiscoveryCompleted += setup_OnDeviceDiscoveryCompleted;
-                _searchFinished = new System.Threading.ManualResetEventSlim(false);
 
                 if (_setup.Open())
                 {
+                    _searchFinished = new System.Threading.ManualResetEventSlim(false);
                     _setup.DiscoverDevicesAsync();
                     cancellationToken_.Register(() => _setup.CancelDeviceDiscoveryAsync());
 
@@ -58,6 +58,11 @@ namespace ACT46Lib.Connection
 
         private void setup_OnError(object sender, ErrorEventArgs arg)
         {
+            var searchFinished = _searchFinished;
+            if (searchFinished != null)
+            {
+                searchFinished.Set();
+            }
         }
 
         /// <summary>
