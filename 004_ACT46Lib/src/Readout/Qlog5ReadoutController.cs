@@ -223,7 +223,14 @@ namespace ACT46Lib.Readout
 				if (!_heartbeatReceived)
 				{
 					Logger.Warning("No heartbeat, terminating connection.");
+					var heartbeat = _heartbeat;
+					_heartbeat = null;
+					if (heartbeat != null)
+					{
+						heartbeat.Stop();
+					}
 					OnReadoutEnded(ReadoutStoppingReason.Error);
+					return;
 				}
 				_heartbeatReceived = false;
 				qlog5.RequestParameterValue(Qlog5.Parameters.VendorRevision);
