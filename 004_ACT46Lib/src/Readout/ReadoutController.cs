@@ -69,6 +69,10 @@ namespace ACT46Lib.Readout
                                 return;
                             }
                         }
+                        else if (connectionHelper.IsConnected)
+                        {
+                            connectionHelper.Disconnect();
+                        }
                     }
                     catch (Exception ex)
                     {
