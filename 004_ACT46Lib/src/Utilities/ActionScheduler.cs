@@ -107,13 +107,24 @@ namespace ACT46Lib.Utilities
 			var cancellationTokenSource = _cancellationTokenSource;
 			if (cancellationTokenSource != null)
 			{
-				cancellationTokenSource.Cancel();
+				try
+				{
+					cancellationTokenSource.Cancel();
+				}
+				catch (ObjectDisposedException)
+				{
+					// the scheduler task has already finished
+				}
 			}
 		}
 
 		public void Resume()
 		{
-			_continue.Set();
+			var resetEventSlim = _continue;
+			if (resetEventSlim != null)
+			{
+				resetEventSlim.Set();
+			}
 		}
 
 		public bool PauseAfterEachJob { get; set; }
