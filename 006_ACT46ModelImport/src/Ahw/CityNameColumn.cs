@@ -37,7 +37,7 @@ namespace ACT46ModelImport.Ahw
 
         public override string Name
         {
-            get { return "StreetName"; }
+            get { return "CityName"; }
         }
 
         public override bool IsMandatory
