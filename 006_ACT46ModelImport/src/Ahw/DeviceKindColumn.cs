@@ -37,7 +37,7 @@ namespace ACT46ModelImport.Ahw
 
         public override string Name
         {
-            get { return "DeviceType"; }
+            get { return "DeviceKind"; }
         }
 
         public override bool IsMandatory
