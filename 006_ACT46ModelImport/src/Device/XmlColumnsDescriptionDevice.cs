@@ -131,8 +131,8 @@ namespace ACT46ModelImport.Device
          : base(globalColumnOptions)
       {
       }
-      public override int Id { get { return XmlColumns.ERROR_DATE; } }
-      public override int Position { get { return 7; } }
+      public override int Id { get { return XmlColumns.DATE; } }
+      public override int Position { get { return 8; } }
       public override String ExportFieldName { get { return "ActualDate"; } }
       public override String Name { get { return "date"; } }
       public override bool IsMandatory { get { return true; } }
