@@ -187,12 +187,12 @@ namespace ACT46ModelImport
             {
                 // With 7 and 2 places and a comma separator, "1234567,12" passes, "12345678,1"
                 // fails here, and "1,123" fails below on its three fraction digits.
-                if (decPoint > placesBeforeDecimalPoint) //..dann soll hier die int prüfung eingesetzt werden
+                if ((decPoint < 0 ? stringLength : decPoint) > placesBeforeDecimalPoint) //..dann soll hier die int prüfung eingesetzt werden
                 {
                     return false;
                 }
 
-                if (decPoint > 0)
+                if (decPoint >= 0)
                 {
                     if (stringLength - (decPoint + 1) > placesAfterDecimalPoint)
                     {
