@@ -114,8 +114,8 @@ namespace ACT46ModelImport
                             outputValue.ItemValue = lineNumber.ToString();
                         }
 
-                        // A tab goes before each value once the line already has text.
-                        if (str.Length > 0)
+                        // A tab goes before each value except the first.
+                        if (i > 0)
                             str += Delimiter;
 
 
