@@ -29,10 +29,10 @@ namespace ACT46ModelImport
         /// <returns>String array of strings between delimiters.</returns>
         private static string[] SplitLine(string s)
         {
-            // Empty fields between tabs are dropped, so a line with an empty field yields fewer
-            // parts. At most seven parts are made, the last holding the rest of the line, so a
+            // Empty fields between tabs are kept, so every field keeps its own position.
+            // At most seven parts are made, the last holding the rest of the line, so a
             // line with seven or more fields also gives a count other than six.
-            var strCollection = s.Split(Delimiters, 7, StringSplitOptions.RemoveEmptyEntries);
+            var strCollection = s.Split(Delimiters, 7, StringSplitOptions.None);
 
             return strCollection;
         }
