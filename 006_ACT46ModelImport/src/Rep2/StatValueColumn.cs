@@ -103,9 +103,9 @@ namespace ACT46ModelImport.Rep2
         {
         }
 
-        public override int Id => 23;
+        public override int Id => 24;
 
-        public override int Position => 23;
+        public override int Position => 24;
     }
 
     public class StatValue7Column : StatValueColumn
