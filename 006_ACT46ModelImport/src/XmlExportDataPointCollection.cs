@@ -47,6 +47,7 @@ namespace ACT46ModelImport
             if (currentIndex < xmlExportDataPointValues.Count)
             {
                 o = xmlExportDataPointValues[currentIndex];
+                current = o as XmlExportDataPointData;
                 currentIndex++;
             }
 
