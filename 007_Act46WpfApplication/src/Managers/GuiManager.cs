@@ -94,7 +94,7 @@ namespace Act46WpfApplication.Managers
             // The cast truncates, so a zoom of 1.257 reads as 125.
             get { return (int) (_zoom * 100); }
             // A value of 150 stores 1.5. Zoom is then raised because both properties share _zoom.
-            set { SetProperty(ref _zoom, (value / 100d), "ZoomPercent");
+            set { SetProperty(ref _zoom, Math.Min(MaxZoom, Math.Max(value / 100d, 1d)), "ZoomPercent");
             OnPropertyChanged("Zoom");
             }
         }
