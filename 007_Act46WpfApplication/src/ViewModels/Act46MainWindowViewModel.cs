@@ -202,6 +202,8 @@ namespace Act46WpfApplication.ViewModels
             // extension. FilesMerge then writes the union of both back under the original name.
             SaveMergeCommand = new RelayCommandEx(sender_ =>
             {
+                _exceptionCatcher.Execute(() =>
+                {
                 var exportFilter = DatabaseManager.GetExportFilter();
                 int chosenFilterIndex;
                 var fileName = GuiManager.Instance.ShowSelectFileDialog(
@@ -224,7 +226,9 @@ namespace Act46WpfApplication.ViewModels
 
                     // The export gets the target's extension, so both merge inputs are in the same
                     // format.
-                    var exporttedFilePath = Path.ChangeExtension(Path.GetTempFileName(), Path.GetExtension(fileName));
+                    var tempFileName = Path.GetTempFileName();
+                    var exporttedFilePath = Path.ChangeExtension(tempFileName, Path.GetExtension(fileName));
+                    var merged = false;
 
                     try
                     {
@@ -255,6 +259,7 @@ namespace Act46WpfApplication.ViewModels
                             if (!string.IsNullOrEmpty(exporttedFilePath) && !string.IsNullOrEmpty(combinedPath))
                             {
                                 FilesMerge.MergeFiles(exporttedFilePath, combinedPath, fileName, fileType);
+                                merged = true;
                             }
                         }
                         catch (IOException)
@@ -277,19 +282,22 @@ namespace Act46WpfApplication.ViewModels
                     finally
                     {
                         // Cleanup runs even when export or merge fails. The temporary export is
-                        // removed, and if no merged file was written, the moved original goes back
+                        // removed, and if the merge did not complete, the moved original goes back
                         // to its place. The temp copy is deleted last.
                         File.Delete(exporttedFilePath);
+                        File.Delete(tempFileName);
 
                         //Falls es bei dem vereinigen zu einem Fehler kommt, und die original Datei verschoben worde
-                        if (!File.Exists(fileName) && File.Exists(combinedPath))
+                        if (!merged && File.Exists(combinedPath))
                         {
+                            File.Delete(fileName);
                             File.Move(combinedPath, fileName);
                         }
 
                         File.Delete(combinedPath);
                     }
                 }
+                }, MultiLang.ml.ml_string(144, "Es ist ein Fehler beim Vereinigen der Dateien aufgetreten."), MultiLang.ml.ml_string(142, "Fehler beim Vereinigen"));
             });
 
             // CloseDatabase also releases the database lock and forgets the last opened file.
@@ -623,11 +631,23 @@ namespace Act46WpfApplication.ViewModels
                     {
                         // Building from several files runs on a pool thread behind a busy dialog
                         // that cannot be cancelled. The continuation closes the dialog whether the
-                        // build finishes or faults.
+                        // build finishes or faults, and logs and shows a fault like the catch below.
                         var busyDialog = UiRequestHelpers.OpenBusyDialog(UiRequest, MultiLang.ml.ml_string(226, "Import") + "...", true);
                         busyDialog.CanCancel = false;
                         Task.Factory.StartNew(() => DatabaseManager.CreateDatabaseFromFiles(path_, databasePath, busyDialog))
-                            .ContinueWith(task => busyDialog.Close());
+                            .ContinueWith(task =>
+                            {
+                                busyDialog.Close();
+                                if (task.IsFaulted)
+                                {
+                                    var ex = task.Exception.GetBaseException();
+                                    Logger.Exception("Error during opening/creating database " + path_[0], ex, LogLevels.Error, "OpenOrCreateDatabaseByMuliImport");
+                                    UiRequestHelpers.ShowMessageBox(UiRequest, MultiLang.ml.ml_string(11, "Fehler beim Erstellen oder Öffnen der Anlage!\n"
+                                                                                                           + "Stellen sie sicher dass kein anderes Programm auf die Anlage zugreift.")
+                                                                                + "\n\n" + ex.Message,
+                                                              MultiLang.ml.ml_string(12, "Fehler beim Erstellen oder Öffnen!"), MessageBoxImage.Exclamation);
+                                }
+                            }, TaskScheduler.FromCurrentSynchronizationContext());
                     }
                 }
                 catch (Exception e)
