@@ -248,6 +248,10 @@ namespace Act46WpfApplication.ViewModels
             if (busyDialogControler_ != null)
             {
                 busyDialogControler_.Close();
+                if (ReferenceEquals(busyDialogControler_, _busyDialogController))
+                {
+                    _busyDialogController = null;
+                }
                 busyDialogControler_ = null;
             }
         }
@@ -319,8 +323,18 @@ namespace Act46WpfApplication.ViewModels
 
         private void StartSplitDb(IBusyDialogController busyDialog_, ReadoutStoppingReason reason_)
         {
-            _databaseManager.SplitMultiMergeDb(busyDialog_);
-            CloseBusyDialog(busyDialog_);
+            try
+            {
+                _databaseManager.SplitMultiMergeDb(busyDialog_);
+            }
+            catch (Exception ex)
+            {
+                OnReadoutError(ex);
+            }
+            finally
+            {
+                CloseBusyDialog(busyDialog_);
+            }
 
             CheckErrorShowToUser(reason_);
         }        
