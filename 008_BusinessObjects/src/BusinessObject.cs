@@ -24,11 +24,12 @@ namespace BusinessObjects
 
     /// <summary>
     /// Runs every rule in the order it was added, without stopping at the first failure, and
-    /// returns true when there are no rules. Nothing clears the message list, so messages pile up
-    /// across calls.
+    /// returns true when there are no rules. The message list is cleared at the start of each call,
+    /// so it holds only the messages of the latest run.
     /// </summary>
     public bool Validate()
     {
+      mValidierungsFehler.Clear();
       bool valid = true;
 
       foreach (BusinessRules.BusinessRule rule in mBusinessRules)
