@@ -831,9 +831,8 @@ namespace BusinessObjects
 		/// date i months earlier, moved to that month's last day when the given date is itself a
 		/// month end. For example, the 28th of a 28-day February is a month end, so slot 1 becomes
 		/// the 31st of January rather than the 28th, while a start on the 15th keeps every slot on
-		/// the 15th. Entries go straight into the monthsText field. If any Add throws, for example
-		/// because a key is already present, slots 1 to 12 that are still missing get the text "x x
-		/// x".
+		/// the 15th. Entries go straight into the monthsText field, replacing any earlier ones. If
+		/// anything throws, slots 1 to 12 that are still missing get the text "x x x".
 		/// </summary>
 		private Dictionary<int, string> GetMonthValues(DateTime dateTime)
 		{
@@ -844,6 +843,7 @@ namespace BusinessObjects
 				DateTime monthDate = new DateTime();
 				DateTime checkDate = new DateTime();
 				bool isEndOfMonth = IsEndOfMonth(firstDate);
+				monthsText.Clear();
 				monthsText.Add(0, firstDate.ToShortDateString());
 				for (int i = 1; i <= 12; i++)
 				{
