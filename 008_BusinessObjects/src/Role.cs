@@ -46,7 +46,7 @@ namespace BusinessObjects
         }
 
         public Role(int roleid, String rolename, String description, bool anwenderloeschen, bool anwenderanlegen, bool passwordaendern,
-            bool benutzerverwaltung, bool auslesung, bool datenexport, bool einstaendern, bool protokol)
+            bool benutzerverwaltung, bool auslesung, bool datenexport, bool einstaendern, bool protokol) : this()
         {
             // Values are stored exactly as given, with no checks on the ID or the name.
             this.RoleId = roleid;
