@@ -18,8 +18,14 @@ namespace CommonTools
                 T instance = InternalSingleton.Instance; // this will create the instance upon access to it.
                 if ( !isInitialized )
                 {
-                    instance.InitInstance();
-                    isInitialized = true;
+                    lock ( initLock )
+                    {
+                        if ( !isInitialized )
+                        {
+                            instance.InitInstance();
+                            isInitialized = true;
+                        }
+                    }
                 }
                 return instance;
             }
@@ -46,6 +52,8 @@ namespace CommonTools
             }
         }
 
-        private static bool isInitialized = false;
+        private static volatile bool isInitialized = false;
+
+        private static readonly object initLock = new object();
     }
 }
