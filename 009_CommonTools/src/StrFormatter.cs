@@ -69,6 +69,7 @@ namespace CommonTools
 	        {
 		        if (decimalPlaces >=0 && decimalPlaces <= 20)
 		        {
+			        numericFormatProvider = (NumberFormatInfo)numericFormatProvider.Clone();
 			        numericFormatProvider.NumberDecimalDigits = decimalPlaces;
 
 			        string formatString = "";
@@ -81,7 +82,7 @@ namespace CommonTools
 
 			        mask = string.Format("0{0}{1}", ".", formatString);
 
-			        retString =  value.ToString(mask);
+			        retString =  value.ToString(mask, numericFormatProvider);
 
 			        if ("." != numericFormatProvider.NumberDecimalSeparator)
 			        {
