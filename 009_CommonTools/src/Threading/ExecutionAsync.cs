@@ -59,6 +59,8 @@ namespace CommonTools.Threading
                 // if ture - то закрытие внешнего модуля по OnRunWorkerCompletedEvent
                 started = true;
 
+                finishWaiter.Reset();
+
                 LanguageHelper.StartThread(worker);
             }
         }
@@ -167,7 +169,7 @@ namespace CommonTools.Threading
         {
             if(worker != null)
             {
-                worker.DoWork -= new DoWorkEventHandler(DoWork);
+                worker.DoWork -= new DoWorkEventHandler(worker_DoWork);
                 worker.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
             }
             worker = null;
