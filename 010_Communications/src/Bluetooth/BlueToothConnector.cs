@@ -25,6 +25,7 @@ namespace Communications.Bluetooth
 
         public void Init(DataValueTypeDictionary settings)
         {
+            this.Close();
             appBluetoothSetup = new BluetoothSetup();
             bluetoothSettings = new BluetoothSettings();
 
@@ -149,6 +150,7 @@ namespace Communications.Bluetooth
             if (appBluetoothSetup != null)
             {
                 appBluetoothSetup.OnDeviceLost -= this.Bluetooth_OnDeviceLost;
+                appBluetoothSetup.OnError -= this.Bluetooth_OnError;
             }
         }
 
