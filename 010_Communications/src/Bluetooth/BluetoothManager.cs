@@ -50,7 +50,7 @@ namespace Communications.Bluetooth
                 throw blueToothDllNotFound;
 
             Network myNet = null;
-            if (blueToothManager != null)
+            if (blueToothManager != null && blueToothManager.Networks.Length > 0)
             {
                 myNet = blueToothManager.Networks[0];
             }
@@ -79,11 +79,11 @@ namespace Communications.Bluetooth
                 }
                 catch (Exception ex)
                 {
-                    // An exception whose message mentions BlueTools.dll is swallowed, leaving the
-                    // manager null. Any other exception is stored for GetNetwork and rethrown.
+                    // Every exception is stored for GetNetwork. One whose message mentions
+                    // BlueTools.dll is not rethrown here, leaving the manager null; any other is rethrown.
+                    blueToothDllNotFound = ex;
                     if(!ex.Message.Contains("BlueTools.dll"))
                     {
-                        blueToothDllNotFound = ex;
                         throw;
                     }
                 }
