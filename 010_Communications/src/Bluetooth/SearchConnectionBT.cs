@@ -220,6 +220,7 @@ namespace Communications.Bluetooth
 						DeviceMacAdress = device.Address.ToString();
 						
 						UpdateButtonsState(EButtonState.SaveFinished, true);
+						DialogResult = DialogResult.OK;
 						Close();
 					}
 				}
@@ -274,7 +275,7 @@ namespace Communications.Bluetooth
 				{
 					// The list text is the device's own string followed by a space and its
 					// address, while the wrapper keeps the Device for Save.
-					var itemObject = new ListBoxDevice(device, string.Format(device + @" {0}", device.Address));
+					var itemObject = new ListBoxDevice(device, string.Format(@"{0} {1}", device, device.Address));
 
 					ListboxDevices.Items.Add(itemObject);
 				}
@@ -355,6 +356,16 @@ namespace Communications.Bluetooth
 				components.Dispose();
 			}
 
+			if (disposing && (setup != null))
+			{
+				setup.Close();
+
+				setup.OnError -= setup_OnError;
+				setup.OnDeviceDiscovered -= setup_OnDeviceDiscovered;
+				setup.OnDeviceDiscoveryStarted -= setup_OnDeviceDiscoveryStarted;
+				setup.OnDeviceDiscoveryCompleted -= setup_OnDeviceDiscoveryCompleted;
+			}
+
 			base.Dispose(disposing);
 		}
 
@@ -409,7 +420,7 @@ namespace Communications.Bluetooth
 			// 
 			// ButtonSave
 			// 
-			this.ButtonSave.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.ButtonSave.DialogResult = System.Windows.Forms.DialogResult.None;
 			resources.ApplyResources(this.ButtonSave, "ButtonSave");
 			this.ButtonSave.Name = "ButtonSave";
 			this.ButtonSave.UseVisualStyleBackColor = true;
