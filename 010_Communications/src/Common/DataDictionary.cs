@@ -70,6 +70,11 @@ namespace Communications.Common
 
         protected virtual void CopyKey(string key, DataDictionary copy)
         {
+            if (!dataValueDictionary.ContainsKey(key))
+            {
+                dataValueNames.Add(key);
+            }
+
             dataValueDictionary[key] = copy.dataValueDictionary[key];
             Modified = true;
         }
