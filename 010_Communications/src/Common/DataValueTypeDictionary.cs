@@ -17,7 +17,7 @@ namespace Communications.Common
         protected override void SetKey(string key, object value)
         {
             base.SetKey(key, value);
-            if (dataTypeDictionary.ContainsKey(key))
+            if (dataTypeDictionary.ContainsKey(key) || value != null)
             {
                 if (value != null)
                 {
