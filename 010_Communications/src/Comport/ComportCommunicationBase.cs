@@ -216,10 +216,13 @@ namespace Communications.Comport
                 }
             }
 
+            cancellationPending = false;
+
             if (IsErrorHappend())
             {
                 readBuffer[0] = 0;
                 result = 0;
+                currentBufferLength = 0;
             }
 
             ObjEventArgs evArgs = new ObjEventArgs(currentBufferLength, readBuffer);
@@ -252,6 +255,7 @@ namespace Communications.Comport
             }
 
             Stream dataStream = null;
+            bool receiveAttached = false;
             inWritting = true;
 
             try
@@ -287,6 +291,7 @@ namespace Communications.Comport
                     if (comportSetup != null)
                     {
                         comportSetup.DataReceived += comportSetup_DataReceived;
+                        receiveAttached = true;
                     }
 
                     //Write whole buffer
@@ -301,6 +306,10 @@ namespace Communications.Comport
             }
             finally
             {
+                if (!receiveAttached && comportSetup != null)
+                {
+                    comportSetup.DataReceived += comportSetup_DataReceived;
+                }
                 inWritting = false;
             }
         }
@@ -418,6 +427,8 @@ namespace Communications.Comport
             bool result = false;
 
             WaitFreeConnection();
+
+            writeErrorHappens = false;
 
             if (comportSetup != null)
             {
