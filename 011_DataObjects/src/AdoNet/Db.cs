@@ -511,6 +511,10 @@ namespace DataObjects.AdoNet
       {
         throw new ApplicationException(e.Message);
       }
+      finally
+      {
+        conn.Dispose();
+      }
     }
 
     /// <summary>
@@ -599,6 +603,10 @@ namespace DataObjects.AdoNet
       {
         throw new ApplicationException(e.Message);
       }
+      finally
+      {
+        conn.Dispose();
+      }
     }
 
     /// <summary>
@@ -638,6 +646,10 @@ namespace DataObjects.AdoNet
       catch (SqlCeException e)
       {
         throw new ApplicationException(e.Message);
+      }
+      finally
+      {
+        conn.Dispose();
       }
     }
 
@@ -703,6 +715,10 @@ namespace DataObjects.AdoNet
       {
         throw new ApplicationException(e.Message);
       }
+      finally
+      {
+        conn.Dispose();
+      }
     }
 
     /// <summary>
@@ -740,6 +756,10 @@ namespace DataObjects.AdoNet
       {
         throw new ApplicationException(e.Message);
       }
+      finally
+      {
+        conn.Dispose();
+      }
     }
 
     /// <summary>
@@ -770,6 +790,10 @@ namespace DataObjects.AdoNet
       {
         throw new ApplicationException(e.Message);
       }
+      finally
+      {
+        conn.Dispose();
+      }
     }
 
     /// <summary>
@@ -782,8 +806,8 @@ namespace DataObjects.AdoNet
 
       SqlCeCommand cmd = conn.CreateCommand();
 
-      SqlCeParameter param1 = cmd.Parameters.Add("FILE_NAME_IDX", SqlDbType.Float);
-      SqlCeParameter param2 = cmd.Parameters.Add("FILE_NAME", SqlDbType.NVarChar, 128);
+      SqlCeParameter param1 = cmd.Parameters.Add("FILENAMEIDX", SqlDbType.Float);
+      SqlCeParameter param2 = cmd.Parameters.Add("FILENAME", SqlDbType.NVarChar, 128);
       SqlCeParameter param3 = cmd.Parameters.Add("Nummer", SqlDbType.NVarChar, 100);
       SqlCeParameter param4 = cmd.Parameters.Add("Hersteller", SqlDbType.NVarChar, 100);
       SqlCeParameter param5 = cmd.Parameters.Add("GeraeteIdentifikation", SqlDbType.NVarChar, 100);
@@ -817,6 +841,7 @@ namespace DataObjects.AdoNet
           throw new ApplicationException(e.Message);
         }
       }
+      conn.Dispose();
     }
 
     /// <summary>
@@ -830,8 +855,8 @@ namespace DataObjects.AdoNet
       SqlCeCommand cmd = conn.CreateCommand();
 
       // FILE_NAME_IDX, FILE_NAME, LISTEN_NAME,NUNR, TITEL, NAME, LFDNR, FAKTOR,ABL_TAG,GER_NR11,Gueltig,Empfangen
-      SqlCeParameter param1 = cmd.Parameters.Add("FILE_NAME_IDX", SqlDbType.Float);
-      SqlCeParameter param2 = cmd.Parameters.Add("FILE_NAME", SqlDbType.NVarChar, 128);
+      SqlCeParameter param1 = cmd.Parameters.Add("FILENAMEIDX", SqlDbType.Float);
+      SqlCeParameter param2 = cmd.Parameters.Add("FILENAME", SqlDbType.NVarChar, 128);
       SqlCeParameter param3 = cmd.Parameters.Add("LISTENNAME", SqlDbType.NVarChar, 25);
       SqlCeParameter param4 = cmd.Parameters.Add("NUNR", SqlDbType.NVarChar, 25);
       SqlCeParameter param5 = cmd.Parameters.Add("TITEL", SqlDbType.NVarChar, 30);
@@ -871,6 +896,7 @@ namespace DataObjects.AdoNet
           throw new ApplicationException(e.Message);
         }
       }
+      conn.Dispose();
     }
     #endregion
 
@@ -922,7 +948,7 @@ namespace DataObjects.AdoNet
 
           String FileName =
             _pathName.Substring(_pathName.LastIndexOf(Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal), _pathName.Length - _pathName.LastIndexOf(Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal) - 4) +
-            DateTime.Now.ToString(" - yyyy-MM-dd hh-mm-ss") + ".bak"; //erzeuge neues File
+            DateTime.Now.ToString(" - yyyy-MM-dd HH-mm-ss") + ".bak"; //erzeuge neues File
           File.Copy(_pathName, path_ + FileName);    //kopiere zum Verzeichnis
 
           if (deleteDb_)
@@ -1135,6 +1161,10 @@ namespace DataObjects.AdoNet
       {
         throw new ApplicationException(e.Message);
       }
+      finally
+      {
+        conn.Dispose();
+      }
     }
 
     /// <summary>
@@ -1172,6 +1202,10 @@ namespace DataObjects.AdoNet
       {
         throw new ApplicationException(e.Message);
       }
+      finally
+      {
+        conn.Dispose();
+      }
     }
 
     /// <summary>
@@ -1200,6 +1234,10 @@ namespace DataObjects.AdoNet
       catch (SqlCeException e)
       {
         throw new ApplicationException(e.Message);
+      }
+      finally
+      {
+        conn.Dispose();
       }
     }
 
