@@ -33,6 +33,7 @@ namespace DataObjects.AdoNet.SqlCe {
         {
             StringBuilder sql = new StringBuilder();
             sql.Append(" Select Object_Package_ID FROM " + ZielTabelle + " WHERE Value_Name = 'ProductName' AND Value = 'Q log 5.5' OR (  Value_Name = 'UserData72Ident' AND ( ");
+            sql.Append(" 1 = 0 OR");
             foreach (String dev_ in deviceNumers_)
             {
                 sql.Append(" Value = " + Db.Escape(dev_) + " OR");
@@ -124,7 +125,7 @@ namespace DataObjects.AdoNet.SqlCe {
         public DataSet GetMobDataSet()
         {
             StringBuilder sql = new StringBuilder();
-            sql.Append(" Select * FROM MOB_Daten");
+            sql.Append(" Select * FROM " + ZielTabelle + " ");
             sql.Append(" ORDER BY Object_Package_ID ASC");
             DataSet ds1 = Db.GetDataSet(sql.ToString());
             return ds1;
@@ -186,6 +187,7 @@ namespace DataObjects.AdoNet.SqlCe {
             StringBuilder sql = new StringBuilder();
             sql.Append("select distinct file_name from ahw");
             DataTable tablePackageIds = Db.GetDataTable(sql.ToString());
+            DataTable mobData = null;
             // die mobdaten holen mit der filemap
             if (tablePackageIds != null)
             {
@@ -195,7 +197,11 @@ namespace DataObjects.AdoNet.SqlCe {
                     {
                         sql.Clear();
                         sql.Append("select * from mob_daten where object_package_id in (select object_package_id from mob_daten where value_name = 'UserData72Ident' and CAST(value as int) in (select CAST(ger_nr11 as int) from ahw where FILE_NAME = " + Db.Escape(row.ItemArray[0].ToString()) + "))");
-                        tablePackageIds = Db.GetDataTable(sql.ToString());
+                        DataTable fileData = Db.GetDataTable(sql.ToString());
+                        if (mobData == null)
+                            mobData = fileData;
+                        else if (fileData != null)
+                            mobData.Merge(fileData);
                     }
                 }
             }
@@ -204,11 +210,14 @@ namespace DataObjects.AdoNet.SqlCe {
             sql.Clear();
             sql.Append("select * from mob_daten where object_package_id in (select object_package_id from mob_daten where value_name = 'UserData72Ident' and CAST(value as int) in (select CAST(ger_nr11 as int) from ahw where FILE_NAME = 'AHW-250_1'))");
             tablePackageIds = Db.GetDataTable(sql.ToString());
+            if (mobData != null && mobData.Rows.Count > 0)
+                tablePackageIds = mobData;
             if (tablePackageIds != null && tablePackageIds.Rows.Count > 0)
             {
                 // new step insert in database
                 using (SqlBulkCopy sbc = new SqlBulkCopy(connection.ConnectionString))
                 {
+                    sbc.DestinationTableName = "MOB_Daten";
                     foreach (DataColumn column in tablePackageIds.Columns)
                         sbc.ColumnMappings.Add(column.ColumnName, column.ColumnName);
                     // starting insert in database
@@ -236,8 +245,6 @@ namespace DataObjects.AdoNet.SqlCe {
             IList<MobDaten> mobDatenCache = null;
             foreach (var item in listMobDatens_)
             {
-                if (item.ValueName == "UserData72Ident")
-                    lastDevice = item.Value;
                 if (startId != item.Object_Package_ID)
                 {
                     startId = item.Object_Package_ID;
@@ -250,6 +257,8 @@ namespace DataObjects.AdoNet.SqlCe {
                     // clear list
                     mobDatenCache = new List<MobDaten>();
                 }
+                if (item.ValueName == "UserData72Ident")
+                    lastDevice = item.Value;
                 if (null != mobDatenCache)
                     mobDatenCache.Add(item); // add if not empty
             }
