@@ -94,9 +94,9 @@ namespace DataObjects.AdoNet.SqlCe
                 DataTable dt = Db.GetDataTable(sql.ToString());
                 return ((null != dt) && (dt.Rows != null) && (dt.Rows.Count > 0)) ? this.GetDataFromTable(dt.Rows[0]) : null;
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                return null;
+                throw new ApplicationException("Fehler beim Lesen aus der Tabelle" + _tableName + e.Message, e);
             }
         }
         private IList<MultiMergeFileNameData> GetAllData(String sortExpressionS_)
@@ -112,9 +112,9 @@ namespace DataObjects.AdoNet.SqlCe
                 DataTable dt = Db.GetDataTable(sql.ToString());
                 return this.GetDataFromTable(dt);
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                return null;
+                throw new ApplicationException("Fehler beim Lesen aus der Tabelle" + _tableName + e.Message, e);
             }
         }
 
