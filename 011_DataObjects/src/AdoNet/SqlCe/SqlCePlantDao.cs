@@ -128,7 +128,10 @@ namespace DataObjects.AdoNet.SqlCe
             {
                 try
                 {
-                    UpdatePlantEmpfangen(plantdaten_);
+                    if (UpdatePlantEmpfangen(plantdaten_) == 0)
+                    {
+                        return 0;
+                    }
                 }
                 catch (Exception)
                 {
