@@ -265,9 +265,9 @@ namespace Bravovo.Device.Qlog5
                             {
                                 break;
                             }
-
-                            throw;
                         }
+
+                        throw;
                     }
 
                     if (Logger.IsDebugEnabled) sw.Restart();
@@ -518,7 +518,8 @@ namespace Bravovo.Device.Qlog5
         {
             _answerReceived.Dispose();
             _parentCancellationRegistration.Dispose();
-            _cancellationTokenSource.Dispose();
+            if (_cancellationTokenSource != null)
+                _cancellationTokenSource.Dispose();
         }
     }
 }
