@@ -109,7 +109,8 @@ namespace Bravovo.Logger
 
         appender.ActivateOptions();
 
-        _repository = log4net.LogManager.CreateRepository(_repositoryName);
+        _repository = _repository ?? log4net.LogManager.CreateRepository(_repositoryName);
+        _repository.ResetConfiguration();
 
         Hierarchy hierarchy = (Hierarchy)_repository;
         hierarchy.Root.Additivity = false;
