@@ -46,7 +46,9 @@ namespace MbusLib
             if (length > 0)
             {
                 byte[] data = new byte[length];
-                readStream.Read(data, 0, data.Length);
+                int offset = 0;
+                int n;
+                while (offset < data.Length && (n = readStream.Read(data, offset, data.Length - offset)) > 0) offset += n;
                 retVal = MbusStreamHelper.CalculateChecksum(data);
             }
 
