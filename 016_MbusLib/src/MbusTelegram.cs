@@ -184,7 +184,7 @@ namespace MbusLib
                     result = false;
                 }
 
-                result = result && userData.Valid;
+                result = result && (userData == null || userData.Valid);
 
                 return result;
             }
