@@ -183,7 +183,7 @@ namespace MbusLib
 
       streamWriter.Write(optionalParameter);
 
-      length = (byte)streamWriter.Length;
+      length = 1;
 
       SetState(STATE_WAS_WRITE, true);
     }
@@ -428,7 +428,7 @@ namespace MbusLib
       streamWriter.Write(alarmState);
 
 
-      length = (byte)streamWriter.Length;
+      length = 1;
 
 
       SetState(STATE_WAS_WRITE, true);
