@@ -362,7 +362,7 @@ namespace MbusLib
                             }
                             else
                             {
-                                descriptionItem = new DescriptionItem(nrR, Description, mbusValue, mbusValue.Valid, mbusValue.MeasureUnit);
+                                descriptionItem = new DescriptionItem(nrR, mbusValue.Name, mbusValue, mbusValue.Valid, mbusValue.MeasureUnit);
                             }
                         }
                     }
