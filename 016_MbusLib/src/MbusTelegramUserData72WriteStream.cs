@@ -56,7 +56,7 @@ namespace MbusLib
         {
             SetState(STATE_WAS_WRITE, false);
             streamWriter.Write(dataStream);
-            length = (byte)(streamWriter.Length);
+            length = (byte)(dataStream == null ? 0 : dataStream.Length / 2);
             SetState(STATE_WAS_WRITE, true);
         }
         #endregion
