@@ -127,12 +127,12 @@ namespace MbusLib
                                     case 0x00:
                                     case 0x02:
                                     case 0x08:
-                                    case 0x0B:
+                                    case 0x0A:
                                     case 0x10:
                                     case 0x12:
                                     case 0x18:
                                     case 0x28:
-                                    case 0x2B:
+                                    case 0x2A:
                                     case 0x30:
                                         vifType = bVal & 0x7E;
                                         packedData = bVal & 0x01;
