@@ -254,6 +254,11 @@ namespace MbusLib
       get { return this.dataValue; }
     }
 
+    public override MbusValue.EValueType ValueType
+    {
+      get { return MbusValue.EValueType.Integer; }
+    }
+
     public string PlainText
     {
       get { return this.DataName; }
