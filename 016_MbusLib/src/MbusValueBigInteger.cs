@@ -84,7 +84,7 @@ namespace MbusLib
     /// </summary>
     public override string MeasureUnitLong
     {
-      get { return CommonTools.Metric.GetShortMetricPrefix(this.MetricPrefix) + MultiLang.ml.ml_string(23, "Watt-hour 64 bit"); }
+      get { return CommonTools.Metric.GetLongMetricPrefix(this.MetricPrefix) + MultiLang.ml.ml_string(23, "Watt-hour 64 bit"); }
     }
 
 

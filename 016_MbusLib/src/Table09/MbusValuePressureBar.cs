@@ -40,7 +40,7 @@ namespace MbusLib.Table09
 
         public override string MeasureUnitLong
         {
-            get { return Metric.GetShortMetricPrefix( MetricPrefix ) + MultiLang.ml.ml_string(59, "Bar"); }
+            get { return Metric.GetLongMetricPrefix( MetricPrefix ) + MultiLang.ml.ml_string(59, "Bar"); }
         }
 
         public override MbusConst.EOBJECT_ID Id
