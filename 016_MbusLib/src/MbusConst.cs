@@ -114,6 +114,7 @@ namespace MbusLib {
             , Manufacturer = (CODE_TABLE11 | 0x0A)
             , ParameterSetIdent = (CODE_TABLE11 | 0x0B) // Counter of CALLENOR
             , ModelVersion = (CODE_TABLE11 | 0x0C)
+            , HardwareVersion = (CODE_TABLE11 | 0x0D)
             , BaudRate = (CODE_TABLE11 | 0x1C) // baud rate readout
             , ErrorFlag = (CODE_TABLE11 | 0x17) // Message error flags
             , ErrorFlag2 = (PREFIX_ACTUAL | CODE_TABLE11 | 0x17)

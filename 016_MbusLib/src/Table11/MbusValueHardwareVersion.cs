@@ -11,7 +11,7 @@ namespace MbusLib.Table11
 		// Properties
 		#region public properties
 		public override string Name { get { return MultiLang.ml.ml_string(114, "HardwareVersion"); } }
-		public override MbusConst.EOBJECT_ID Id { get { return MbusConst.EOBJECT_ID.AccessNumber; } }
+		public override MbusConst.EOBJECT_ID Id { get { return MbusConst.EOBJECT_ID.HardwareVersion; } }
 		#endregion
 
 	}
