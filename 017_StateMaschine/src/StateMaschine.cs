@@ -169,6 +169,7 @@ namespace StateMaschine
         public StateMachine(string name, State start, State stop)
         {
             this.name = name;
+            userStopState = stop;
             Init(start, true);
         }
 
@@ -199,7 +200,14 @@ namespace StateMaschine
         {
             // One-shot: fires once after WAIT_EMERGENCY_EXECUTION ms; the new timer replaces
             // whatever the field held before.
-            emergencyExecutionTimer = new Timer(StartEmergencyExecutionHandler, null, WAIT_EMERGENCY_EXECUTION, -1);
+            lock (syncObj)
+            {
+                if (emergencyExecutionTimer != null)
+                {
+                    emergencyExecutionTimer.Dispose();
+                }
+                emergencyExecutionTimer = new Timer(StartEmergencyExecutionHandler, null, WAIT_EMERGENCY_EXECUTION, -1);
+            }
         }
 
         /// <summary>
@@ -337,7 +345,14 @@ namespace StateMaschine
             }
             else
             {
-                raisedConditions.Enqueue(condition);
+                lock (syncObj)
+                {
+                    raisedConditions.Enqueue(condition);
+                    for (int i = raisedConditions.Count - 1; i > 0; i--)
+                    {
+                        raisedConditions.Enqueue(raisedConditions.Dequeue());
+                    }
+                }
             }
 
             StartEmergencyExecutionTimer();
@@ -421,9 +436,10 @@ namespace StateMaschine
         /// </summary>
         private void TimeoutHandler(object state)
         {
-            if (currentStateThread != null)
+            StateThread timedOutThread = currentStateThread;
+            if (timedOutThread != null)
             {
-                currentStateThread.OnTimeOut();
+                timedOutThread.OnTimeOut();
 
                 // give this thread a chance to complete before the next transition may be created 
                 Thread.Sleep(0);
@@ -456,14 +472,19 @@ namespace StateMaschine
         {
             try
             {
-                foreach (KeyValuePair<StateThread, StateThread> running in runningStates)
+                List<KeyValuePair<StateThread, StateThread>> runningSnapshot;
+                lock (syncObj)
+                {
+                    runningSnapshot = new List<KeyValuePair<StateThread, StateThread>>(runningStates);
+                }
+                foreach (KeyValuePair<StateThread, StateThread> running in runningSnapshot)
                 {
                     running.Key.BreakAsync();
                 }
             }
             catch (Exception)
             {
-                // foreach exception (collection has changed during break)
+                // exception while breaking a running state
             }
 
             lock (syncObj)
@@ -645,9 +666,8 @@ namespace StateMaschine
 
                 // Subscribers receive a clone, not the running state; a state that is not
                 // Cloneable makes the Clone call throw. Any exception here, whether from the
-                // clone, an OnNewState handler or Run, is swallowed after marking the machine
-                // invalid; if it occurred before Run, the new thread stays current and registered
-                // without running.
+                // clone, an OnNewState handler or Run, is reported, marks the machine invalid
+                // and ends the run with -1.
                 State notifyState = null;
                 try
                 {
@@ -671,9 +691,12 @@ namespace StateMaschine
                         throw new ApplicationException("currentStateThread is null");
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Utils.TraceException(WhoSendException, ex);
+                    InvokeOnError(new ErrorEventArgs(ex, 0, ErrorEventArgs.Severity.Error));
                     stateMaschineValid = false;
+                    DoExit(-1);
                 }
             }
         }
@@ -737,7 +760,10 @@ namespace StateMaschine
                                     }
                                     else if (testResult == State.EtestConditionResult.PutBack)
                                     {
-                                        raisedConditions.Enqueue(eventToProcess);
+                                        lock (syncObj)
+                                        {
+                                            raisedConditions.Enqueue(eventToProcess);
+                                        }
                                     }
                                 }
                                 catch (Exception)
@@ -927,7 +953,7 @@ namespace StateMaschine
                 // Exit code -2 marks a run that ended because nothing was left to do.
                 if (currThreadStopped && started && exitIfNothingToDo)
                 {
-                    DoExit(-2);
+                    DoExit(stateMaschineValid ? -2 : -1);
                 }
             }
 
