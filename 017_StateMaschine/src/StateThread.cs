@@ -99,6 +99,7 @@ namespace StateMaschine
 
                 if (null != e && null != e.Error)
                 {
+                    lastException = e.Error;
                     if (null != state)
                     {
                         state.Canceled = true;
