@@ -172,7 +172,7 @@ namespace Act46ApplicationLib.Filehandling
                         {
                             var file1Devices = network1.Descendants("measuredev");
                             var file2Devices = file2Network.Descendants("measuredev");
-                            var lastFile1DeviceId = Convert.ToInt32(file1Devices.Select(element_ => Convert.ToInt32(element_.Attribute("nr").Value)).DefaultIfEmpty(0).Max());
+                            var lastFile1DeviceId = file1Devices.Select(element_ => Convert.ToInt32(element_.Attribute("nr").Value)).DefaultIfEmpty(0).Max();
 
                             foreach (var file2Device in file2Devices)
                             {
