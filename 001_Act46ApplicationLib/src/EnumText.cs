@@ -53,21 +53,7 @@ namespace Act46ApplicationLib {
 
                 // get enum description dictionary
                 if( !Cache.TryGetValue( type, out o ) ) {
-                    o = new Dictionary<int, string>();
-
-                    // Public fields include the enum's instance value field as well as its
-                    // members; that field has no Description, so the attribute check keeps it away
-                    // from GetValue(null), which needs a static field.
-                    FieldInfo[] fields = type.GetFields();
-                    foreach( FieldInfo field in fields ) { // add all available descriptions to dictionary
-                        DescriptionAttribute[] attributes = (DescriptionAttribute[]) field.GetCustomAttributes( typeof( DescriptionAttribute ), true );
-                        if( attributes.Length > 0 ) {
-                            // Unboxing to int requires an int-backed enum, otherwise
-                            // InvalidCastException is thrown; Add throws if two described members
-                            // share a value.
-                            o.Add( (int) field.GetValue( null ), attributes[ 0 ].Description );
-                        }
-                    }
+                    o = ReadDescriptions( type );
                     // The throw comes before Cache.Add, so an enum without any Description is
                     // never cached and every call scans it again and throws again.
                     if( o.Count == 0 ) {
@@ -95,6 +81,28 @@ namespace Act46ApplicationLib {
         }
 
         /// <summary>
+        /// Reads the Description attributes of an enum's members, keyed by their values.
+        /// </summary>
+        private static Dictionary<int, string> ReadDescriptions( Type type ) {
+            Dictionary<int, string> o = new Dictionary<int, string>();
+
+            // Public fields include the enum's instance value field as well as its
+            // members; that field has no Description, so the attribute check keeps it away
+            // from GetValue(null), which needs a static field.
+            FieldInfo[] fields = type.GetFields();
+            foreach( FieldInfo field in fields ) { // add all available descriptions to dictionary
+                DescriptionAttribute[] attributes = (DescriptionAttribute[]) field.GetCustomAttributes( typeof( DescriptionAttribute ), true );
+                if( attributes.Length > 0 ) {
+                    // Unboxing to int requires an int-backed enum, otherwise
+                    // InvalidCastException is thrown; Add throws if two described members
+                    // share a value.
+                    o.Add( (int) field.GetValue( null ), attributes[ 0 ].Description );
+                }
+            }
+            return o;
+        }
+
+        /// <summary>
         /// Sets the description of the EnumMember.
         /// </summary>
         /// <param name="enum_"> The <see cref="Object" /> to set as <see langword="String" />.</param>
@@ -111,14 +119,7 @@ namespace Act46ApplicationLib {
                 Dictionary<int, string> o;
                 // get enum description dictionary
                 if( !Cache.TryGetValue( type, out o ) ) {
-                    o = new Dictionary<int, string>();
-
-                    foreach( FieldInfo field in type.GetFields() ) { // add all available descriptions to dictionary
-                        DescriptionAttribute[] attributes = (DescriptionAttribute[]) field.GetCustomAttributes( typeof( DescriptionAttribute ), true );
-                        if( attributes.Length > 0 ) {
-                            o.Add( (int) field.GetValue( null ), attributes[ 0 ].Description );
-                        }
-                    }
+                    o = ReadDescriptions( type );
 
                     // store new dictionary with enum values and descriptions
                     Cache.Add( type, o );
