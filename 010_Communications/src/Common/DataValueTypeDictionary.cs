@@ -17,12 +17,9 @@ namespace Communications.Common
         protected override void SetKey(string key, object value)
         {
             base.SetKey(key, value);
-            if (dataTypeDictionary.ContainsKey(key) || value != null)
+            if (value != null)
             {
-                if (value != null)
-                {
-                    dataTypeDictionary[key] = value.GetType().ToString();
-                }
+                dataTypeDictionary[key] = value.GetType().ToString();
             }
         }
 
