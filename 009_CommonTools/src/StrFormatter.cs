@@ -69,9 +69,6 @@ namespace CommonTools
 	        {
 		        if (decimalPlaces >=0 && decimalPlaces <= 20)
 		        {
-			        numericFormatProvider = (NumberFormatInfo)numericFormatProvider.Clone();
-			        numericFormatProvider.NumberDecimalDigits = decimalPlaces;
-
 			        string formatString = "";
 			        for (int i = 0; i < decimalPlaces; i++)
 			        {
@@ -83,11 +80,6 @@ namespace CommonTools
 			        mask = string.Format("0{0}{1}", ".", formatString);
 
 			        retString =  value.ToString(mask, numericFormatProvider);
-
-			        if ("." != numericFormatProvider.NumberDecimalSeparator)
-			        {
-				        retString = retString.Replace(".", numericFormatProvider.NumberDecimalSeparator);
-			        }
 		        }
 		        else
 		        {
