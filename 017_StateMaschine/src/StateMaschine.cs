@@ -322,36 +322,16 @@ namespace StateMaschine
         /// </summary>
         private void AddConditionOnTopAsyncWorker(Condition condition)
         {
-            int queueLength = 0;
             lock (syncObj)
             {
-                queueLength = raisedConditions.Count;
-            }
+                Queue<Condition> queueCopy = new Queue<Condition>(raisedConditions);
+                raisedConditions.Clear();
 
-            if (queueLength > 0)
-            {
-                lock (syncObj)
+                raisedConditions.Enqueue(condition);
+
+                foreach (Condition copiedCondition in queueCopy)
                 {
-                    Queue<Condition> queueCopy = new Queue<Condition>(raisedConditions);
-                    raisedConditions.Clear();
-
-                    raisedConditions.Enqueue(condition);
-
-                    foreach (Condition copiedCondition in queueCopy)
-                    {
-                        raisedConditions.Enqueue(copiedCondition);
-                    }
-                }
-            }
-            else
-            {
-                lock (syncObj)
-                {
-                    raisedConditions.Enqueue(condition);
-                    for (int i = raisedConditions.Count - 1; i > 0; i--)
-                    {
-                        raisedConditions.Enqueue(raisedConditions.Dequeue());
-                    }
+                    raisedConditions.Enqueue(copiedCondition);
                 }
             }
 
