@@ -1292,13 +1292,23 @@ namespace DataObjects.AdoNet
     {
       ResetIdentityColumnTo0(1, 1, "Users", "UserId");  // wegen autoincrement
 
-      ///// Zum Einfügen der Standartbenutzer Hersteller und Superuser
-      string string1a = "Bravovo" + DateTime.Now.Day + DateTime.Now.Month; // mit Datum Version
+      ///// Zum Einfügen der Standartbenutzer Hersteller und Superuser, jeweils mit zufälligem Passwort
+      string string1a = NewRandomPassword();
       string string2 = Encryption.Crypto.ActionEncrypt(string1a);
-      String string3 = "Superuser";
+      String string3 = NewRandomPassword();
       String string4 = Encryption.Crypto.ActionEncrypt(string3);
       InsertDefaultUsers("Hersteller", string2, 1);
       InsertDefaultUsers("Superuser", string4, 4);
+    }
+
+    private static string NewRandomPassword()
+    {
+      byte[] bytes = new byte[18];
+      using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+      {
+        rng.GetBytes(bytes);
+      }
+      return Convert.ToBase64String(bytes);
     }
 
     private static int ResetIdentityColumnTo0(int start, int increment, string tablename, string columnname)

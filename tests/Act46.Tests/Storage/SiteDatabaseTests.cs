@@ -99,6 +99,17 @@ namespace Act46.Tests.Storage
             Assert.True(Db.CloseAndDeleteDb("house"));
             Assert.False(File.Exists(source));
         }
+
+        [Fact]
+        public void NewUserDatabase_DefaultAccountsHaveNoGuessablePassword()
+        {
+            Db.DbPathName(Path.Combine(_dir, "users.sdf"));
+            Db.CreateAct46Db();
+
+            Assert.True(DataAccess.UserDao.CheckUserExists("Superuser") && DataAccess.UserDao.CheckUserExists("Hersteller"));
+            Assert.False(DataAccess.CurrentUserRole.CheckUserPasswordEncrypt("Superuser", "Superuser"));
+            Assert.False(DataAccess.CurrentUserRole.CheckUserPasswordEncrypt("Hersteller", "Bravovo" + DateTime.Now.Day + DateTime.Now.Month));
+        }
     }
 
     public class DevicePackageLoadTests
