@@ -567,14 +567,15 @@ namespace Communications.Bluetooth
                                 }
                                 catch (Exception)
                                 {
-                                    if (timer.ElapsedMilliseconds < 3000)
-                                    {
-                                        Thread.Sleep(250);
-                                        continue;
-                                    }
-
-                                    break;
                                 }
+
+                                if (timer.ElapsedMilliseconds < 3000)
+                                {
+                                    Thread.Sleep(250);
+                                    continue;
+                                }
+
+                                break;
                             }
                         }
                     }
