@@ -281,6 +281,13 @@ namespace Devices
             initState.OnOkDataReceived -= this.initState_OnOkDataReceived;
             initState.OnFinished -= this.initState_OnFinished;
             initState = null;
+
+            if (e.Error != null)
+            {
+                InvokeOnError(new ErrorEventArgs(e.Error, 0, ErrorEventArgs.Severity.Error));
+                InvokeOnReadFinished(new IntEventArgs(StateMaschine.DefaultExitCondition.EXIT_ON_ERROR));
+                readProcessRunning = false;
+            }
         }
 
 
