@@ -28,7 +28,7 @@ namespace MbusLib
 
     public override MbusConst.EOBJECT_ID Id
     {
-      get { return MbusConst.EOBJECT_ID.WiFiQuality; }
+      get { return MbusConst.EOBJECT_ID.BaudRate; }
     }
 
   } // class MbusValuesBaudRate
