@@ -104,7 +104,26 @@ namespace MbusLib.Table09
 
         public override string MeasureUnitLong
         {
-            get { return MultiLang.ml.ml_string(48, "cubic meter per hour"); }
+            get
+            {
+                string measureUnit = MultiLang.ml.ml_string(306, "liter per hour");
+                if ((int)MetricPrefix >= -2 && (int)MetricPrefix <= 1)
+                {
+                    measureUnit = String.Empty;
+                    if ((int)MetricPrefix == 1)
+                    {
+                        measureUnit += MultiLang.ml.ml_string(199, "*10");
+                        measureUnit += " ";
+                    }
+                    measureUnit += MultiLang.ml.ml_string(48, "cubic meter per hour");
+                }
+                else if ((int)MetricPrefix == -6)
+                {
+                    measureUnit = MultiLang.ml.ml_string(307, "milliliter per hour");
+                }
+
+                return measureUnit;
+            }
         }
 
         public override MbusConst.EOBJECT_ID Id

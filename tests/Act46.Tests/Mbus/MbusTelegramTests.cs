@@ -57,7 +57,11 @@ namespace Act46.Tests.Mbus
         [InlineData("68 16 16 68 08 05 72 78 56 34 12 43 04 01 04 2A 00 00 00 0C FB 11 05 00 00 00 26 16", 0x30000, "5000", "m3")]
         // CI 70 with its application error byte
         [InlineData("68 04 04 68 08 05 70 05 82 16", 0x4002, "5", "")]
-        public void LongFrame_ItemHasValue(string hex, int id, string value, string unit)
+        // VIFE FD 1C: baud rate, not the WiFi quality
+        [InlineData("68 14 14 68 08 05 72 78 56 34 12 43 04 01 04 2A 00 00 00 02 FD 1C 60 09 8D 16", 0x1011C, "2400", "Baud")]
+        // VIF 39: 10^-5 m3/h, shown in litres per hour in both units
+        [InlineData("68 12 12 68 08 05 72 78 56 34 12 43 04 01 04 2A 00 00 00 01 39 05 48 16", 0x30000, "0.05", "l/h", "liter per hour")]
+        public void LongFrame_ItemHasValue(string hex, int id, string value, string unit, string longUnit = null)
         {
             var frame = new MbusLongFrame();
             frame.Parse(new MbusStreamReader(hex.Replace(" ", "")));
@@ -67,6 +71,8 @@ namespace Act46.Tests.Mbus
             Assert.True(item.Valid);
             if (unit != null)
                 Assert.Equal(unit, item.MeasureUnit);
+            if (longUnit != null)
+                Assert.Equal(longUnit, ((MbusValue)item.Item).MeasureUnitLong);
         }
 
         [Theory]
