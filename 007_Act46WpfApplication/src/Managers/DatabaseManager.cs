@@ -1251,7 +1251,7 @@ namespace Act46WpfApplication.Managers
                 }
                 // store the names in a Dictionary
                 var multiMergeFileNameDao = DataAccess.MultiMergeFileNameDao;
-                multiMergeFileNameDao.InsertData(new MultiMergeFileNameData(idx, multiFile.Value));
+                multiMergeFileNameDao.InsertData(new MultiMergeFileNameData(++idx, multiFile.Value));
                 Db.CloseConnection();
                 SetBusyDialog(busyDialog, busyStart + busyVal * fileIdxCount);
             }
