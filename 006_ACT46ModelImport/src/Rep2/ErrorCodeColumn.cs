@@ -6,9 +6,9 @@ namespace ACT46ModelImport.Rep2
         {
         }
 
-        public override int Id => 8;
+        public override int Id => 7;
 
-        public override int Position => 8;
+        public override int Position => 7;
 
         public override string ExportFieldName
         {
