@@ -13,6 +13,10 @@ namespace Act46WpfApplication.ViewModels
    [SettingsSerializeAs(SettingsSerializeAs.Xml)]
    public class ConnectionTypeViewModel
    {
+      public ConnectionTypeViewModel()
+      {
+      }
+
       public ConnectionTypeViewModel(string displayName_, ConnectionTypes connectionType_)
       {
          DisplayName = displayName_;
@@ -24,7 +28,7 @@ namespace Act46WpfApplication.ViewModels
          return DisplayName;
       }
 
-      public string DisplayName { get; private set; }
-      public ConnectionTypes ConnectionType { get; private set; }
+      public string DisplayName { get; set; }
+      public ConnectionTypes ConnectionType { get; set; }
    }
 }
