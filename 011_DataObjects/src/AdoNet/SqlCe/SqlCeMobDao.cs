@@ -227,7 +227,7 @@ namespace DataObjects.AdoNet.SqlCe {
                     }
                     catch (Exception ex)
                     {
-                        Console.WriteLine(ex.Message);
+                        throw new ApplicationException("Fehler beim Import in die Tabelle MOB_Daten" + ex.Message, ex);
                     }
                 }
             }
